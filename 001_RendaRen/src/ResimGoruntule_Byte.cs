@@ -1,0 +1,20 @@
+namespace RendaRen
+{
+    using System.IO;
+    using Xamarin.Forms;
+
+    public class ResimGoruntule_Byte : ContentPage
+    {
+        public ResimGoruntule_Byte(byte[] gelenbyte)
+        {
+            Image imgPinch = new Image { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand };
+            MemoryStream stream = new MemoryStream(gelenbyte);
+            imgPinch.Source = ImageSource.FromStream(() => { return stream; });
+
+            this.Content = new PinchToZoomContainer
+            {
+                Content = imgPinch
+            };
+        }
+    }
+}

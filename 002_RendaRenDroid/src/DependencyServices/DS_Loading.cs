@@ -1,0 +1,17 @@
+using Xamarin.Forms;
+using Android.App;
+
+namespace RendaRen.Droid.DependencyServices
+{
+    class DS_Loading : DS_LoadingYap
+    {
+        public void LoadingAc(string GelenKelime)
+        {
+            AndroidHUD.AndHUD.Shared.Show(MainActivity.GlobalContextimiz, GelenKelime, 100, AndroidHUD.MaskType.Black, null, null, true, null);
+        }
+        public void LoadingKapat()
+        {
+            AndroidHUD.AndHUD.Shared.Dismiss(MainActivity.GlobalContextimiz);
+        }
+    }
+}
