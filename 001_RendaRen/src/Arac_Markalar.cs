@@ -82,7 +82,7 @@ namespace RendaRen
                 }
                 else
                 {
-                    await Navigation.PushAsync(new Arac_Modeller(GelenSayfa: G_Sayfa, AracMarka: Veriler.Marka, Grup1: G_Grup1, Grup2: G_Grup2));
+                    await Navigation.PushAsync(new Arac_Modeller(GelenSayfa: G_Sayfa, GelenAracMarka: Veriler.Marka, GelenGrup1: G_Grup1, GelenGrup2: G_Grup2));
                 }
             }
             else
@@ -91,11 +91,11 @@ namespace RendaRen
                 // instead of listings.
                 if (Veriler.Marka == "ALLE MARKEN")
                 {
-                    await Navigation.PushAsync(new Turler(GelenSayfa: G_Sayfa, AracMarka: Veriler.Marka, AracModel: "Alle Modellen", AracModelTipi: "Alle Typen"));
+                    await Navigation.PushAsync(new Turler(GelenSayfa: G_Sayfa, GelenAracMarka: Veriler.Marka, GelenAracModel: "Alle Modellen", GelenAracTip: "Alle Typen"));
                 }
                 else
                 {
-                    await Navigation.PushAsync(new Arac_Modeller(GelenSayfa: G_Sayfa, AracMarka: Veriler.Marka, Grup1: G_Grup1, Grup2: G_Grup2));
+                    await Navigation.PushAsync(new Arac_Modeller(GelenSayfa: G_Sayfa, GelenAracMarka: Veriler.Marka, GelenGrup1: G_Grup1, GelenGrup2: G_Grup2));
                 }
             }
         }

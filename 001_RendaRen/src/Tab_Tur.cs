@@ -107,7 +107,7 @@ namespace RendaRen
                         // A brief 200 ms fade gives tap feedback before navigation starts.
                         Framemiz.Opacity = 0.5; await Task.Delay(200); Framemiz.Opacity = 1;
                         // Page "Tab_Tur" tells the detail page which screen it came from.
-                        await Navigation.PushAsync(new TurDetay(Page: "Tab_Tur", Grup1: Grup1));
+                        await Navigation.PushAsync(new TurDetay(GelenSayfa: "Tab_Tur", GelenGrup1: Grup1));
                     };
 
                     //------------------------------------------------------------------

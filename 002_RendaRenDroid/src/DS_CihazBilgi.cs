@@ -6,6 +6,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 
+[assembly: Xamarin.Forms.Dependency(typeof(RendaRen.Droid.DS_CihazBilgi))]
 namespace RendaRen.Droid
 {
     class DS_CihazBilgi : DS_CihazBilgileri

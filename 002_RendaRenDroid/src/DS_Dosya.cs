@@ -7,6 +7,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using System.Net;
 
+[assembly: Xamarin.Forms.Dependency(typeof(RendaRen.Droid.DS_Dosya))]
 namespace RendaRen.Droid
 {
     public class DS_Dosya : DS_DosyaIslemleri

@@ -6,6 +6,7 @@ using Android.Views;
 using Android.Widget;
 using RendaRen.Droid.WS;
 
+[assembly: Xamarin.Forms.Dependency(typeof(RendaRen.Droid.DS_WS))]
 namespace RendaRen.Droid
 {
     class DS_WS : WebServisimiz

@@ -16,7 +16,7 @@ namespace RendaRen.Droid
     /// Handling orientation and screen-size changes here keeps Android from recreating the activity
     /// on rotation, so OnCreate and the setup below do not run again.
     /// </summary>
-    [Activity(Theme = "@style/MyTheme", ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
+    [Activity(Label = "RendaRen", MainLauncher = true, Theme = "@style/MyTheme", ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
     public class MainActivity : global::Xamarin.Forms.Platform.Android.FormsAppCompatActivity
     {
         internal static MainActivity GlobalContextimiz { get; private set; }

@@ -9,6 +9,7 @@ using Android.Views;
 using Android.Widget;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.Dependency(typeof(RendaRen.Droid.DependencyServices.DS_Ara))]
 namespace RendaRen.Droid.DependencyServices
 {
     public class DS_Ara : DS_AraEpostaMesaj

@@ -1,6 +1,7 @@
 using Xamarin.Forms;
 using Android.App;
 
+[assembly: Xamarin.Forms.Dependency(typeof(RendaRen.Droid.DependencyServices.DS_Loading))]
 namespace RendaRen.Droid.DependencyServices
 {
     class DS_Loading : DS_LoadingYap

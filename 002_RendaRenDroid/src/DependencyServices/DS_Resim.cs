@@ -9,6 +9,7 @@ using Xamarin.Forms;
 using Android.Graphics;
 using System.IO;
 
+[assembly: Xamarin.Forms.Dependency(typeof(RendaRen.Droid.DependencyServices.DS_Resim))]
 namespace RendaRen.Droid.DependencyServices
 {
     public class DS_Resim : DS_ResimResize

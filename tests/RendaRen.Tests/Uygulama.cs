@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+using System.Threading;
+using RendaRen;
+using Xamarin.Forms;
+using Xunit;
+
+namespace RendaRen.Tests
+{
+    /// <summary>
+    /// Starts the app once, the way the launcher starts it, with its own data and storage folders.
+    /// </summary>
+    public class Uygulama : IDisposable
+    {
+        public static readonly string Klasor = Path.Combine(Path.GetTempPath(), "rendaren-test-" + Guid.NewGuid().ToString("N"));
+
+        public Uygulama()
+        {
+            Environment.SetEnvironmentVariable("RENDAREN_DATA", Path.Combine(Klasor, "data"));
+            Environment.SetEnvironmentVariable("RENDAREN_STORAGE", Path.Combine(Klasor, "storage"));
+            System.GC.KeepAlive(typeof(RendaRen.Droid.MainActivity));
+            Android.App.Launcher.Start();
+        }
+
+        public static WebServisimiz WS => DependencyService.Get<WebServisimiz>();
+
+        /// <summary>Waits until the condition holds (work the app leaves to background tasks), at most 10 s.</summary>
+        public static bool Bekle(Func<bool> kosul)
+        {
+            for (int i = 0; i < 100 && !kosul(); i++) Thread.Sleep(100);
+            return kosul();
+        }
+
+        public void Dispose()
+        {
+            Android.App.Launcher.Stop();
+        }
+    }
+
+    [CollectionDefinition("Uygulama")]
+    public class UygulamaKoleksiyonu : ICollectionFixture<Uygulama> { }
+}
