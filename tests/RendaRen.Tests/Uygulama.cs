@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using RendaRen;
 using Xamarin.Forms;
@@ -29,6 +30,16 @@ namespace RendaRen.Tests
         {
             for (int i = 0; i < 100 && !kosul(); i++) Thread.Sleep(100);
             return kosul();
+        }
+
+        /// <summary>The backend's mails to this address (its outbox folder), oldest first.</summary>
+        public static string[] Mailler(string EPosta)
+        {
+            string kok = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(kok, "RendaRen.slnx"))) kok = Path.GetDirectoryName(kok);
+            string klasor = Environment.GetEnvironmentVariable("RENDAREN_OUTBOX") ?? Path.Combine(kok, "var", "outbox");
+            return Directory.GetFiles(klasor, "*.txt").OrderBy(f => f).Select(File.ReadAllText)
+                .Where(m => m.StartsWith("To: " + EPosta + "\n")).ToArray();
         }
 
         public void Dispose()
