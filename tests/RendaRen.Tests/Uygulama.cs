@@ -32,6 +32,29 @@ namespace RendaRen.Tests
             return kosul();
         }
 
+        /// <summary>Runs a statement on the app's database, its values as parameters @p0, @p1, …; returns the first cell.</summary>
+        public static object Db(string sql, params object[] degerler)
+        {
+            string baglanti = Environment.GetEnvironmentVariable("RENDAREN_DB") ?? "Host=localhost;Database=rendaren;Username=rendaren;Password=rendaren";
+            using (var c = new Npgsql.NpgsqlConnection(baglanti))
+            using (var komut = new Npgsql.NpgsqlCommand(sql, c))
+            {
+                c.Open();
+                for (int i = 0; i < degerler.Length; i++) komut.Parameters.AddWithValue("p" + i, degerler[i]);
+                var sonuc = komut.ExecuteScalar();
+                return sonuc is DBNull ? null : sonuc;
+            }
+        }
+
+        public static int DbSayi(string sql, params object[] degerler) => Convert.ToInt32(Db(sql, degerler));
+
+        /// <summary>Restarts the app as a guest, the way the launcher starts it.</summary>
+        public static void YenidenBaslat()
+        {
+            Android.App.Launcher.Stop();
+            Android.App.Launcher.Start();
+        }
+
         /// <summary>The backend's mails to this address (its outbox folder), oldest first.</summary>
         public static string[] Mailler(string EPosta)
         {
