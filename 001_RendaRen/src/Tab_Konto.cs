@@ -371,7 +371,7 @@ namespace RendaRen
 			RefreshProfilAciton = new Action(PRYenile);
 
 			Listeler1 = new ObservableCollection<ListView_ModelObjectimiz>();
-			string Email = DependencyService.Get<RendaRen.DS_DosyaIslemleri>().GetString("Email");
+			string Email = App.Global_Email;
 
 		    string iconPath;
 			if (string.IsNullOrEmpty(App.Global_ProfilResmi))
