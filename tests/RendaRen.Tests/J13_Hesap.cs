@@ -1,0 +1,251 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Android.App;
+using RendaRen.Hesap;
+using Xamarin.Forms;
+using Xunit;
+
+namespace RendaRen.Tests
+{
+    /// <summary>
+    /// The account jobs J0b, J13–J19: register, activate, log in / out, stay logged in, forgotten and changed
+    /// password, the profile with its photo, deleting the account. Each test makes its own users (marker "i7-").
+    /// </summary>
+    [Collection("Uygulama")]
+    public class J13_Hesap : IDisposable
+    {
+        readonly List<string> epostalar = new List<string>();
+
+        string YeniEposta()
+        {
+            string e = "i7-" + Guid.NewGuid().ToString("N").Substring(0, 10) + "@example.org";
+            epostalar.Add(e);
+            return e;
+        }
+
+        int AktifKullanici(string eposta, string ad = "Ida Sieben", string tel = "", string pass = "geheim1") =>
+            Uygulama.DbSayi("INSERT INTO tUsers (AdiSoyadi, EPosta, Tel, Pass, Durumu) VALUES (@p0, @p1, @p2, @p3, 'Aktif') RETURNING KayitId", ad, eposta, tel, pass);
+
+        public void Dispose()
+        {
+            Launcher.Invoke(() => DependencyService.Get<DS_DosyaIslemleri>().SaveString("Email", ""));
+            foreach (var e in epostalar)
+            {
+                Uygulama.Db("DELETE FROM tUsers WHERE EPosta = @p0", e);
+                Uygulama.Db("DELETE FROM tLogMobil WHERE EPosta = @p0", e);
+            }
+            Surucu.Temizle();
+            Uygulama.YenidenBaslat();
+        }
+
+        static void KontoSekmesi() => Launcher.Invoke(() => AnaSayfa.Sayfa.CurrentPage = AnaSayfa.Sayfa.Children[3]);
+
+        static void Yaz(string placeholder, string metin) => Surucu.Yaz(Surucu.Bul<Entry>(x => x.Placeholder == placeholder), metin);
+
+        static string Pref() => Launcher.Invoke(() => DependencyService.Get<DS_DosyaIslemleri>().GetString("Email"));
+
+        static void GirisYap(string eposta, string pass = "geheim1", bool kalsin = true)
+        {
+            KontoSekmesi();
+            Yaz("E-Mail", eposta);
+            Yaz("Passwort", pass);
+            Launcher.Invoke(() => Surucu.Bul<Switch>().IsToggled = kalsin);
+            Surucu.Dokun("Einloggen");
+        }
+
+        /// <summary>Taps a row of the account menu (Tab_Konto's second list).</summary>
+        static void MenuSatiri(string metin)
+        {
+            var lv = Surucu.Bul<ListView>(l => l.ItemsSource.Cast<Tab_Konto.ListView_ModelObjectimiz>().Any(x => x.Metin == metin));
+            Surucu.Satir(lv, lv.ItemsSource.Cast<Tab_Konto.ListView_ModelObjectimiz>().ToList().FindIndex(x => x.Metin == metin));
+        }
+
+        static string Resim(int w, int h, ImageFormat bicim)
+        {
+            string yol = Path.Combine(Uygulama.Klasor, Guid.NewGuid().ToString("N") + (bicim == ImageFormat.Png ? ".png" : ".jpg"));
+            Directory.CreateDirectory(Uygulama.Klasor);
+            using (var b = new Bitmap(w, h)) { using (var g = Graphics.FromImage(b)) g.Clear(System.Drawing.Color.SteelBlue); b.Save(yol, bicim); }
+            return yol;
+        }
+
+        static string Depo(string ad) => Path.Combine(Uygulama.Klasor, "storage", "Profil", ad);
+
+        // ---- J13 register -------------------------------------------------------------------------------------
+
+        [Fact]
+        public void J13_Register_StoresAPendingUser_MailsTheCode_AndOpensAktivasyon()
+        {
+            string eposta = YeniEposta();
+            KontoSekmesi();
+            Surucu.Dokun("Neu bei RendaRen? Registrieren");
+            Surucu.Gel<KayitOl>();
+            Yaz("Name", "Ida Sieben"); Yaz("E-Mail", eposta); Yaz("Passwort", "geheim1"); Yaz("Passwort wiederholen", "geheim1");
+            Surucu.Dokun("Registrieren");
+
+            Assert.True(Surucu.Uyari(Kelimeler.AktivasyonYap));
+            Surucu.Gel<Aktivasyon>();
+            Assert.Equal(eposta, Surucu.Bul<Entry>(x => x.Placeholder == "E-Mail").Text);
+            Assert.Equal("Pasif", Uygulama.Db("SELECT Durumu::text FROM tUsers WHERE EPosta = @p0 AND AdiSoyadi = 'Ida Sieben' AND Pass = 'geheim1'", eposta));
+            Assert.Matches(@"Aktivierungscode lautet: \d{6}", Uygulama.Mailler(eposta).Single());
+        }
+
+        [Fact]
+        public void Register_ChecksEachFieldInItsOrder_ThenATakenEmail()
+        {
+            string vergeben = YeniEposta();
+            AktifKullanici(vergeben);
+            KontoSekmesi();
+            Surucu.Dokun("Neu bei RendaRen? Registrieren");
+            Surucu.Gel<KayitOl>();
+            var adimlar = new (string Alan, string Metin, string Uyari)[]
+            {
+                ("Name", "  ", Kelimeler.Kayit_Isim),
+                ("Name", "Ida Sieben", Kelimeler.Kayit_Mail),
+                ("E-Mail", "ida.example.org", Kelimeler.Kayit_Mail),
+                ("E-Mail", vergeben, Kelimeler.Kayit_Sifr),
+                ("Passwort", "geheim1", Kelimeler.Kayit_SifrYenile),
+                ("Passwort wiederholen", "geheim2", Kelimeler.SifrelerUyusmuyor),
+                ("Passwort wiederholen", "geheim1", Kelimeler.AyniEpostaMevcut),
+            };
+            foreach (var a in adimlar)
+            {
+                Surucu.Temizle();
+                Yaz(a.Alan, a.Metin);
+                Surucu.Dokun("Registrieren");
+                Assert.True(Surucu.Uyari(a.Uyari), a.Alan + " = " + a.Metin);
+                Assert.True(Uygulama.Bekle(() => Surucu.Bul<Frame>(f => f.GestureRecognizers.Count > 0).IsEnabled));
+            }
+            Assert.IsType<KayitOl>(Surucu.Sayfa);
+            Assert.Equal(1, Uygulama.DbSayi("SELECT COUNT(*) FROM tUsers WHERE EPosta = @p0", vergeben));
+            Assert.Empty(Uygulama.Mailler(vergeben));
+        }
+
+        // ---- J14 activate, resend the code --------------------------------------------------------------------
+
+        static string Kod(string eposta) => Regex.Match(Uygulama.Mailler(eposta).Last(), @"Aktivierungscode lautet: (\d+)").Groups[1].Value;
+
+        [Fact]
+        public void J14_ResendTheCode_ThenActivateWithIt_AndLogIn()
+        {
+            string eposta = YeniEposta();
+            Assert.Equal("Başarılı", Uygulama.WS.cmd_KayitOl("Ida Sieben", eposta, "", "geheim1"));
+            KontoSekmesi();
+            Surucu.Ac(new Aktivasyon(eposta));
+            Surucu.Dokun("Code erneut senden");
+            Assert.True(Surucu.Uyari(Kelimeler.AktivasyonKoduYenidenGonderildi));
+            Assert.Equal(2, Uygulama.Mailler(eposta).Length);
+
+            Yaz("Aktivierungscode", Kod(eposta));
+            Surucu.Dokun("Aktivieren");
+            Assert.True(Surucu.Uyari(Kelimeler.BasariylaAktifEdildi));
+            Assert.Equal("Aktif", Uygulama.Db("SELECT Durumu::text FROM tUsers WHERE EPosta = @p0", eposta));
+            Surucu.Gel<Tab_Konto>();
+            GirisYap(eposta);
+            Assert.Equal(eposta, Surucu.Bul<Label>(l => l.Text == eposta).Text);
+        }
+
+        [Fact]
+        public void Activation_EachResult_EmptyCodeWrongCodeUnknownEmailAlreadyActive()
+        {
+            string eposta = YeniEposta(), aktif = YeniEposta();
+            Uygulama.WS.cmd_KayitOl("Ida Sieben", eposta, "", "geheim1");
+            AktifKullanici(aktif);
+            KontoSekmesi();
+            Surucu.Ac(new Aktivasyon(eposta));
+            var adimlar = new (string Eposta, string Kod, string Uyari)[]
+            {
+                (eposta, null, Kelimeler.EMailAktivasyonKoduGiriniz),
+                (eposta, Kod(eposta) + "9", Kelimeler.AktivasyonKoduYanlis),
+                ("niemand-" + eposta, Kod(eposta), Kelimeler.BoyleBirEmailYok),
+                (aktif, "123456", Kelimeler.DahaOnceAktiflestirilmis),
+            };
+            foreach (var a in adimlar)
+            {
+                Surucu.Temizle();
+                Yaz("E-Mail", a.Eposta); Yaz("Aktivierungscode", a.Kod);
+                Surucu.Dokun("Aktivieren");
+                Assert.True(Surucu.Uyari(a.Uyari), a.Eposta + " / " + a.Kod);
+                Assert.True(Uygulama.Bekle(() => Surucu.Bul<Frame>(f => f.GestureRecognizers.Count > 0).IsEnabled));
+            }
+            Assert.IsType<Aktivasyon>(Surucu.Sayfa);
+            Assert.Equal("Pasif", Uygulama.Db("SELECT Durumu::text FROM tUsers WHERE EPosta = @p0", eposta));
+        }
+
+        // ---- J15 log in / out, J0b stay logged in ---------------------------------------------------------------
+
+        [Fact]
+        public void J15_LogIn_ShowsTheMenuWithNameAndEmail_LogOut_ShowsTheLoginAndClearsThePreference()
+        {
+            string eposta = YeniEposta();
+            int id = AktifKullanici(eposta, "Ida Sieben");
+            GirisYap(eposta);
+            Surucu.Bul<Label>(l => l.Text == "Ida Sieben");
+            Surucu.Bul<Label>(l => l.Text == eposta);
+            Assert.Equal(id, App.Global_KullaniciId);
+            Assert.Equal(eposta, Pref());
+            Assert.Equal(3, Launcher.Invoke(() => AnaSayfa.Sayfa.ToolbarItems.Count));
+            Assert.True(Uygulama.Bekle(() => Uygulama.DbSayi("SELECT COUNT(*) FROM tLogMobil WHERE EPosta = @p0", eposta) > 0));
+
+            Surucu.Cevapla("Ja");
+            MenuSatiri(Kelimeler.Baslik_CikisYap);
+            Assert.True(Surucu.Uyari(Kelimeler.CikmakIstiyorMusunuz));
+            Surucu.Bul<Label>(l => l.Text == "Einloggen");
+            Assert.Equal(0, App.Global_KullaniciId);
+            Assert.Equal("", Pref());
+            Assert.Equal(0, Launcher.Invoke(() => AnaSayfa.Sayfa.ToolbarItems.Count));
+        }
+
+        [Fact]
+        public void J0b_StayLoggedIn_SurvivesARestart()
+        {
+            string eposta = YeniEposta();
+            int id = AktifKullanici(eposta, "Ida Sieben");
+            GirisYap(eposta, kalsin: true);
+            Surucu.Bul<Label>(l => l.Text == eposta);
+
+            Uygulama.YenidenBaslat();
+            Assert.Equal(id, App.Global_KullaniciId);
+            KontoSekmesi();
+            Surucu.Bul<Label>(l => l.Text == "Ida Sieben");
+            MenuSatiri(Kelimeler.Baslik_CikisYap);
+        }
+
+        [Fact]
+        public void LogIn_EachBranch_EmptyUnknownWrongPasswordNotActive_AndWithoutStayingLoggedIn()
+        {
+            string eposta = YeniEposta(), pasif = YeniEposta();
+            AktifKullanici(eposta);
+            Uygulama.WS.cmd_KayitOl("Ida Sieben", pasif, "", "geheim1");
+            KontoSekmesi();
+            Surucu.Dokun("Einloggen");
+            Assert.True(Surucu.Uyari(Kelimeler.EMailSifreGiriniz));
+            foreach (var (e, p) in new[] { ("niemand-" + eposta, "geheim1"), (eposta, "falsch") })
+            {
+                Surucu.Temizle();
+                GirisYap(e, p);
+                Assert.True(Surucu.Uyari(Kelimeler.EMailSifreKontrolEt), e + " / " + p);
+                Assert.Equal(0, App.Global_KullaniciId);
+            }
+            Surucu.Temizle();
+            GirisYap(pasif);
+            Assert.True(Surucu.Uyari(Kelimeler.AktivasyonYap));
+            Surucu.Gel<Aktivasyon>();
+            Assert.Equal(pasif, Surucu.Bul<Entry>(x => x.Placeholder == "E-Mail").Text);
+            Assert.Equal(0, App.Global_KullaniciId);
+            Surucu.Dokun("Anmelden");
+            Surucu.Gel<Tab_Konto>();
+
+            GirisYap(eposta, kalsin: false);
+            Surucu.Bul<Label>(l => l.Text == eposta);
+            Assert.NotEqual(0, App.Global_KullaniciId);
+            Assert.Equal("", Pref());
+            Uygulama.YenidenBaslat();
+            Assert.Equal(0, App.Global_KullaniciId);
+        }
+    }
+}
