@@ -160,7 +160,7 @@ namespace RendaRen.Hesap
 						if (Kontrol == "Başarılı")
 						{
 							await DisplayAlert("", Kelimeler.SifreDegistirildi, "OK");
-							App.Current.MainPage = new AnaSayfa();
+							App.Current.MainPage = new NavigationPage(new AnaSayfa()) { BarBackgroundColor = App.Renk_OfficialKirmizi, BarTextColor = Color.White };
 						}
 						else
 						{
