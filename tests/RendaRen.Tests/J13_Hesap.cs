@@ -247,5 +247,72 @@ namespace RendaRen.Tests
             Uygulama.YenidenBaslat();
             Assert.Equal(0, App.Global_KullaniciId);
         }
+
+        // ---- J16 forgotten password -----------------------------------------------------------------------------
+
+        [Fact]
+        public void J16_ForgottenPassword_MailsThePassword_ABadEmailIsRefused()
+        {
+            string eposta = YeniEposta();
+            AktifKullanici(eposta, pass: "vergessen7");
+            KontoSekmesi();
+            Surucu.Dokun("Passwort vergessen");
+            Surucu.Gel<SifremiUnuttum>();
+            Yaz("E-Mail Adresse", "ida.example.org");
+            Surucu.Dokun(Kelimeler.Gonder);
+            Assert.True(Surucu.Uyari(Kelimeler.Kayit_Mail));
+
+            Yaz("E-Mail Adresse", eposta);
+            Surucu.Dokun(Kelimeler.Gonder);
+            Assert.True(Surucu.Uyari(Kelimeler.SifrenizGonderildi));
+            Surucu.Gel<Tab_Konto>();
+            Assert.Contains("Ihr Passwort lautet: vergessen7", Uygulama.Mailler(eposta).Single());
+        }
+
+        // ---- J17 change password --------------------------------------------------------------------------------
+
+        [Fact]
+        public void J17_ChangePassword_StoresTheNewOne()
+        {
+            string eposta = YeniEposta();
+            AktifKullanici(eposta);
+            GirisYap(eposta);
+            MenuSatiri(Kelimeler.Baslik_SifreDegistir);
+            Surucu.Gel<SifreDegistir>();
+            Yaz("Aktuelles Passwort", "geheim1"); Yaz("Neues Passwort", "neu2pass"); Yaz("Neues Passwort wiederholen", "neu2pass");
+            Surucu.Dokun("Ändern");
+            Assert.True(Surucu.Uyari(Kelimeler.SifreDegistirildi));
+            Assert.Equal("neu2pass", Uygulama.Db("SELECT Pass::text FROM tUsers WHERE EPosta = @p0", eposta));
+
+            KontoSekmesi();
+            MenuSatiri(Kelimeler.Baslik_Profilim);
+            Surucu.Gel<Profilim>();
+        }
+
+        [Fact]
+        public void ChangePassword_EmptyFieldsAndMismatch_AreRefused()
+        {
+            string eposta = YeniEposta();
+            AktifKullanici(eposta);
+            GirisYap(eposta);
+            MenuSatiri(Kelimeler.Baslik_SifreDegistir);
+            Surucu.Gel<SifreDegistir>();
+            var adimlar = new (string Alan, string Metin, string Uyari)[]
+            {
+                ("Aktuelles Passwort", " ", Kelimeler.GuncelSifreGir),
+                ("Aktuelles Passwort", "geheim1", Kelimeler.YeniSifreyiYenidenYaz),
+                ("Neues Passwort", "neu2pass", Kelimeler.YeniSifreyiYenidenYaz),
+                ("Neues Passwort wiederholen", "neu3pass", Kelimeler.SifrelerUyusmuyor),
+            };
+            foreach (var a in adimlar)
+            {
+                Surucu.Temizle();
+                Yaz(a.Alan, a.Metin);
+                Surucu.Dokun("Ändern");
+                Assert.True(Surucu.Uyari(a.Uyari), a.Alan + " = " + a.Metin);
+                Assert.True(Uygulama.Bekle(() => Surucu.Bul<Frame>(f => f.GestureRecognizers.Count > 0).IsEnabled));
+            }
+            Assert.Equal("geheim1", Uygulama.Db("SELECT Pass::text FROM tUsers WHERE EPosta = @p0", eposta));
+        }
     }
 }
