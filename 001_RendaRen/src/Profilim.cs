@@ -492,6 +492,8 @@ namespace RendaRen
                         App.Global_Ilce = Ilce;
                         App.Global_Adres = E_Adres.Text;
                         App.Global_PostaKodu = PostaKodu;
+                        App.Global_Lat = SeciliPostaKodu.Lat;
+                        App.Global_Lng = SeciliPostaKodu.Lng;
 
                         Button_Kaydet.IsEnabled = true;
 
