@@ -314,5 +314,139 @@ namespace RendaRen.Tests
             }
             Assert.Equal("geheim1", Uygulama.Db("SELECT Pass::text FROM tUsers WHERE EPosta = @p0", eposta));
         }
+
+        // ---- J18 profile, profile photo; J19 delete the account -------------------------------------------------
+
+        static void ResmeDokun()
+        {
+            var img = Surucu.Bul<FFCircleImage>();
+            Launcher.Invoke(() => img.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(img));
+        }
+
+        static bool ResimKaynagi<T>() => Uygulama.Bekle(() => Launcher.Invoke(() => Surucu.Hepsi<FFCircleImage>().FirstOrDefault()?.Source is T));
+
+        /// <summary>Types into the PLZ box; with sec, picks the suggestion as the control does.</summary>
+        static void PostaKodu(string yazi, bool sec = true)
+        {
+            var ac = Surucu.Bul<Syncfusion.SfAutoComplete.XForms.SfAutoComplete>();
+            Launcher.Invoke(() =>
+            {
+                ac.SelectedItem = null; ac.Text = yazi;
+                if (sec) { var o = ac.Oneriler(yazi).First(); ac.SelectedItem = o; ac.Text = ac.Yazisi(o); }
+            });
+        }
+
+        static string Profil(string eposta) => (string)Uygulama.Db("SELECT concat_ws('|', AdiSoyadi, Tel, Adres, PostaKodu, Ilce, Sehir, Lat, Lng) FROM tUsers WHERE EPosta = @p0", eposta);
+
+        static string ProfilAc()
+        {
+            KontoSekmesi();
+            MenuSatiri(Kelimeler.Baslik_Profilim);
+            Surucu.Gel<Profilim>();
+            return Surucu.Bul<Entry>(x => x.Placeholder == "Name").Text;
+        }
+
+        [Fact]
+        public void J18_EditProfile_SavesTheFields_StoresThePhoto_AndReplacesIt()
+        {
+            string eposta = YeniEposta(), tel = "030" + new Random().Next(10000000, 99999999);
+            AktifKullanici(eposta, "Ida Sieben");
+            GirisYap(eposta);
+            Assert.Equal("Ida Sieben", ProfilAc());
+            Yaz("Name", "Ida Acht"); Yaz("Telefon", tel); Yaz("Adresse", "Hauptstr. 7");
+            PostaKodu("10243");
+            Plugin.Media.MediaImplementation.DateiFragen = soru => System.Threading.Tasks.Task.FromResult(soru == "Galerie" ? Resim(2000, 1000, ImageFormat.Png) : null);
+            Surucu.Cevapla(Kelimeler.GaleridenSec);
+            ResmeDokun();
+            Assert.True(ResimKaynagi<StreamImageSource>());
+            Surucu.Dokun("Speichern");
+
+            Surucu.Gel<Tab_Konto>();
+            Assert.Equal("Ida Acht|" + tel + "|Hauptstr. 7|10243|Friedrichshain|Berlin|52.5126|13.4395", Profil(eposta));
+            Assert.Equal((tel, "10243", "52.5126", "13.4395"), (App.Global_Tel, App.Global_PostaKodu, App.Global_Lat, App.Global_Lng));
+            string eski = (string)Uygulama.Db("SELECT ProfilResmi::text FROM tUsers WHERE EPosta = @p0", eposta);
+            Assert.StartsWith(App.Global_KullaniciId + "_", eski);
+            using (var b = new Bitmap(Depo(eski))) Assert.Equal((1280, 640, ImageFormat.Jpeg.Guid), (b.Width, b.Height, b.RawFormat.Guid));
+            Surucu.Bul<Label>(l => l.Text == "Ida Acht");
+            Assert.Equal(App.StorageAdresProfil + eski + App.StorageAdresSon, Surucu.Bul<ListView>().ItemsSource.Cast<Tab_Konto.ListView_ModelObjectimiz>().First().Icon);
+
+            // the old photo removed, a new one from the camera
+            Assert.Equal("Ida Acht", ProfilAc());
+            Assert.True(ResimKaynagi<UriImageSource>());
+            Surucu.Cevapla(Kelimeler.ResimSil, "Ja");
+            ResmeDokun();
+            Assert.True(ResimKaynagi<FileImageSource>());
+            Plugin.Media.MediaImplementation.DateiFragen = soru => System.Threading.Tasks.Task.FromResult(soru == "Kamera" ? Resim(600, 900, ImageFormat.Jpeg) : null);
+            Surucu.Cevapla(Kelimeler.FotografCek);
+            ResmeDokun();
+            Assert.True(ResimKaynagi<StreamImageSource>());
+            Surucu.Dokun("Speichern");
+
+            Surucu.Gel<Tab_Konto>();
+            string yeni = (string)Uygulama.Db("SELECT ProfilResmi::text FROM tUsers WHERE EPosta = @p0", eposta);
+            Assert.NotEqual(eski, yeni);
+            Assert.False(File.Exists(Depo(eski)));
+            using (var b = new Bitmap(Depo(yeni))) Assert.Equal((853, 1280), (b.Width, b.Height));
+            Plugin.Media.MediaImplementation.DateiFragen = soru => System.Threading.Tasks.Task.FromResult<string>(null);
+        }
+
+        [Fact]
+        public void Profile_RefusesAnEmptyName_ANoOrUnchosenPostcode_AndAPhoneOfAnotherUser()
+        {
+            string eposta = YeniEposta(), baska = YeniEposta(), tel = "030" + new Random().Next(10000000, 99999999);
+            AktifKullanici(eposta, "Ida Sieben");
+            AktifKullanici(baska, "Otto Anders", tel);
+            GirisYap(eposta);
+            ProfilAc();
+            string once = Profil(eposta);
+            var adimlar = new (Action Yap, string Uyari)[]
+            {
+                (() => Yaz("Name", " "), Kelimeler.Kayit_Isim),
+                (() => Yaz("Name", "Ida Acht"), Kelimeler.Seciniz_PLZ),
+                (() => PostaKodu("10243", sec: false), Kelimeler.Seciniz_PLZ),
+                (() => { PostaKodu("10243"); Yaz("Telefon", tel); }, Kelimeler.AyniTelMevcut),
+            };
+            foreach (var a in adimlar)
+            {
+                Surucu.Temizle();
+                a.Yap();
+                Surucu.Dokun("Speichern");
+                Assert.True(Surucu.Uyari(a.Uyari), a.Uyari);
+                Assert.True(Uygulama.Bekle(() => Surucu.Bul<Button>(b => b.Text == "Speichern").IsEnabled));
+            }
+            Assert.IsType<Profilim>(Surucu.Sayfa);
+            Assert.Equal(once, Profil(eposta));
+        }
+
+        [Fact]
+        public void J19_DeleteAccount_RemovesTheUser_AndLogsOut()
+        {
+            string eposta = YeniEposta();
+            AktifKullanici(eposta);
+            GirisYap(eposta);
+            ProfilAc();
+            Surucu.Cevapla("Ja");
+            Surucu.Dokun("Account löschen?");
+            Assert.True(Surucu.Uyari("Account erfolgreich gelöscht!"));
+            Surucu.Gel<Tab_Konto>();
+            Surucu.Bul<Label>(l => l.Text == "Einloggen");
+            Assert.Equal(0, Uygulama.DbSayi("SELECT COUNT(*) FROM tUsers WHERE EPosta = @p0", eposta));
+            Assert.Equal(0, App.Global_KullaniciId);
+            Assert.Equal("", Pref());
+        }
+
+        // ---- DS_Resim: the resize the photos go through ---------------------------------------------------------
+
+        [Fact]
+        public void Resize_KeepsTheAspect_WithTheLongerSideAtTheLimit_AsJpeg()
+        {
+            var resim = DependencyService.Get<DS_ResimResize>();
+            foreach (var (w, h, bicim, sinir, ew, eh) in new[] { (600, 1200, ImageFormat.Png, 300f, 150, 300), (1000, 400, ImageFormat.Jpeg, 250f, 250, 100), (500, 500, ImageFormat.Png, 320f, 320, 320) })
+            {
+                byte[] cikti = resim.ResizeImage(File.ReadAllBytes(Resim(w, h, bicim)), sinir);
+                using (var b = new Bitmap(new MemoryStream(cikti)))
+                    Assert.Equal((ew, eh, ImageFormat.Jpeg.Guid), (b.Width, b.Height, b.RawFormat.Guid));
+            }
+        }
     }
 }
