@@ -40,6 +40,7 @@ namespace RendaRen.Tests
                 Uygulama.Db("DELETE FROM tLogMobil WHERE EPosta = @p0", e);
             }
             Surucu.Temizle();
+            Plugin.Media.MediaImplementation.DateiFragen = soru => System.Threading.Tasks.Task.FromResult<string>(null);
             Uygulama.YenidenBaslat();
         }
 
@@ -54,7 +55,8 @@ namespace RendaRen.Tests
             KontoSekmesi();
             Yaz("E-Mail", eposta);
             Yaz("Passwort", pass);
-            Launcher.Invoke(() => Surucu.Bul<Switch>().IsToggled = kalsin);
+            var beniHatirla = Surucu.Bul<Switch>();
+            Launcher.Invoke(() => beniHatirla.IsToggled = kalsin);
             Surucu.Dokun("Einloggen");
         }
 
@@ -67,7 +69,7 @@ namespace RendaRen.Tests
 
         static string Resim(int w, int h, ImageFormat bicim)
         {
-            string yol = Path.Combine(Uygulama.Klasor, Guid.NewGuid().ToString("N") + (bicim == ImageFormat.Png ? ".png" : ".jpg"));
+            string yol = Path.Combine(Uygulama.Klasor, Guid.NewGuid().ToString("N") + (bicim.Equals(ImageFormat.Png) ? ".png" : ".jpg"));
             Directory.CreateDirectory(Uygulama.Klasor);
             using (var b = new Bitmap(w, h)) { using (var g = Graphics.FromImage(b)) g.Clear(System.Drawing.Color.SteelBlue); b.Save(yol, bicim); }
             return yol;
@@ -212,7 +214,6 @@ namespace RendaRen.Tests
             Assert.Equal(id, App.Global_KullaniciId);
             KontoSekmesi();
             Surucu.Bul<Label>(l => l.Text == "Ida Sieben");
-            MenuSatiri(Kelimeler.Baslik_CikisYap);
         }
 
         [Fact]
@@ -387,7 +388,6 @@ namespace RendaRen.Tests
             Assert.NotEqual(eski, yeni);
             Assert.False(File.Exists(Depo(eski)));
             using (var b = new Bitmap(Depo(yeni))) Assert.Equal((853, 1280), (b.Width, b.Height));
-            Plugin.Media.MediaImplementation.DateiFragen = soru => System.Threading.Tasks.Task.FromResult<string>(null);
         }
 
         [Fact]
