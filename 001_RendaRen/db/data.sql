@@ -3,7 +3,7 @@
 
 INSERT INTO tPostaKodlari (PostaKodu, Ilce, Sehir, Lat, Lng) VALUES
     ('10115', 'Mitte',            'Berlin', '52.5323', '13.3846'),
-    ('10178', 'Mitte',            'Berlin', '52.5234743092278', '13.4122033308763'),
+    ('10178', 'Berlin',           'Berlin', '52.5234743092278', '13.4122033308763'),
     ('10243', 'Friedrichshain',   'Berlin', '52.5126', '13.4395'),
     ('10405', 'Prenzlauer Berg',  'Berlin', '52.5335', '13.4256'),
     ('10585', 'Charlottenburg',   'Berlin', '52.5145', '13.3036'),

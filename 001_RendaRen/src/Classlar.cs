@@ -42,11 +42,11 @@ namespace RendaRen
                 {
                     Sorgu += " AND AracMarka = '" + SqlMetniTemizle(GelenAracMarka) + "' ";
                 }
-                if (!string.IsNullOrEmpty(GelenAracModel) && GelenAracModel != "Alle Modellen")
+                if (!string.IsNullOrEmpty(GelenAracModel) && GelenAracModel != "Alle Modellen" && GelenAracModel != "Alle")
                 {
                     Sorgu += " AND AracModel = '" + SqlMetniTemizle(GelenAracModel) + "' ";
                 }
-                if (!string.IsNullOrEmpty(GelenAracTip) && GelenAracTip != "Alle Typen")
+                if (!string.IsNullOrEmpty(GelenAracTip) && GelenAracTip != "Alle Typen" && GelenAracTip != "Alle")
                 {
                     Sorgu += " AND AracTip = '" + SqlMetniTemizle(GelenAracTip) + "' ";
                 }

@@ -64,31 +64,31 @@ namespace RendaRen
 				if (!string.IsNullOrEmpty(G_Ilan.Resim1))
 				{
 					FFImage Resim1 = new FFImage { Source = App.StorageAdres + G_Ilan.Resim1 + App.StorageAdresSon, Aspect = Aspect.AspectFit };
-					Resim1.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command<object>(Command_Resim), CommandParameter = new object[] { Resim1, 0 } });
+					Resim1.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command<object>(Command_Resim), CommandParameter = new object[] { Resim1, Image_List.Count } });
 					Image_List.Add(Resim1);
 				}
 				if (!string.IsNullOrEmpty(G_Ilan.Resim2))
 				{
 					FFImage Resim2 = new FFImage { Source = App.StorageAdres + G_Ilan.Resim2 + App.StorageAdresSon, Aspect = Aspect.AspectFit };
-					Resim2.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command<object>(Command_Resim), CommandParameter = new object[] { Resim2, 1 } });
+					Resim2.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command<object>(Command_Resim), CommandParameter = new object[] { Resim2, Image_List.Count } });
 					Image_List.Add(Resim2);
 				}
 				if (!string.IsNullOrEmpty(G_Ilan.Resim3))
 				{
 					FFImage Resim3 = new FFImage { Source = App.StorageAdres + G_Ilan.Resim3 + App.StorageAdresSon, Aspect = Aspect.AspectFit };
-					Resim3.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command<object>(Command_Resim), CommandParameter = new object[] { Resim3, 2 } });
+					Resim3.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command<object>(Command_Resim), CommandParameter = new object[] { Resim3, Image_List.Count } });
 					Image_List.Add(Resim3);
 				}
 				if (!string.IsNullOrEmpty(G_Ilan.Resim4))
 				{
 					FFImage Resim4 = new FFImage { Source = App.StorageAdres + G_Ilan.Resim4 + App.StorageAdresSon, Aspect = Aspect.AspectFit };
-					Resim4.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command<object>(Command_Resim), CommandParameter = new object[] { Resim4, 3 } });
+					Resim4.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command<object>(Command_Resim), CommandParameter = new object[] { Resim4, Image_List.Count } });
 					Image_List.Add(Resim4);
 				}
 				if (!string.IsNullOrEmpty(G_Ilan.Resim5))
 				{
 					FFImage Resim5 = new FFImage { Source = App.StorageAdres + G_Ilan.Resim5 + App.StorageAdresSon, Aspect = Aspect.AspectFit };
-					Resim5.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command<object>(Command_Resim), CommandParameter = new object[] { Resim5, 4 } });
+					Resim5.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command<object>(Command_Resim), CommandParameter = new object[] { Resim5, Image_List.Count } });
 					Image_List.Add(Resim5);
 				}
 

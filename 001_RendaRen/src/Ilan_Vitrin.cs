@@ -149,7 +149,7 @@ namespace RendaRen
                 {
                     gelen = gelen.Where(x =>
                                              x.Baslik.ToLower().Contains(Kelimeler[i]) ||
-                                             x.Metin.ToString().Contains(Kelimeler[i]) ||
+                                             x.Metin.ToLower().Contains(Kelimeler[i]) ||
                                              x.Fiyat.ToString().ToLower().Contains(Kelimeler[i]) ||
                                              x.HSN.ToLower().Contains(Kelimeler[i]) ||
                                              x.TSN.ToLower().Contains(Kelimeler[i]) ||

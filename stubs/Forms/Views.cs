@@ -91,6 +91,13 @@ namespace Syncfusion.SfAutoComplete.XForms
             return Convert.ToString(property == null ? item : property.GetValue(item));
         }
 
+        /// <summary>The user picks a suggestion: the box shows its text, then the selection changes.</summary>
+        public void OneriSec(object item)
+        {
+            Text = Yazisi(item);
+            SelectedItem = item;
+        }
+
         /// <summary>The suggestions for what the user has typed, as the control lists them below its box.</summary>
         public List<object> Oneriler(string text)
         {

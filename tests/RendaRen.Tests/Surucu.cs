@@ -52,7 +52,8 @@ namespace RendaRen.Tests
             return Assert(Sayfa as T, "page " + typeof(T).Name + ", but it is " + Sayfa);
         }
 
-        public static void Ac(Page sayfa) => Launcher.OnMainThread(() => Platform.Current.VisiblePage.Navigation.PushAsync(sayfa)).Wait();
+        /// <summary>Opens a page made on the main thread, as the app's own navigation does.</summary>
+        public static void Ac(Func<Page> sayfa) => Launcher.OnMainThread(() => Platform.Current.VisiblePage.Navigation.PushAsync(sayfa())).Wait();
 
         public static void Geri() => Launcher.Invoke(() => Launcher.Activity.OnBackPressed());
 
@@ -86,20 +87,22 @@ namespace RendaRen.Tests
         }
 
         /// <summary>Taps what shows this text: a button, a toolbar item, or a view (or its parent) with a tap gesture.</summary>
-        public static void Dokun(string yazi)
+        public static void Dokun(string yazi) =>
+            Dokun(Bul<Element>(e => e is Button b ? b.Text == yazi : e is Label l ? l.Text == yazi || l.FormattedText?.ToString() == yazi : e is Image i && i.Source is FileImageSource f && f.File == yazi));
+
+        /// <summary>Taps the element: a button, else the nearest view with a tap gesture at it, above it or (first) below it.</summary>
+        public static void Dokun(Element oge) => Launcher.Invoke(() =>
         {
-            var oge = Bul<Element>(e => e is Button b ? b.Text == yazi : e is Label l ? l.Text == yazi || l.FormattedText?.ToString() == yazi : e is Image i && i.Source is FileImageSource f && f.File == yazi);
-            Launcher.Invoke(() =>
-            {
-                if (oge is Button b) { ((IButtonController)b).SendClicked(); return; }
-                for (var x = oge; x != null; x = x.Parent)
-                    if (x is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer t) { t.SendTapped(v); return; }
-                throw new InvalidOperationException("Nothing to tap on \"" + yazi + "\"");
-            });
-        }
+            if (oge is Button b) { ((IButtonController)b).SendClicked(); return; }
+            var adaylar = EnYakin(oge).Concat(Agac(oge)).OfType<View>();
+            var v = adaylar.First(x => x.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
+            v.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(v);
+        });
+
+        static IEnumerable<Element> EnYakin(Element e) { for (var x = e; x != null; x = x.Parent) yield return x; }
 
         public static void Menu(string yazi) => Launcher.Invoke(() =>
-            ((IMenuItemController)Platform.Current.VisiblePages.SelectMany(p => p.ToolbarItems).First(t => t.Text == yazi)).Activate());
+            ((IMenuItemController)Platform.Current.VisiblePages.SelectMany(p => p.ToolbarItems).First(t => t.Text == yazi || t.IconImageSource is FileImageSource f && f.File == yazi)).Activate());
 
         public static void Satir(ListView lv, int i) => Launcher.Invoke(() => lv.NotifyRowTapped(i, lv.TemplatedItems[i]));
 

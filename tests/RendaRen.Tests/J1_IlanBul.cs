@@ -1,0 +1,241 @@
+using System;
+using System.Linq;
+using Android.App;
+using Xamarin.Forms;
+using Xunit;
+
+namespace RendaRen.Tests
+{
+    /// <summary>Finding listings (J1–J9, J12), as a guest in Berlin 10178.</summary>
+    [Collection("Uygulama")]
+    public class J1_IlanBul : IDisposable
+    {
+        // the marker in every listing these tests make
+        const string Isaret = "ZqIlan";
+
+        public J1_IlanBul()
+        {
+            Temizle();
+            Ilan(Isaret + " Bremsscheibe nah", "52.5240", "13.4130", "40", fotolar: new[] { "", "b.jpg" });
+            Ilan(Isaret + " Bremsscheibe mittel", "52.5500", "13.4500", "25", teilenummer: "ZQ-4711", hsn: "0603", tsn: "ZQA");
+            Ilan(Isaret + " Ölfilter fern", "52.6500", "13.6000", "9", marka: "BMW", model: "3er", tip: "320d");
+            Uygulama.YenidenBaslat();
+            Surucu.Temizle();
+        }
+
+        public void Dispose()
+        {
+            Temizle();
+            // the search place and radius live in Tab_Arama's statics: back to the guest's Berlin 10178, 5 km
+            Launcher.Invoke(() => { Tab_Arama.Lat = App.Global_Lat; Tab_Arama.Lng = App.Global_Lng; Tab_Arama.KacMetre = 5000; Tab_Arama.SPK = App.Global_PostaKodu; Tab_Arama.SIlce = App.Global_Ilce; Tab_Arama.SSehir = App.Global_Sehir; });
+        }
+
+        static void Temizle()
+        {
+            Uygulama.Db("DELETE FROM tFavoriIlanlar WHERE IlanId IN (SELECT KayitId FROM tIlanlar WHERE Baslik LIKE @p0)", Isaret + "%");
+            Uygulama.Db("DELETE FROM tIlanlar WHERE Baslik LIKE @p0", Isaret + "%");
+        }
+
+        static int Ilan(string baslik, string lat, string lng, string fiyat, string marka = "Volkswagen", string model = "Golf", string tip = "1.6 TDI",
+            string teilenummer = "", string hsn = "", string tsn = "", string[] fotolar = null)
+        {
+            fotolar = fotolar ?? new[] { "a.jpg" };
+            return Uygulama.DbSayi("INSERT INTO tIlanlar (Baslik, Metin, Fiyat, FiyatVB, AracMarka, AracModel, AracTip, UrunGrup1, UrunGrup2, Teilenummer, HSN, TSN, " +
+                "AdSoyad, Sehir, Ilce, PostaKodu, Tel, TelGozuksunMu, Lat, Lng, Resim1, Resim2, KaydedenId, YayindaMi) VALUES " +
+                "(@p0, 'Sehr guter Zustand', @p1, '', @p2, @p3, @p4, 'Bremsanlage', 'Bremsscheiben', @p5, @p6, @p7, 'Test Verkäufer', 'Berlin', 'Mitte', '10178', '0301234567', 'Evet', @p8, @p9, @p10, @p11, -5, 'Evet') RETURNING KayitId",
+                baslik, fiyat, marka, model, tip, teilenummer, hsn, tsn, lat, lng, fotolar[0], fotolar.Length > 1 ? fotolar[1] : "");
+        }
+
+        static string[] Basliklar(Element kok) =>
+            Surucu.Hepsi<Label>(kok).Select(l => l.Text ?? "").Where(t => t.StartsWith(Isaret)).ToArray();
+
+        [Fact]
+        public void J1_SuchenTab_ShowsTheNearestListingsAsCards_TapOpensTheDetail()
+        {
+            var sekme = Surucu.Gel<Tab_Arama>();
+            Assert.True(Uygulama.Bekle(() => Basliklar(sekme).Length == 3));
+            Assert.Equal(new[] { Isaret + " Bremsscheibe nah", Isaret + " Bremsscheibe mittel", Isaret + " Ölfilter fern" }, Basliklar(sekme));
+            var kart = Surucu.Bul<Tab_Arama.CardimizGalerie>(k => Basliklar(k).Contains(Isaret + " Bremsscheibe mittel"));
+            Assert.Contains("25 €", Surucu.Hepsi<Label>(kart).Select(l => l.Text));
+            Assert.Contains("10178 - Mitte", Surucu.Hepsi<Label>(kart).Select(l => l.Text));
+
+            Surucu.Dokun(kart);
+            Surucu.Gel<Ilan_Detay>();
+            Surucu.Bul<Label>(l => l.Text == Isaret + " Bremsscheibe mittel");
+        }
+
+        static Ilan_Vitrin Vitrin(Func<Ilan_Vitrin> sayfa)
+        {
+            Surucu.Ac(sayfa);
+            return Surucu.Gel<Ilan_Vitrin>();
+        }
+
+        /// <summary>The titles of this test's listings in the list, in order (after the page has loaded).</summary>
+        static string[] Sonuclar(Ilan_Vitrin vitrin)
+        {
+            Uygulama.Bekle(() => Surucu.Hepsi<ListView>(vitrin).Any() || Surucu.Hepsi<Label>(vitrin).Any(l => l.Text == "Inserat nicht gefunden"));
+            var liste = Surucu.Hepsi<ListView>(vitrin).FirstOrDefault();
+            return liste == null ? new string[0] : Basliklar(liste);
+        }
+
+        [Fact]
+        public void J2_SearchByText_FindsMatchesInTheRadius_NearestFirst()
+        {
+            Surucu.Gel<Tab_Arama>();
+            var arama = Surucu.Bul<SearchBar>(b => b == Tab_Arama.SearchBarimiz);
+            Assert.Equal("Suchen in 10178 Berlin (5 Km)", arama.Placeholder);
+            Surucu.Yaz(arama, "bremsscheibe");
+            Launcher.Invoke(() => arama.OnSearchButtonPressed());
+            Assert.Equal(new[] { Isaret + " Bremsscheibe nah", Isaret + " Bremsscheibe mittel" }, Sonuclar(Surucu.Gel<Ilan_Vitrin>()));
+
+            Surucu.Geri();
+            Surucu.Yaz(arama, Isaret + " Ölfilter");
+            Launcher.Invoke(() => arama.OnSearchButtonPressed());
+            Surucu.Gel<Ilan_Vitrin>();
+            Surucu.Bul<Label>(l => l.Text == "Inserat nicht gefunden");
+        }
+
+        [Fact]
+        public void J3_SearchPlaceAndRadius_SetThePlaceholder_TheMapCircle_AndTheNextSearch()
+        {
+            Surucu.Gel<Tab_Arama>();
+            Surucu.Dokun("Beyaz_Konum.png");
+            var detay = Surucu.Gel<Tab_Arama_Detay>();
+            var plz = Surucu.Bul<Syncfusion.SfAutoComplete.XForms.SfAutoComplete>();
+            Launcher.Invoke(() => plz.OneriSec(plz.Oneriler("1024").Single()));
+            for (int i = 0; i < 15; i++) Surucu.Dokun("+");
+            var harita = Surucu.Bul<HaritaDaireli>();
+            Assert.Equal(20000, harita.Circle.Radius);
+            Assert.Equal(52.5126, harita.Circle.Position.Latitude);
+            Surucu.Menu("Fertig");
+            Surucu.Gel<Tab_Arama>();
+            var arama = Surucu.Bul<SearchBar>(b => b == Tab_Arama.SearchBarimiz);
+            Assert.Equal("Suchen in 10243 Friedrichshain (20 Km)", arama.Placeholder);
+
+            Surucu.Yaz(arama, Isaret);
+            Launcher.Invoke(() => arama.OnSearchButtonPressed());
+            Assert.Equal(3, Sonuclar(Surucu.Gel<Ilan_Vitrin>()).Length);
+        }
+
+        [Fact]
+        public void J4_SearchByVehicle_NeedsABrand_ThenListsThatVehiclesListings()
+        {
+            Surucu.Gel<Tab_Arama>();
+            var icerik = Surucu.Bul<Tab_Arama.Icerik1>();
+            Launcher.Invoke(() => Tab_Arama.AracMarka.SelectedIndex = -1);
+            Surucu.Dokun("Suchen");
+            Assert.True(Surucu.Uyari("Bitte Marke wählen"));
+            Surucu.Sec(Tab_Arama.AracMarka, "Volkswagen");
+            Assert.Equal(new[] { Isaret + " Bremsscheibe nah", Isaret + " Bremsscheibe mittel" }, Sonuclar(VitrinAc(icerik)).OrderByDescending(t => t));
+            Surucu.Geri();
+            Surucu.Sec(Tab_Arama.AracMarka, "BMW");
+            Assert.Equal(new[] { Isaret + " Ölfilter fern" }, Sonuclar(VitrinAc(icerik)));
+        }
+
+        static Ilan_Vitrin VitrinAc(View arama)
+        {
+            Surucu.Dokun(arama);
+            return Surucu.Gel<Ilan_Vitrin>();
+        }
+
+        [Fact]
+        public void J5_SearchByPartNumber_NeedsOne_ThenFindsExactMatches()
+        {
+            Surucu.Gel<Tab_Arama>();
+            var icerik = Surucu.Bul<Tab_Arama.Icerik2>();
+            Surucu.Yaz(Tab_Arama.Entry_TeileNummer, "");
+            Surucu.Dokun(icerik);
+            Assert.True(Surucu.Uyari("Bitte eine gültige Artikelnummer eingeben"));
+            Surucu.Yaz(Tab_Arama.Entry_TeileNummer, "ZQ-4711");
+            Assert.Equal(new[] { Isaret + " Bremsscheibe mittel" }, Sonuclar(VitrinAc(icerik)));
+        }
+
+        [Fact]
+        public void J6_SearchByHsnTsn_NeedsBoth_ThenFindsMatches_HelpOpens()
+        {
+            Surucu.Gel<Tab_Arama>();
+            var icerik = Surucu.Bul<Tab_Arama.Icerik3>();
+            Surucu.Yaz(Tab_Arama.Entry_HSN, "");
+            Surucu.Yaz(Tab_Arama.Entry_TSN, "");
+            Surucu.Dokun(icerik);
+            Assert.True(Surucu.Uyari("Bitte eine gültige HSN- Nummer eingeben"));
+            Surucu.Yaz(Tab_Arama.Entry_HSN, "0603");
+            Surucu.Dokun(icerik);
+            Assert.True(Surucu.Uyari("Bitte eine gültige TSN- Nummer eingeben"));
+            Surucu.Yaz(Tab_Arama.Entry_TSN, "zqa");
+            Assert.Equal("ZQA", Tab_Arama.Entry_TSN.Text);
+            Assert.Equal(new[] { Isaret + " Bremsscheibe mittel" }, Sonuclar(VitrinAc(icerik)));
+
+            Surucu.Geri();
+            Surucu.Dokun("Yardim.png");
+            Surucu.Gel<Yardim_HSNTSN>();
+        }
+
+        [Fact]
+        public void J7_ResultsPage_FiltersSortsAndTogglesTheHeart()
+        {
+            var vitrin = Vitrin(() => new Ilan_Vitrin("Volkswagen", "Alle Modellen", "Alle Typen"));
+            Assert.Equal(2, Sonuclar(vitrin).Length);
+            var filtre = Surucu.Bul<SearchBarOzel>();
+            Surucu.Yaz(filtre, "bremsscheibe nah");
+            Assert.Equal(new[] { Isaret + " Bremsscheibe nah" }, Sonuclar(vitrin));
+            Surucu.Yaz(filtre, "zq");
+            Assert.Equal(new[] { Isaret + " Bremsscheibe nah" }, Sonuclar(vitrin));
+            Surucu.Yaz(filtre, "sehr guter zustand");
+            Assert.Equal(2, Sonuclar(vitrin).Length);
+            Surucu.Yaz(filtre, "");
+
+            Surucu.Cevapla("Preis auf");
+            Surucu.Menu("Sirala.png");
+            Assert.True(Uygulama.Bekle(() => Sonuclar(vitrin).SequenceEqual(new[] { Isaret + " Bremsscheibe mittel", Isaret + " Bremsscheibe nah" })));
+
+            int ilan = Uygulama.DbSayi("SELECT KayitId FROM tIlanlar WHERE Baslik = @p0", Isaret + " Bremsscheibe nah");
+            var satir = Surucu.Bul<Ilan_Vitrin.BilgiViewimiz>(b => Basliklar(b).Contains(Isaret + " Bremsscheibe nah"));
+            Surucu.Dokun(Surucu.Hepsi<Image>(satir).Single(i => ((FileImageSource)i.Source).File == "Ilan_FavoriHayir.png"));
+            Assert.True(Uygulama.Bekle(() => Uygulama.DbSayi("SELECT COUNT(*) FROM tFavoriIlanlar WHERE IlanId = @p0 AND KullaniciId = 0", ilan) == 1));
+            Surucu.Dokun(Surucu.Hepsi<Image>(satir).Single(i => ((FileImageSource)i.Source).File == "Ilan_FavoriEvet.png"));
+            Assert.True(Uygulama.Bekle(() => Uygulama.DbSayi("SELECT COUNT(*) FROM tFavoriIlanlar WHERE IlanId = @p0", ilan) == 0));
+        }
+
+        [Fact]
+        public void EachSortOrder_OrdersTheResults()
+        {
+            Uygulama.Db("UPDATE tIlanlar SET Goruntuleme = 7, KayitTarihi = localtimestamp - interval '1 day' WHERE Baslik = @p0", Isaret + " Bremsscheibe mittel");
+            var vitrin = Vitrin(() => new Ilan_Vitrin("Volkswagen"));
+            Assert.Equal(2, Sonuclar(vitrin).Length);
+            string nah = Isaret + " Bremsscheibe nah", mittel = Isaret + " Bremsscheibe mittel";
+            foreach (var (secim, sira) in new[] { ("Preis ab", new[] { nah, mittel }), ("Preis auf", new[] { mittel, nah }),
+                ("Datum ab", new[] { nah, mittel }), ("Datum auf", new[] { mittel, nah }),
+                ("Ansichten ab", new[] { mittel, nah }), ("Ansichten auf", new[] { nah, mittel }) })
+            {
+                Surucu.Cevapla(secim);
+                Surucu.Menu("Sirala.png");
+                Assert.True(Uygulama.Bekle(() => Sonuclar(vitrin).SequenceEqual(sira)), secim);
+            }
+        }
+
+        [Fact]
+        public void SearchFilters_EachNarrows_TheAlleMarkersMeanNone()
+        {
+            string[] Bul(string marka = "", string model = "", string tip = "", string grup1 = "", string grup2 = "", string hsn = "", string tsn = "", string teile = "")
+            {
+                Assert.Equal("Başarılı", Classlar.UrunleriSQLdenDoldur(marka, model, tip, grup1, grup2, hsn, tsn, teile).Result);
+                return Classlar._UrunlerList.Select(u => u.Baslik).Where(b => b.StartsWith(Isaret)).OrderBy(b => b).ToArray();
+            }
+            string nah = Isaret + " Bremsscheibe nah", mittel = Isaret + " Bremsscheibe mittel", fern = Isaret + " Ölfilter fern";
+            Assert.Equal(new[] { mittel, nah, fern }, Bul());
+            Assert.Equal(new[] { mittel, nah, fern }, Bul("ALLE MARKEN", "Alle Modellen", "Alle Typen", "Alle Kategorien", "Alle"));
+            Assert.Equal(new[] { mittel, nah }, Bul("Volkswagen", "Alle", "Alle"));
+            Assert.Equal(new[] { fern }, Bul("BMW", "3er", "320d"));
+            Assert.Empty(Bul("Volkswagen", "Passat"));
+            Assert.Empty(Bul("Volkswagen", "Golf", "2.0 TDI"));
+            Assert.Equal(new[] { mittel, nah, fern }, Bul(grup1: "Bremsanlage", grup2: "Bremsscheiben"));
+            Assert.Empty(Bul(grup1: "Motor"));
+            Assert.Empty(Bul(grup2: "Bremsbeläge"));
+            Assert.Equal(new[] { mittel }, Bul(hsn: "0603"));
+            Assert.Equal(new[] { mittel }, Bul(tsn: "ZQA"));
+            Assert.Equal(new[] { mittel }, Bul(teile: "ZQ-4711"));
+            Assert.Empty(Bul(teile: "ZQ-471"));
+        }
+    }
+}
