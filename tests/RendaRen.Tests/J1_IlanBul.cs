@@ -237,5 +237,72 @@ namespace RendaRen.Tests
             Assert.Equal(new[] { mittel }, Bul(teile: "ZQ-4711"));
             Assert.Empty(Bul(teile: "ZQ-471"));
         }
+
+        static Ilan_Detay Detay(string baslik)
+        {
+            Assert.Equal("Başarılı", Classlar.UrunleriSQLdenDoldur().Result);
+            var ilan = Classlar._UrunlerList.Single(u => u.Baslik == baslik);
+            Surucu.Ac(() => new Ilan_Detay(ilan));
+            var detay = Surucu.Gel<Ilan_Detay>();
+            Surucu.Bul<Ilan_Detay.View_Kontakt>();
+            return detay;
+        }
+
+        [Fact]
+        public void J8_Detail_ShowsTheFields_ThePhoto_TheMap_AndCountsTheView()
+        {
+            string baslik = Isaret + " Bremsscheibe nah";
+            Detay(baslik);
+            var satirlar = Surucu.Hepsi<Label>(Surucu.Bul<ListViewNoScroll>()).Select(l => l.Text).ToList();
+            Assert.Equal(new[] { "Preis", "40 €", "Inserat Datum", DateTime.Today.ToString("dd.MM.yyyy") }, satirlar.Take(4));
+            Assert.Contains("Bremsscheiben", satirlar);
+            Assert.Contains("Sehr guter Zustand", Surucu.Hepsi<Label>().Select(l => l.Text));
+            Assert.True(Uygulama.Bekle(() => Uygulama.DbSayi("SELECT Goruntuleme FROM tIlanlar WHERE Baslik = @p0", baslik) == 1));
+
+            Assert.Equal(52.524, Ilan_Detay.map_Harita.Circle.Position.Latitude);
+            Assert.Equal(2000, Ilan_Detay.map_Harita.Circle.Radius);
+            Launcher.Invoke(() => Surucu.Bul<SegmentedControlumuz.SegmentedControl>().SelectedSegment = 1);
+            Assert.Equal(Xamarin.Forms.Maps.MapType.Hybrid, Ilan_Detay.map_Harita.MapType);
+            Surucu.Dokun("Beyaz_Expand.png");
+            Surucu.Gel<Ilan_Detay_Harita>();
+            Surucu.Geri();
+
+            // the only photo sits in slot 2: full screen opens on it
+            var foto = (FFImage)Surucu.Bul<CarouselView.FormsPlugin.Abstractions.CarouselViewControl>().ItemsSource.Cast<object>().Single();
+            Surucu.Dokun(foto);
+            var karusel = Surucu.Bul<CarouselView.FormsPlugin.Abstractions.CarouselViewControl>(k => k.Parent is Ilan_Detay_Resim);
+            var acilan = (FFImage)karusel.ItemsSource.Cast<object>().ElementAt(karusel.Position);
+            Assert.EndsWith("b.jpg" + App.StorageAdresSon, ((UriImageSource)acilan.Source).Uri.ToString());
+        }
+
+        [Fact]
+        public void J9_ShareAndCall_FromAListing()
+        {
+            string baslik = Isaret + " Bremsscheibe nah";
+            Detay(baslik);
+            var yazilan = new System.IO.StringWriter();
+            var konsol = Console.Out;
+            Console.SetOut(yazilan);
+            try { Surucu.Menu("Share.png"); Uygulama.Bekle(() => yazilan.ToString().Contains("Inserat Nummer")); }
+            finally { Console.SetOut(konsol); }
+            Assert.Contains("Inserat von RendaRen; " + baslik + " Inserat Nummer: ", yazilan.ToString());
+
+            int once = Launcher.StartedIntents.Count;
+            Surucu.Cevapla("Nein");
+            Surucu.Dokun("Anrufen");
+            Assert.True(Surucu.Uyari("Test Verkäufer Anrufen?"));
+            Surucu.Cevapla("Ja");
+            Surucu.Dokun("Anrufen");
+            Assert.True(Uygulama.Bekle(() => Launcher.StartedIntents.Count == once + 1));
+            var niyet = Launcher.StartedIntents.Last();
+            Assert.Equal(Android.Content.Intent.ActionDial, niyet.Action);
+            Assert.Equal("tel:0301234567", niyet.Data.ToString());
+
+            // a hidden phone number gets no call button
+            Uygulama.Db("UPDATE tIlanlar SET TelGozuksunMu = 'Hayır' WHERE Baslik = @p0", baslik);
+            Surucu.Geri();
+            Detay(baslik);
+            Assert.DoesNotContain(Surucu.Hepsi<Button>(), b => b.Text == "Anrufen");
+        }
     }
 }
