@@ -499,7 +499,7 @@ namespace RendaRen
                                     int i4 = 0;
                                     for (int j = 0; j < _Ilk10UrunlerList.Count; j++)
                                     {
-                                        var Baslik = _Ilk10UrunlerList[j].Baslik;
+                                        ModelObject_Urunler SecilenIlan = _Ilk10UrunlerList[j];
 
                                         var StackLayo = new StackLayout { Padding = new Thickness(0), Spacing = 0 };
                                         StackLayo.Children.Add(new Tab_Arama.CardimizGalerie(_Ilk10UrunlerList[j]));
@@ -512,7 +512,6 @@ namespace RendaRen
                                             StackLayo.Opacity = 0.5;
                                             await System.Threading.Tasks.Task.Delay(200);
                                             StackLayo.Opacity = 1;
-                                            ModelObject_Urunler SecilenIlan = _Ilk10UrunlerList.FirstOrDefault(x => x.Baslik == Baslik);
                                             await Application.Current.MainPage.Navigation.PushAsync(new Ilan_Detay(SecilenIlan));
                                         };
 

@@ -304,5 +304,17 @@ namespace RendaRen.Tests
             Detay(baslik);
             Assert.DoesNotContain(Surucu.Hepsi<Button>(), b => b.Text == "Anrufen");
         }
+
+        [Fact]
+        public void J12_AdBanner_FindsNoAd_AndTheFailureIsLogged()
+        {
+            int once = Uygulama.DbSayi("SELECT COUNT(*) FROM tHatalarReklam WHERE HataKodu = 3");
+            var vitrin = Vitrin(() => new Ilan_Vitrin("Volkswagen"));
+            var reklam = Surucu.Bul<AdMobView>();
+            // the platform draws the banner with its registered renderer (Render_Banner)
+            Launcher.Invoke(() => Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(reklam, Launcher.Activity));
+            Assert.True(Uygulama.Bekle(() => Uygulama.DbSayi("SELECT COUNT(*) FROM tHatalarReklam WHERE HataKodu = 3") == once + 1));
+            Assert.Equal("Android", Uygulama.Db("SELECT CihazPlatform::text FROM tHatalarReklam ORDER BY KayitId DESC LIMIT 1"));
+        }
     }
 }
