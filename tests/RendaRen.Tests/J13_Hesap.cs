@@ -137,7 +137,7 @@ namespace RendaRen.Tests
             string eposta = YeniEposta();
             Assert.Equal("Başarılı", Uygulama.WS.cmd_KayitOl("Ida Sieben", eposta, "", "geheim1"));
             KontoSekmesi();
-            Surucu.Ac(new Aktivasyon(eposta));
+            Surucu.Ac(() => new Aktivasyon(eposta));
             Surucu.Dokun("Code erneut senden");
             Assert.True(Surucu.Uyari(Kelimeler.AktivasyonKoduYenidenGonderildi));
             Assert.Equal(2, Uygulama.Mailler(eposta).Length);
@@ -158,7 +158,7 @@ namespace RendaRen.Tests
             Uygulama.WS.cmd_KayitOl("Ida Sieben", eposta, "", "geheim1");
             AktifKullanici(aktif);
             KontoSekmesi();
-            Surucu.Ac(new Aktivasyon(eposta));
+            Surucu.Ac(() => new Aktivasyon(eposta));
             var adimlar = new (string Eposta, string Kod, string Uyari)[]
             {
                 (eposta, null, Kelimeler.EMailAktivasyonKoduGiriniz),
@@ -318,11 +318,7 @@ namespace RendaRen.Tests
 
         // ---- J18 profile, profile photo; J19 delete the account -------------------------------------------------
 
-        static void ResmeDokun()
-        {
-            var img = Surucu.Bul<FFCircleImage>();
-            Launcher.Invoke(() => img.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(img));
-        }
+        static void ResmeDokun() => Surucu.Dokun(Surucu.Bul<FFCircleImage>());
 
         static bool ResimKaynagi<T>() => Uygulama.Bekle(() => Launcher.Invoke(() => Surucu.Hepsi<FFCircleImage>().FirstOrDefault()?.Source is T));
 
@@ -333,7 +329,7 @@ namespace RendaRen.Tests
             Launcher.Invoke(() =>
             {
                 ac.SelectedItem = null; ac.Text = yazi;
-                if (sec) { var o = ac.Oneriler(yazi).First(); ac.SelectedItem = o; ac.Text = ac.Yazisi(o); }
+                if (sec) ac.OneriSec(ac.Oneriler(yazi).First());
             });
         }
 
