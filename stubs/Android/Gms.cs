@@ -52,7 +52,11 @@ namespace Android.Gms.Ads
         public void LoadAd(AdRequest request)
         {
             RequestCount++;
-            MainThread.Post(() => AdListener?.OnAdFailedToLoad(AdRequest.ErrorCodeNoFill));
+            MainThread.Post(() =>
+            {
+                StandIn.Print("AdView: ad request" + (string.IsNullOrEmpty(AdUnitId) ? "" : " (" + AdUnitId + ")") + " -> no ad to serve: OnAdFailedToLoad(" + AdRequest.ErrorCodeNoFill + ", no fill)");
+                AdListener?.OnAdFailedToLoad(AdRequest.ErrorCodeNoFill);
+            });
         }
     }
 }

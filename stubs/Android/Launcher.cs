@@ -30,6 +30,10 @@ namespace Android.App
 
         public Thread Thread { get; }
         public bool IsAlive { get; private set; } = true;
+        /// <summary>Messages run so far, and waiting now (the screen waits for a quiet main thread before it draws).</summary>
+        public long Processed => Interlocked.Read(ref processed);
+        public int Pending => queue.Count;
+        long processed;
 
         /// <summary>The app's main thread; without a launcher (a bare Forms.Init), a queue that nobody runs yet.</summary>
         public static MainThread Main
@@ -66,6 +70,7 @@ namespace Android.App
                     if (quitting) { m.Dropped?.Invoke(Launcher.Stopped()); continue; }
                     try { m.Run(); }
                     catch (Exception e) { Launcher.Crashed(e); Quit(); }
+                    finally { Interlocked.Increment(ref processed); }
                 }
             }
             finally { IsAlive = false; }
@@ -111,18 +116,8 @@ namespace Android.App
             var type = FindLauncherActivity();
             var main = MainThread.Begin(Thread.CurrentThread);
             Crash = null;
-            var reader = new Thread(() =>
-            {
-                string line;
-                while ((line = Console.In.ReadLine()) != null)
-                {
-                    var cmd = line.Trim();
-                    if (cmd == "quit" || cmd == "exit") break;
-                    if (cmd.Length > 0) MainThread.Post(() => StandIn.Print("The screen is not there yet; \"quit\" ends the app."));
-                }
-                MainThread.Post(() => Activity?.Finish());
-            }) { IsBackground = true, Name = "console" };
-            main.Enqueue(() => { Launch(type); MainThread.Post(() => { PrintMainPage(); reader.Start(); }); }, null);
+            // The screen (a text console) takes the dialogs and the console, then prints the page once the start is done.
+            main.Enqueue(() => { Xamarin.Forms.Platform.Android.Screen.Start(); Launch(type); }, null);
             main.Loop();
             return Crash == null ? 0 : 1;
         }
@@ -265,24 +260,6 @@ namespace Android.App
             if (launchers.Count == 1) return launchers[0].Type;
             if (launchers.Count > 1) throw new InvalidOperationException("Several activities are marked MainLauncher = true.");
             throw new InvalidOperationException("No activity marked [Activity(MainLauncher = true)] was found in " + AppDomain.CurrentDomain.BaseDirectory);
-        }
-
-        /// <summary>Until the screen exists: the main page's title and its tabs' titles.</summary>
-        static void PrintMainPage()
-        {
-            var main = Xamarin.Forms.Application.Current?.MainPage;
-            if (main == null) { StandIn.Print("(no main page)"); return; }
-            string Name(Xamarin.Forms.Page p) => p.GetType().Name + (string.IsNullOrEmpty(p.Title) ? "" : " \"" + p.Title + "\"");
-            var chain = new List<Xamarin.Forms.Page>();
-            for (var p = main; p != null; p = (p as Xamarin.Forms.IPageContainer<Xamarin.Forms.Page>)?.CurrentPage)
-            {
-                chain.Add(p);
-                if (p is Xamarin.Forms.TabbedPage) break;
-            }
-            StandIn.Print("Main page: " + string.Join(" > ", chain.Select(Name)));
-            if (chain.Last() is Xamarin.Forms.TabbedPage tabs)
-                StandIn.Print("Tabs: " + string.Join(" | ", tabs.Children.Select((t, i) =>
-                    (t == tabs.CurrentPage ? "*" : "") + (i + 1) + " " + t.Title)));
         }
     }
 }
