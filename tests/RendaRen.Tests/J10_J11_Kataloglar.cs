@@ -80,6 +80,7 @@ namespace RendaRen.Tests
 
         public J10_J11_Kataloglar()
         {
+            Katalog.AnaSayfayaDon();
             // A, B: BMW 3er (320d / 330i) timing belts; C: an Opel oil filter; D: a BMW 5er timing belt.
             foreach (var (ad, marka, model, tip, grup2) in new[] { ("A", "BMW", "3er", "320d", "Zahnriemen"),
                 ("B", "BMW", "3er", "330i", "Zahnriemen"), ("C", "Opel", "Astra", "1.6 CDTI", "Ölfilter"), ("D", "BMW", "5er", "520d", "Zahnriemen") })
@@ -136,35 +137,35 @@ namespace RendaRen.Tests
         public void Shortcuts_AlleMarkenModellenTypenAndAlleDetail_DropThatFilter()
         {
             // category first: "Alle" detail, then ALLE MARKEN / Alle Modellen / Alle Typen lead straight to the listings
-            Surucu.Ac(new TurDetay("Tab_Tur", "Motor"));
+            Surucu.Ac(() => new TurDetay("Tab_Tur", "Motor"));
             Katalog.Satira("Alle");
             Assert.Equal(new[] { "Kategorie", "Motor", "Kategorie Detail", "Alle" }, Katalog.Kart<Arac_Markalar>());
             Katalog.Satira("ALLE MARKEN");
             Assert.Equal(new[] { M + "A", M + "B", M + "C", M + "D" }, Katalog.Ilanlar(M));
-            Surucu.Ac(new Arac_Markalar("Tab_Tur", "Motor", "Zahnriemen"));
+            Surucu.Ac(() => new Arac_Markalar("Tab_Tur", "Motor", "Zahnriemen"));
             Katalog.Satira("ALLE MARKEN");
             Assert.Equal(new[] { M + "A", M + "B", M + "D" }, Katalog.Ilanlar(M));
-            Surucu.Ac(new Arac_Modeller("Tab_Tur", "Opel", "Motor", "Ölfilter"));
+            Surucu.Ac(() => new Arac_Modeller("Tab_Tur", "Opel", "Motor", "Ölfilter"));
             Katalog.Satira("Alle Modellen");
             Assert.Equal(new[] { M + "C" }, Katalog.Ilanlar(M));
-            Surucu.Ac(new Arac_Tipler("Tab_Tur", "BMW", "3er", "Motor", "Alle"));
+            Surucu.Ac(() => new Arac_Tipler("Tab_Tur", "BMW", "3er", "Motor", "Alle"));
             Katalog.Satira("Alle Typen");
             Assert.Equal(new[] { M + "A", M + "B" }, Katalog.Ilanlar(M));
 
             // brand first: the shortcuts lead to the categories, their card leaves out what is "Alle"
-            Surucu.Ac(new Arac_Markalar("Arac_Markalar"));
+            Surucu.Ac(() => new Arac_Markalar("Arac_Markalar"));
             Katalog.Satira("ALLE MARKEN");
             Assert.Equal(new[] { "Marke", "ALLE MARKEN" }, Katalog.Kart<Turler>());
             Katalog.Satira("Motor");
             Katalog.Satira("Zahnriemen");
             Assert.Equal(new[] { M + "A", M + "B", M + "D" }, Katalog.Ilanlar(M));
-            Surucu.Ac(new Arac_Modeller("Arac_Markalar", "BMW"));
+            Surucu.Ac(() => new Arac_Modeller("Arac_Markalar", "BMW"));
             Katalog.Satira("Alle Modellen");
             Assert.Equal(new[] { "Marke", "BMW" }, Katalog.Kart<Turler>());
             Katalog.Satira("Motor");
             Katalog.Satira("Alle");
             Assert.Equal(new[] { M + "A", M + "B", M + "D" }, Katalog.Ilanlar(M));
-            Surucu.Ac(new Arac_Tipler("Arac_Markalar", "BMW", "3er"));
+            Surucu.Ac(() => new Arac_Tipler("Arac_Markalar", "BMW", "3er"));
             Katalog.Satira("Alle Typen");
             Assert.Equal(new[] { "Marke", "BMW", "Modell", "3er" }, Katalog.Kart<Turler>());
             Katalog.Satira("Motor");
@@ -175,13 +176,13 @@ namespace RendaRen.Tests
         [Fact]
         public void EmptyLevels_ListOnlyTheirAlleRow_NoListingsShowsItsText()
         {
-            Surucu.Ac(new TurDetay("Tab_Tur", M));
+            Surucu.Ac(() => new TurDetay("Tab_Tur", M));
             Assert.Equal(new[] { "Alle" }, Katalog.Satirlar<TurDetay>());
-            Surucu.Ac(new Arac_Modeller("Arac_Markalar", M));
+            Surucu.Ac(() => new Arac_Modeller("Arac_Markalar", M));
             Assert.Equal(new[] { "Alle Modellen" }, Katalog.Satirlar<Arac_Modeller>());
-            Surucu.Ac(new Arac_Tipler("Arac_Markalar", "BMW", M));
+            Surucu.Ac(() => new Arac_Tipler("Arac_Markalar", "BMW", M));
             Assert.Equal(new[] { "Alle Typen" }, Katalog.Satirlar<Arac_Tipler>());
-            Surucu.Ac(new Arac_Tipler("Tab_Tur", "BMW", "5er", "Motor", "Zahnriemen"));
+            Surucu.Ac(() => new Arac_Tipler("Tab_Tur", "BMW", "5er", "Motor", "Zahnriemen"));
             Katalog.Satira("530i");
             Assert.Equal(new[] { "Inserat nicht gefunden" }, Katalog.Ilanlar(M));
         }
@@ -189,7 +190,7 @@ namespace RendaRen.Tests
         [Fact]
         public void ListFilters_EveryWordMustMatch_AnyCase_ShortTextKeepsTheList_EmptyRestoresIt()
         {
-            Surucu.Ac(new Arac_Markalar("Arac_Markalar"));
+            Surucu.Ac(() => new Arac_Markalar("Arac_Markalar"));
             Katalog.Ara("MER");
             Assert.Equal(new[] { "Mercedes-Benz" }, Katalog.Satirlar<Arac_Markalar>());
             Katalog.Ara("op");
@@ -197,16 +198,16 @@ namespace RendaRen.Tests
             Katalog.Ara("");
             Assert.Equal(Markalar, Katalog.Satirlar<Arac_Markalar>());
 
-            Surucu.Ac(new Arac_Modeller("Arac_Markalar", "Mercedes-Benz"));
+            Surucu.Ac(() => new Arac_Modeller("Arac_Markalar", "Mercedes-Benz"));
             Katalog.Ara("klasse");
             Assert.Equal(new[] { "C-Klasse", "E-Klasse" }, Katalog.Satirlar<Arac_Modeller>());
-            Surucu.Ac(new Arac_Tipler("Arac_Markalar", "Mercedes-Benz", "C-Klasse"));
+            Surucu.Ac(() => new Arac_Tipler("Arac_Markalar", "Mercedes-Benz", "C-Klasse"));
             Katalog.Ara("d c 2");
             Assert.Equal(new[] { "C 220 d" }, Katalog.Satirlar<Arac_Tipler>());
-            Surucu.Ac(new Turler("Arac_Markalar", "BMW", "3er", "320d"));
+            Surucu.Ac(() => new Turler("Arac_Markalar", "BMW", "3er", "320d"));
             Katalog.Ara("MOT");
             Assert.Equal(new[] { "Motor" }, Katalog.Satirlar<Turler>());
-            Surucu.Ac(new TurDetay("Tab_Tur", "Motor"));
+            Surucu.Ac(() => new TurDetay("Tab_Tur", "Motor"));
             Katalog.Ara("riemen");
             Assert.Equal(new[] { "Zahnriemen" }, Katalog.Satirlar<TurDetay>());
         }

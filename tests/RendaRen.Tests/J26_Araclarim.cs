@@ -17,6 +17,7 @@ namespace RendaRen.Tests
         {
             id = Convert.ToInt32(Uygulama.Db("INSERT INTO tUsers (AdiSoyadi, EPosta, Pass, Durumu, PostaKodu, Ilce, Sehir, Lat, Lng) " +
                 "VALUES ('I6 Fahrer', @p0, 'geheim6', 'Aktif', '10178', 'Mitte', 'Berlin', '52.52', '13.41') RETURNING KayitId", eposta));
+            Katalog.AnaSayfayaDon();
             Katalog.Sekme(3);
             Surucu.Gel<Tab_Konto>();
             var alanlar = Surucu.Hepsi<Entry>();
@@ -126,11 +127,11 @@ namespace RendaRen.Tests
         [Fact]
         public void TurlerStar_ForALoggedInUsersFullVehicle_AddsThenRemovesIt()
         {
-            Surucu.Ac(new Turler("Arac_Markalar", "BMW", "3er", "Alle Typen"));
+            Surucu.Ac(() => new Turler("Arac_Markalar", "BMW", "3er", "Alle Typen"));
             Katalog.Kart<Turler>();
             Assert.Empty(Surucu.Hepsi<Image>().Where(i => i.Source is FileImageSource f && f.File.StartsWith("Fav")));
 
-            Surucu.Ac(new Turler("Arac_Markalar", "Opel", "Astra", "1.6 CDTI"));
+            Surucu.Ac(() => new Turler("Arac_Markalar", "Opel", "Astra", "1.6 CDTI"));
             Katalog.Kart<Turler>();
             Surucu.Dokun("FavHayirSari.png");
             Surucu.Bul<Image>(i => i.Source is FileImageSource f && f.File == "FavEvetSari.png");
