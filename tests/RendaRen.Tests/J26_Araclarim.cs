@@ -17,16 +17,20 @@ namespace RendaRen.Tests
         {
             id = Convert.ToInt32(Uygulama.Db("INSERT INTO tUsers (AdiSoyadi, EPosta, Pass, Durumu, PostaKodu, Ilce, Sehir, Lat, Lng) " +
                 "VALUES ('I6 Fahrer', @p0, 'geheim6', 'Aktif', '10178', 'Mitte', 'Berlin', '52.52', '13.41') RETURNING KayitId", eposta));
-            Katalog.AnaSayfayaDon();
-            Katalog.Sekme(3);
-            Surucu.Gel<Tab_Konto>();
-            var alanlar = Surucu.Hepsi<Entry>();
-            Surucu.Yaz(alanlar[0], eposta);
-            Surucu.Yaz(alanlar[1], "geheim6");
-            Launcher.Invoke(() => Surucu.Bul<Switch>().IsToggled = false);
-            Surucu.Dokun("Einloggen");
-            Surucu.Bul<Label>(l => l.Text == Kelimeler.Baslik_Araclarim);
-            Assert.Equal(id, App.Global_KullaniciId);
+            try
+            {
+                Katalog.AnaSayfayaDon();
+                Katalog.Sekme(3);
+                Surucu.Gel<Tab_Konto>();
+                var alanlar = Surucu.Hepsi<Entry>();
+                Surucu.Yaz(alanlar[0], eposta);
+                Surucu.Yaz(alanlar[1], "geheim6");
+                Launcher.Invoke(() => Surucu.Bul<Switch>().IsToggled = false);
+                Surucu.Dokun("Einloggen");
+                Surucu.Bul<Label>(l => l.Text == Kelimeler.Baslik_Araclarim);
+                Assert.Equal(id, App.Global_KullaniciId);
+            }
+            catch { Dispose(); throw; }
         }
 
         public void Dispose()
