@@ -7,6 +7,7 @@ need=()
 command -v mono >/dev/null || need+=(mono-devel)
 command -v pg_ctlcluster >/dev/null || need+=(postgresql)
 ls /usr/lib/libgdiplus.so* >/dev/null 2>&1 || need+=(libgdiplus)
+command -v curl >/dev/null || need+=(curl)
 if [ ${#need[@]} -gt 0 ]; then
   apt-get update -qq
   DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${need[@]}" >/dev/null
