@@ -234,6 +234,7 @@ namespace RendaRen
             SegmentedControl seg1 = new SegmentedControl { TintColor = App.Renk_OfficialKirmizi, FontSize = 12, Children = { new SegmentedControlOption { Text = "Festpreis" }, new SegmentedControlOption { Text = "VB" } }, SelectedSegment = 0 };
             seg1.ValueChanged += (s, e) =>
             {
+                cbVB.IsToggled = (s as SegmentedControl).SelectedSegment != 0;
                 if ((s as SegmentedControl).SelectedSegment == 0)
                 {
                     lbVB.Text = " Festpreis";
