@@ -7,7 +7,6 @@ namespace RendaRen
     {
         public static async void Ac()
         {
-           await Task.Delay(100);
             DependencyService.Get<DS_LoadingYap>().LoadingAc("Wird geladen...");
             await Task.Delay(100);
         }
