@@ -825,7 +825,7 @@ namespace RendaRen
             string TSN = E_TSN.Text;
             if (string.IsNullOrEmpty(Teil) || string.IsNullOrWhiteSpace(Teil))
             {
-                if (AracMarka.SelectedIndex < 0)
+                if (AracMarka.SelectedIndex < 1)
                 {
                     if (string.IsNullOrEmpty(HSN) || (string.IsNullOrWhiteSpace(HSN) && string.IsNullOrEmpty(TSN) || string.IsNullOrWhiteSpace(TSN)))
                     {

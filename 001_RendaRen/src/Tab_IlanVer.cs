@@ -619,7 +619,7 @@ namespace RendaRen
 
             if (string.IsNullOrEmpty(_Telenumber) || string.IsNullOrWhiteSpace(_Telenumber))
             {
-                if (AracMarka.SelectedIndex < 0)
+                if (AracMarka.SelectedIndex < 1)
                 {
                     if (string.IsNullOrEmpty(_HSN) || string.IsNullOrWhiteSpace(_HSN) && string.IsNullOrEmpty(_TSN) || string.IsNullOrWhiteSpace(_TSN))
                     {
