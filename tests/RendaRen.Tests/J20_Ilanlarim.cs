@@ -104,7 +104,170 @@ namespace RendaRen.Tests
             Assert.Contains("AndHUD: Wird geladen...", konsol);
         }
 
+        [Fact]
+        public void J21_MeineAnzeigen_ListsFiltersOpensAndSharesMyListings()
+        {
+            int a = Ilan("BREMSBELÄGE HINTEN " + isaret), b = Ilan("ZAHNRIEMEN SATZ " + isaret);
+            var liste = MeineAnzeigen();
+            Assert.Equal(new[] { a, b }, Satirlar(liste).OrderBy(x => x));
+
+            Surucu.Yaz(Surucu.Bul<SearchBar>(), "zahnriemen satz");
+            Assert.Equal(new[] { b }, Satirlar(liste));
+            Surucu.Yaz(Surucu.Bul<SearchBar>(), "");
+            Assert.Equal(2, Satirlar(liste).Length);
+
+            Surucu.Satir(liste, Array.IndexOf(Satirlar(liste), a));
+            Surucu.Gel<Ilan_Detay>();
+            Surucu.Geri();
+            Surucu.Gel<Ilanlarim>();
+
+            string konsol = Yakala(() => Dokun(Kart(a), "Ilan_Paylas.png"), k => k.Contains("[Teilen]"));
+            Assert.Contains("[Teilen] BREMSBELÄGE HINTEN " + isaret + ": http://parts-market.example/Detail.aspx?Id=" + a, konsol);
+        }
+
+        [Fact]
+        public void MeineAnzeigen_DeactivateReactivateAndDelete_OnlyAfterJa()
+        {
+            int a = Ilan("ÖLFILTER MANN " + isaret);
+            var liste = MeineAnzeigen();
+            string YayindaMi() => (string)Uygulama.Db("SELECT YayindaMi::text FROM tIlanlar WHERE KayitId = @p0", a);
+
+            Surucu.Cevapla("Nein");
+            Dokun(Kart(a), "Ilan_Aktifle.png");
+            Assert.True(Surucu.Uyari(Kelimeler.IlanDevreDisiBirak));
+            Assert.Equal("Evet", YayindaMi());
+            Surucu.Cevapla("Ja");
+            Dokun(Kart(a), "Ilan_Aktifle.png");
+            Assert.True(Uygulama.Bekle(() => YayindaMi() == "Hayır"));
+            Surucu.Cevapla("Ja");
+            Dokun(Kart(a), "Ilan_Aktifle.png");
+            Assert.True(Surucu.Uyari(Kelimeler.IlanEtkinlestir));
+            Assert.True(Uygulama.Bekle(() => YayindaMi() == "Evet"));
+
+            Surucu.Cevapla("Nein");
+            Dokun(Kart(a), "Ilan_Sil.png");
+            Assert.True(Surucu.Uyari(Kelimeler.IlanSilinsinmi));
+            Assert.Equal(new[] { a }, Satirlar(liste));
+            Surucu.Cevapla("Ja");
+            Dokun(Kart(a), "Ilan_Sil.png");
+            Assert.True(Uygulama.Bekle(() => Satirlar(liste).Length == 0));
+            Assert.Equal(0, Uygulama.DbSayi("SELECT COUNT(*) FROM tIlanlar WHERE KayitId = @p0", a));
+        }
+
+        [Fact]
+        public void J22_InseratAktualisieren_UpdatesTheListing_AndReplacesItsPhoto()
+        {
+            int id = Ilan("SPIEGEL LINKS " + isaret, " VB");
+            string alt = id + "_1_20200101120000000";
+            Directory.CreateDirectory(Depo);
+            File.Copy(Resim(100, 100), Path.Combine(Depo, alt));
+            Uygulama.Db("UPDATE tIlanlar SET Resim1 = @p0 WHERE KayitId = @p1", alt, id);
+            Plugin.Media.MediaImplementation.DateiFragen = soru => Task.FromResult(Resim(1600, 1600));
+            MeineAnzeigen();
+            Dokun(Kart(id), "Ilan_Duzenle.png");
+            Surucu.Gel<Ilan_IlanDuzenle>();
+            var baslik = Surucu.Bul<Entry>(e => e.Placeholder == "Titel *");
+            Assert.Equal("SPIEGEL LINKS " + isaret, baslik.Text);
+            Assert.Equal(1, Surucu.Bul<SegmentedControl>(x => x.Children.Any(c => c.Text == "VB")).SelectedSegment);
+
+            Surucu.Yaz(baslik, "spiegel rechts " + isaret);
+            Surucu.Yaz(Surucu.Bul<Entry>(e => e.Placeholder == "0"), "60");
+            Segment("VB", 0);
+            Surucu.Cevapla(Kelimeler.ResimSil, "Ja");
+            Dokun(Surucu.Bul<Image>(i => i.Source is UriImageSource u && u.Uri.ToString().Contains(alt)));
+            Assert.True(Uygulama.Bekle(() => Surucu.Hepsi<Image>().All(i => !(i.Source is UriImageSource))));
+            Surucu.Cevapla(Kelimeler.GaleridenSec);
+            Surucu.Dokun("FotoSec.png");
+            Assert.True(Uygulama.Bekle(() => Surucu.Hepsi<Image>().Any(i => i.Source is StreamImageSource)));
+            Surucu.Dokun("Inserat aktualisieren");
+            Assert.True(Surucu.Uyari(Kelimeler.IlanKaydedildi));
+
+            string Alan(string ad) => (string)Uygulama.Db("SELECT " + ad + "::text FROM tIlanlar WHERE KayitId = @p0", id);
+            Assert.Equal(new[] { "SPIEGEL RECHTS " + isaret, "60", "" }, new[] { "Baslik", "Fiyat", "FiyatVB" }.Select(Alan));
+            Assert.Matches("^" + id + @"_1_\d{17}$", Alan("Resim1"));
+            Assert.False(File.Exists(Path.Combine(Depo, alt)));
+            using (var b = new Bitmap(Path.Combine(Depo, Alan("Resim1")))) Assert.Equal(new Size(1280, 1280), b.Size);
+        }
+
+        [Fact]
+        public void J28_ASave_ShowsTheLoadingIndicator_AndClosesIt()
+        {
+            int id = Ilan("STOSSSTANGE VORNE " + isaret);
+            MeineAnzeigen();
+            Dokun(Kart(id), "Ilan_Duzenle.png");
+            Surucu.Gel<Ilan_IlanDuzenle>();
+            string konsol = Yakala(() => Surucu.Dokun("Inserat aktualisieren"), k => k.Contains("AndHUD: dismissed"));
+            Assert.Contains("AndHUD: Wird geladen...\nAndHUD: dismissed (Wird geladen...)", konsol);
+            Assert.False(AndroidHUD.AndHUD.Shared.IsShowing);
+        }
+
+        [Fact]
+        public void AnzeigeAufgeben_ChecksItsFieldsInOrder_AndSavesNothingUntilTheyPass()
+        {
+            Surucu.Menu("Neue Anzeige");
+            Surucu.Gel<Tab_IlanVer>();
+            void Pruefe(string uyari)
+            {
+                Surucu.Temizle();
+                Surucu.Dokun("Anzeige aufgeben");
+                Assert.True(Surucu.Uyari(uyari), uyari);
+            }
+            var baslik = Surucu.Bul<Entry>(e => e.Placeholder == "Titel *");
+            Pruefe(Kelimeler.BaslikEnaz10);
+            Surucu.Yaz(baslik, "KURZ");
+            Pruefe(Kelimeler.BaslikEnaz10);
+            Surucu.Yaz(baslik, new string('X', 101));
+            Pruefe(Kelimeler.BaslikEnfazla100);
+            Surucu.Yaz(baslik, "ZÜNDKERZEN SATZ " + isaret);
+            Pruefe(Kelimeler.Seciniz_Fiyat);
+            Surucu.Yaz(Surucu.Bul<Entry>(e => e.Placeholder == "0"), "12");
+            Pruefe(Kelimeler.Seciniz_Kategori);
+            Surucu.Sec(Surucu.Bul<Picker>(p => p.Items.Contains("Motor")), "Motor");
+            Pruefe(Kelimeler.Seciniz_Kategori);
+            Surucu.Sec(Surucu.Bul<Picker>(p => p.Items.Contains("Zündkerzen")), "Zündkerzen");
+            Fahrzeug("", "");   // the popup's HSN/TSN entries keep the last listing's values
+            // no part number, "Kein Marke", no HSN/TSN
+            Pruefe(Kelimeler.Seciniz_TeilMarkeHSNTSNBirini);
+            Fahrzeug("06", "");
+            Pruefe(Kelimeler.Seciniz_TeilMarkeHSNTSNBirini);
+            Surucu.Yaz(Surucu.Bul<Entry>(e => e.Placeholder == "Teilenummer"), "0242236565");
+            Pruefe(Kelimeler.HSNenaz4);
+            Fahrzeug("", "BJ");
+            Pruefe(Kelimeler.TSNenaz3);
+            Fahrzeug("0005", "CEP");
+            Launcher.Invoke(() => Tab_IlanVer.AracModel.SelectedIndex = -1);   // a brand without a model: no user step leaves it so
+            Pruefe(Kelimeler.Seciniz_AracModel);
+            Fahrzeug("", "");
+            Pruefe(Kelimeler.FotografEkleyin);
+            Assert.Equal(0, Uygulama.DbSayi("SELECT COUNT(*) FROM tIlanlar WHERE KaydedenId = @p0", kullanici));
+        }
+
         // ---- helpers of these jobs ----
+
+        /// <summary>A listing of this user, as the post saves one.</summary>
+        int Ilan(string baslik, string vb = "") => Uygulama.DbSayi(
+            "INSERT INTO tIlanlar (Baslik, Metin, Fiyat, FiyatVB, HSN, TSN, AracMarka, AracModel, AracTip, UrunGrup1, UrunGrup2, UrunDurumu, UretimDurumu, " +
+            "Teilenummer, AdSoyad, Sehir, Ilce, PostaKodu, Tel, TelGozuksunMu, Lat, Lng, KaydedenId, YayindaMi) VALUES (@p0, 'Gut erhalten', '25', @p1, '0005', 'CEP', " +
+            "'BMW', '3er', '320d', 'Karosserie', 'Spiegel', 'Gebraucht', 'Original', '', 'Ilan Tester', 'Berlin', 'Mitte', '10178', '0151 8888', 'Evet', " +
+            "'52.5234743092278', '13.4122033308763', @p2, 'Evet') RETURNING KayitId", baslik, vb, kullanici);
+
+        /// <summary>Mein Konto → "Meine Anzeigen"; the page's list once it is filled.</summary>
+        static ListView MeineAnzeigen()
+        {
+            var menu = Surucu.Bul<ListView>(l => l.ItemsSource is System.Collections.IEnumerable e && e.Cast<object>().Any(o => o is Tab_Konto.ListView_ModelObjectimiz m && m.Metin == Kelimeler.Baslik_Ilanlarim));
+            Surucu.Satir(menu, menu.ItemsSource.Cast<Tab_Konto.ListView_ModelObjectimiz>().ToList().FindIndex(m => m.Metin == Kelimeler.Baslik_Ilanlarim));
+            Surucu.Gel<Ilanlarim>();
+            return Surucu.Bul<ListView>();
+        }
+
+        /// <summary>The ids of the listings the list shows.</summary>
+        static int[] Satirlar(ListView liste) => Launcher.Invoke(() => liste.ItemsSource.Cast<ModelObject_Urunler>().Select(u => u.KayitId).ToArray());
+
+        static Ilanlarim.Cardimiz Kart(int id) => Surucu.Bul<Ilanlarim.Cardimiz>(k => ((ModelObject_Urunler)k.BindingContext).KayitId == id);
+
+        static void Dokun(Element kok, string resim) =>
+            Dokun(Surucu.Hepsi<Image>(kok).First(i => (i.Source as FileImageSource)?.File == resim));
+
 
         /// <summary>A picture file of this size.</summary>
         static string Resim(int en, int boy)
