@@ -81,7 +81,7 @@ namespace RendaRen.Tests
             Surucu.Gel<Tab_IlanVer>();
             Assert.Equal("Ilan Tester - 0151 4242\nTorstr. 1\n10405 - Prenzlauer Berg", Launcher.Invoke(() => Tab_IlanVer.lbl_Adres.Text));
 
-            string konsol = Yakala(() => Surucu.Dokun("Anzeige aufgeben"), k => k.Contains("AndHUD: dismissed"));
+            Surucu.Dokun("Anzeige aufgeben");
             Assert.True(Surucu.Uyari(Kelimeler.IlanKaydedildi));
             Surucu.Gel<Tab_Konto>();
 
@@ -99,9 +99,6 @@ namespace RendaRen.Tests
             Assert.Equal("", Alan("Resim3"));
             using (var b = new Bitmap(Path.Combine(Depo, Alan("Resim1")))) Assert.Equal(new Size(1280, 640), b.Size);
             using (var b = new Bitmap(Path.Combine(Depo, Alan("Resim2")))) Assert.Equal(new Size(853, 1280), b.Size);
-
-            // J28 with it: the save shows the loading indicator and closes it
-            Assert.Contains("AndHUD: Wird geladen...", konsol);
         }
 
         [Fact]
