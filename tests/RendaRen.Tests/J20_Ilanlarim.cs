@@ -28,7 +28,7 @@ namespace RendaRen.Tests
         public J20_Ilanlarim()
         {
             kullanici = Uygulama.DbSayi("INSERT INTO tUsers (AdiSoyadi, EPosta, Tel, Pass, Adres, Ilce, PostaKodu, Sehir, Lat, Lng, Durumu) " +
-                "VALUES ('Ilan Tester', @p0, '0151 8888', 'geheim1', 'Torstr. 1', 'Mitte', '10178', 'Berlin', '52.5234743092278', '13.4122033308763', 'Aktif') RETURNING KayitId", eposta);
+                "VALUES ('Ilan Tester', @p0, '0151 8888', 'geheim1', 'Torstr. 1', 'Mitte', '10115', 'Berlin', '52.5323', '13.3846', 'Aktif') RETURNING KayitId", eposta);
             Uygulama.YenidenBaslat();   // a guest on the main page, whatever a test before left
             Launcher.Invoke(() => AnaSayfa.Sayfa.CurrentPage = AnaSayfa.Sayfa.Children[3]);
             Surucu.Yaz(Surucu.Bul<Entry>(e => e.Placeholder == "E-Mail"), eposta);
