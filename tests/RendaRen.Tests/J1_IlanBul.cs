@@ -28,6 +28,7 @@ namespace RendaRen.Tests
             Temizle();
             // the search place and radius live in Tab_Arama's statics: back to the guest's Berlin 10178, 5 km
             Launcher.Invoke(() => { Tab_Arama.Lat = App.Global_Lat; Tab_Arama.Lng = App.Global_Lng; Tab_Arama.KacMetre = 5000; Tab_Arama.SPK = App.Global_PostaKodu; Tab_Arama.SIlce = App.Global_Ilce; Tab_Arama.SSehir = App.Global_Sehir; });
+            Uygulama.YenidenBaslat();
         }
 
         static void Temizle()
