@@ -21,9 +21,15 @@ namespace RendaRen.Tests
                 "SELECT @p0, 'Gebraucht, gut erhalten', '25', 'Motor', 'Anlasser', AdiSoyadi, '10178', 'Mitte', 'Berlin', '52.52', '13.41', KayitId, @p2 FROM tUsers WHERE KayitId = @p1 RETURNING KayitId",
                 baslik, kaydeden, yayindaMi);
 
-        /// <summary>Deletes the users and everything they made or that names them.</summary>
+        /// <summary>Deletes the users and everything they made or that names them; after a failure, a guest on the main page again.</summary>
         public static void Sil(params int[] kullanicilar)
         {
+            if (App.Global_KullaniciId != 0 || Derinlik() > 1)
+            {
+                DependencyService.Get<DS_DosyaIslemleri>().SaveString("Email", "");
+                Uygulama.YenidenBaslat();
+            }
+            Surucu.Temizle();
             Uygulama.Db("DELETE FROM tMesajlar WHERE GondericiId = ANY(@p0) OR AliciId = ANY(@p0)", kullanicilar);
             Uygulama.Db("DELETE FROM tFavoriIlanlar WHERE KullaniciId = ANY(@p0) OR IlanId IN (SELECT KayitId FROM tIlanlar WHERE KaydedenId = ANY(@p0))", kullanicilar);
             Uygulama.Db("DELETE FROM tIlanlar WHERE KaydedenId = ANY(@p0)", kullanicilar);
@@ -52,11 +58,12 @@ namespace RendaRen.Tests
 
         public static void MenuSec(string metin) => Surucu.Satir(MenuListesi(), Array.IndexOf(Menu(), metin));
 
+        static int Derinlik() => Launcher.Invoke(() => Application.Current.MainPage.Navigation.NavigationStack.Count + Application.Current.MainPage.Navigation.ModalStack.Count);
+
         /// <summary>Back until the main page shows.</summary>
         public static void Kok()
         {
-            Func<int> derinlik = () => Launcher.Invoke(() => Application.Current.MainPage.Navigation.NavigationStack.Count + Application.Current.MainPage.Navigation.ModalStack.Count);
-            for (int d = derinlik(); d > 1; d = derinlik()) { Surucu.Geri(); Uygulama.Bekle(() => derinlik() < d); }
+            for (int d = Derinlik(); d > 1; d = Derinlik()) { Surucu.Geri(); Uygulama.Bekle(() => Derinlik() < d); }
         }
 
         /// <summary>Mein Konto, "Abmelden" → Ja: a guest with the log-in form again.</summary>
