@@ -38,9 +38,10 @@ namespace RendaRen.Tests
 
         public static void Sekme(int i) => Launcher.Invoke(() => AnaSayfa.Sayfa.CurrentPage = AnaSayfa.Sayfa.Children[i]);
 
-        /// <summary>Mein Konto tab: e-mail, password, "Einloggen"; waits for the account menu.</summary>
+        /// <summary>From the main page's Mein Konto tab: e-mail, password, "Einloggen"; waits for the account menu.</summary>
         public static void Giris(int kullanici)
         {
+            Kok();
             Sekme(3);
             Surucu.Gel<Tab_Konto>();
             var girdiler = Surucu.Hepsi<CustomEntry>();
@@ -84,9 +85,10 @@ namespace RendaRen.Tests
     [Collection("Uygulama")]
     public class J23_J25_FavorilerMesajlar
     {
-        /// <summary>Suchen tab: the marker in the search bar, search → Ilan_Vitrin, tap the listing with this title.</summary>
+        /// <summary>From the main page's Suchen tab: the marker in the search bar, search → Ilan_Vitrin, tap the listing with this title.</summary>
         static Ilan_Detay IlanAc(string isaret, string baslik)
         {
+            I9Oturum.Kok();
             I9Oturum.Sekme(0);
             var arama = Surucu.Bul<SearchBar>(s => !(s is SearchBarOzel));
             Surucu.Yaz(arama, isaret);
@@ -119,7 +121,7 @@ namespace RendaRen.Tests
                 foreach (var baslik in new[] { anlasser, bremse })
                 {
                     var detay = IlanAc(isaret, baslik);
-                    Launcher.Invoke(() => ((IMenuItemController)detay.ToolbarItems[1]).Activate());
+                    Surucu.Menu("FavHayir.png");
                     Assert.Equal("File: FavEvet.png", Launcher.Invoke(() => detay.ToolbarItems[1].IconImageSource.ToString()));
                     I9Oturum.Kok();
                 }
