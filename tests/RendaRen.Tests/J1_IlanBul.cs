@@ -11,7 +11,7 @@ namespace RendaRen.Tests
     public class J1_IlanBul : IDisposable
     {
         // the marker in every listing these tests make
-        const string Isaret = "ZqIlan";
+        static readonly string Isaret = "Zq" + Guid.NewGuid().ToString("N").Substring(0, 6);
 
         public J1_IlanBul()
         {
