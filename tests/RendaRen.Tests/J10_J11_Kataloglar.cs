@@ -11,8 +11,6 @@ namespace RendaRen.Tests
     {
         public static AnaSayfa Ana => Launcher.Invoke(() => (AnaSayfa)((NavigationPage)Application.Current.MainPage).RootPage);
 
-        public static void Sekme(int i) => Launcher.Invoke(() => Ana.CurrentPage = Ana.Children[i]);
-
         /// <summary>Back to the main page's first tab, no pages or popups left open.</summary>
         public static void AnaSayfayaDon() => Launcher.OnMainThread(async () =>
         {
@@ -97,7 +95,7 @@ namespace RendaRen.Tests
         [Fact]
         public void J10_KategorieTab_GroupDetailBrandModelType_ListsThatVehiclesListings()
         {
-            Katalog.Sekme(1);
+            Surucu.Sekme(1);
             Surucu.Gel<Tab_Tur>();
             Assert.Equal(Gruplar, Surucu.Hepsi<LabelSatirli>().Select(l => l.Text));
             Surucu.Dokun("Motor");
@@ -118,7 +116,7 @@ namespace RendaRen.Tests
         [Fact]
         public void J11_MarkeTab_BrandModelTypeGroupDetail_ListsThatVehiclesListings_GuestGetsNoStar()
         {
-            Katalog.Sekme(2);
+            Surucu.Sekme(2);
             Assert.Equal(Markalar, Katalog.Satirlar<Arac_Markalar>());
             Katalog.Satira("BMW");
             Assert.Equal(new[] { "Marke", "BMW" }, Katalog.Kart<Arac_Modeller>());

@@ -44,21 +44,10 @@ namespace RendaRen.Tests
             Uygulama.YenidenBaslat();
         }
 
-        static void KontoSekmesi() => Launcher.Invoke(() => AnaSayfa.Sayfa.CurrentPage = AnaSayfa.Sayfa.Children[3]);
-
         static void Yaz(string placeholder, string metin) => Surucu.Yaz(Surucu.Bul<Entry>(x => x.Placeholder == placeholder), metin);
 
         static string Pref() => Launcher.Invoke(() => DependencyService.Get<DS_DosyaIslemleri>().GetString("Email"));
 
-        static void GirisYap(string eposta, string pass = "geheim1", bool kalsin = true)
-        {
-            KontoSekmesi();
-            Yaz("E-Mail", eposta);
-            Yaz("Passwort", pass);
-            var beniHatirla = Surucu.Bul<Switch>();
-            Launcher.Invoke(() => beniHatirla.IsToggled = kalsin);
-            Surucu.Dokun("Einloggen");
-        }
 
         /// <summary>Taps a row of the account menu (Tab_Konto's second list).</summary>
         static void MenuSatiri(string metin)
@@ -83,7 +72,7 @@ namespace RendaRen.Tests
         public void J13_Register_StoresAPendingUser_MailsTheCode_AndOpensAktivasyon()
         {
             string eposta = YeniEposta();
-            KontoSekmesi();
+            Surucu.Sekme(3);
             Surucu.Dokun("Neu bei RendaRen? Registrieren");
             Surucu.Gel<KayitOl>();
             Yaz("Name", "Ida Sieben"); Yaz("E-Mail", eposta); Yaz("Passwort", "geheim1"); Yaz("Passwort wiederholen", "geheim1");
@@ -101,7 +90,7 @@ namespace RendaRen.Tests
         {
             string vergeben = YeniEposta();
             AktifKullanici(vergeben);
-            KontoSekmesi();
+            Surucu.Sekme(3);
             Surucu.Dokun("Neu bei RendaRen? Registrieren");
             Surucu.Gel<KayitOl>();
             var adimlar = new (string Alan, string Metin, string Uyari)[]
@@ -136,7 +125,7 @@ namespace RendaRen.Tests
         {
             string eposta = YeniEposta();
             Assert.Equal("Başarılı", Uygulama.WS.cmd_KayitOl("Ida Sieben", eposta, "", "geheim1"));
-            KontoSekmesi();
+            Surucu.Sekme(3);
             Surucu.Ac(() => new Aktivasyon(eposta));
             Surucu.Dokun("Code erneut senden");
             Assert.True(Surucu.Uyari(Kelimeler.AktivasyonKoduYenidenGonderildi));
@@ -147,7 +136,7 @@ namespace RendaRen.Tests
             Assert.True(Surucu.Uyari(Kelimeler.BasariylaAktifEdildi));
             Assert.Equal("Aktif", Uygulama.Db("SELECT Durumu::text FROM tUsers WHERE EPosta = @p0", eposta));
             Surucu.Gel<Tab_Konto>();
-            GirisYap(eposta);
+            Surucu.GirisYap(eposta, "geheim1", true);
             Assert.Equal(eposta, Surucu.Bul<Label>(l => l.Text == eposta).Text);
         }
 
@@ -157,7 +146,7 @@ namespace RendaRen.Tests
             string eposta = YeniEposta(), aktif = YeniEposta();
             Uygulama.WS.cmd_KayitOl("Ida Sieben", eposta, "", "geheim1");
             AktifKullanici(aktif);
-            KontoSekmesi();
+            Surucu.Sekme(3);
             Surucu.Ac(() => new Aktivasyon(eposta));
             var adimlar = new (string Eposta, string Kod, string Uyari)[]
             {
@@ -185,7 +174,7 @@ namespace RendaRen.Tests
         {
             string eposta = YeniEposta();
             int id = AktifKullanici(eposta, "Ida Sieben");
-            GirisYap(eposta);
+            Surucu.GirisYap(eposta, "geheim1", true);
             Surucu.Bul<Label>(l => l.Text == "Ida Sieben");
             Surucu.Bul<Label>(l => l.Text == eposta);
             Assert.Equal(id, App.Global_KullaniciId);
@@ -207,12 +196,12 @@ namespace RendaRen.Tests
         {
             string eposta = YeniEposta();
             int id = AktifKullanici(eposta, "Ida Sieben");
-            GirisYap(eposta, kalsin: true);
+            Surucu.GirisYap(eposta, "geheim1", true);
             Surucu.Bul<Label>(l => l.Text == eposta);
 
             Uygulama.YenidenBaslat();
             Assert.Equal(id, App.Global_KullaniciId);
-            KontoSekmesi();
+            Surucu.Sekme(3);
             Surucu.Bul<Label>(l => l.Text == "Ida Sieben");
         }
 
@@ -222,18 +211,18 @@ namespace RendaRen.Tests
             string eposta = YeniEposta(), pasif = YeniEposta();
             AktifKullanici(eposta);
             Uygulama.WS.cmd_KayitOl("Ida Sieben", pasif, "", "geheim1");
-            KontoSekmesi();
+            Surucu.Sekme(3);
             Surucu.Dokun("Einloggen");
             Assert.True(Surucu.Uyari(Kelimeler.EMailSifreGiriniz));
             foreach (var (e, p) in new[] { ("niemand-" + eposta, "geheim1"), (eposta, "falsch") })
             {
                 Surucu.Temizle();
-                GirisYap(e, p);
+                Surucu.GirisYap(e, p, true);
                 Assert.True(Surucu.Uyari(Kelimeler.EMailSifreKontrolEt), e + " / " + p);
                 Assert.Equal(0, App.Global_KullaniciId);
             }
             Surucu.Temizle();
-            GirisYap(pasif);
+            Surucu.GirisYap(pasif, "geheim1", true);
             Assert.True(Surucu.Uyari(Kelimeler.AktivasyonYap));
             Surucu.Gel<Aktivasyon>();
             Assert.Equal(pasif, Surucu.Bul<Entry>(x => x.Placeholder == "E-Mail").Text);
@@ -241,7 +230,7 @@ namespace RendaRen.Tests
             Surucu.Dokun("Anmelden");
             Surucu.Gel<Tab_Konto>();
 
-            GirisYap(eposta, kalsin: false);
+            Surucu.GirisYap(eposta, "geheim1", false);
             Surucu.Bul<Label>(l => l.Text == eposta);
             Assert.NotEqual(0, App.Global_KullaniciId);
             Assert.Equal("", Pref());
@@ -256,7 +245,7 @@ namespace RendaRen.Tests
         {
             string eposta = YeniEposta();
             AktifKullanici(eposta, pass: "vergessen7");
-            KontoSekmesi();
+            Surucu.Sekme(3);
             Surucu.Dokun("Passwort vergessen");
             Surucu.Gel<SifremiUnuttum>();
             Yaz("E-Mail Adresse", "ida.example.org");
@@ -277,7 +266,7 @@ namespace RendaRen.Tests
         {
             string eposta = YeniEposta();
             AktifKullanici(eposta);
-            GirisYap(eposta);
+            Surucu.GirisYap(eposta, "geheim1", true);
             MenuSatiri(Kelimeler.Baslik_SifreDegistir);
             Surucu.Gel<SifreDegistir>();
             Yaz("Aktuelles Passwort", "geheim1"); Yaz("Neues Passwort", "neu2pass"); Yaz("Neues Passwort wiederholen", "neu2pass");
@@ -285,7 +274,7 @@ namespace RendaRen.Tests
             Assert.True(Surucu.Uyari(Kelimeler.SifreDegistirildi));
             Assert.Equal("neu2pass", Uygulama.Db("SELECT Pass::text FROM tUsers WHERE EPosta = @p0", eposta));
 
-            KontoSekmesi();
+            Surucu.Sekme(3);
             MenuSatiri(Kelimeler.Baslik_Profilim);
             Surucu.Gel<Profilim>();
         }
@@ -295,7 +284,7 @@ namespace RendaRen.Tests
         {
             string eposta = YeniEposta();
             AktifKullanici(eposta);
-            GirisYap(eposta);
+            Surucu.GirisYap(eposta, "geheim1", true);
             MenuSatiri(Kelimeler.Baslik_SifreDegistir);
             Surucu.Gel<SifreDegistir>();
             var adimlar = new (string Alan, string Metin, string Uyari)[]
@@ -337,7 +326,7 @@ namespace RendaRen.Tests
 
         static string ProfilAc()
         {
-            KontoSekmesi();
+            Surucu.Sekme(3);
             MenuSatiri(Kelimeler.Baslik_Profilim);
             Surucu.Gel<Profilim>();
             return Surucu.Bul<Entry>(x => x.Placeholder == "Name").Text;
@@ -348,7 +337,7 @@ namespace RendaRen.Tests
         {
             string eposta = YeniEposta(), tel = "030" + new Random().Next(10000000, 99999999);
             AktifKullanici(eposta, "Ida Sieben");
-            GirisYap(eposta);
+            Surucu.GirisYap(eposta, "geheim1", true);
             Assert.Equal("Ida Sieben", ProfilAc());
             Yaz("Name", "Ida Acht"); Yaz("Telefon", tel); Yaz("Adresse", "Hauptstr. 7");
             PostaKodu("10243");
@@ -392,7 +381,7 @@ namespace RendaRen.Tests
             string eposta = YeniEposta(), baska = YeniEposta(), tel = "030" + new Random().Next(10000000, 99999999);
             AktifKullanici(eposta, "Ida Sieben");
             AktifKullanici(baska, "Otto Anders", tel);
-            GirisYap(eposta);
+            Surucu.GirisYap(eposta, "geheim1", true);
             ProfilAc();
             string once = Profil(eposta);
             var adimlar = new (Action Yap, string Uyari)[]
@@ -419,7 +408,7 @@ namespace RendaRen.Tests
         {
             string eposta = YeniEposta();
             AktifKullanici(eposta);
-            GirisYap(eposta);
+            Surucu.GirisYap(eposta, "geheim1", true);
             ProfilAc();
             Surucu.Cevapla("Ja");
             Surucu.Dokun("Account löschen?");

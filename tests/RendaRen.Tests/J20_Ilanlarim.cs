@@ -30,11 +30,7 @@ namespace RendaRen.Tests
             kullanici = Uygulama.DbSayi("INSERT INTO tUsers (AdiSoyadi, EPosta, Tel, Pass, Adres, Ilce, PostaKodu, Sehir, Lat, Lng, Durumu) " +
                 "VALUES ('Ilan Tester', @p0, '0151 8888', 'geheim1', 'Torstr. 1', 'Mitte', '10115', 'Berlin', '52.5323', '13.3846', 'Aktif') RETURNING KayitId", eposta);
             Uygulama.YenidenBaslat();   // a guest on the main page, whatever a test before left
-            Launcher.Invoke(() => AnaSayfa.Sayfa.CurrentPage = AnaSayfa.Sayfa.Children[3]);
-            Surucu.Yaz(Surucu.Bul<Entry>(e => e.Placeholder == "E-Mail"), eposta);
-            Surucu.Yaz(Surucu.Bul<Entry>(e => e.Placeholder == "Passwort"), "geheim1");
-            Launcher.Invoke(() => Surucu.Bul<Switch>().IsToggled = false);
-            Surucu.Dokun("Einloggen");
+            Surucu.GirisYap(eposta, "geheim1", false);
             Assert.True(Uygulama.Bekle(() => App.Global_KullaniciId == kullanici));
         }
 

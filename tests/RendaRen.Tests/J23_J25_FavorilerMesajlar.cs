@@ -36,18 +36,11 @@ namespace RendaRen.Tests
             Uygulama.Db("DELETE FROM tUsers WHERE KayitId = ANY(@p0)", kullanicilar);
         }
 
-        public static void Sekme(int i) => Launcher.Invoke(() => AnaSayfa.Sayfa.CurrentPage = AnaSayfa.Sayfa.Children[i]);
-
         /// <summary>From the main page's Mein Konto tab: e-mail, password, "Einloggen"; waits for the account menu.</summary>
         public static void Giris(int kullanici)
         {
             Kok();
-            Sekme(3);
-            Surucu.Gel<Tab_Konto>();
-            var girdiler = Surucu.Hepsi<CustomEntry>();
-            Surucu.Yaz(girdiler[0], (string)Uygulama.Db("SELECT EPosta::text FROM tUsers WHERE KayitId = @p0", kullanici));
-            Surucu.Yaz(girdiler[1], "geheim1");
-            Surucu.Dokun("Einloggen");
+            Surucu.GirisYap((string)Uygulama.Db("SELECT EPosta::text FROM tUsers WHERE KayitId = @p0", kullanici), "geheim1", false);
             Assert.True(Uygulama.Bekle(() => App.Global_KullaniciId == kullanici && MenuListesi() != null));
         }
 
@@ -71,7 +64,7 @@ namespace RendaRen.Tests
         public static void Cikis()
         {
             Kok();
-            Sekme(3);
+            Surucu.Sekme(3);
             Surucu.Gel<Tab_Konto>();
             Surucu.Cevapla("Ja");
             MenuSec(Kelimeler.Baslik_CikisYap);
@@ -89,7 +82,7 @@ namespace RendaRen.Tests
         static Ilan_Detay IlanAc(string isaret, string baslik)
         {
             I9Oturum.Kok();
-            I9Oturum.Sekme(0);
+            Surucu.Sekme(0);
             var arama = Surucu.Bul<SearchBar>(s => !(s is SearchBarOzel));
             Surucu.Yaz(arama, isaret);
             Launcher.Invoke(() => ((ISearchBarController)arama).OnSearchButtonPressed());
@@ -127,7 +120,7 @@ namespace RendaRen.Tests
                 }
                 Assert.Equal(2, Uygulama.DbSayi("SELECT COUNT(*) FROM tFavoriIlanlar f JOIN tIlanlar i ON i.KayitId = f.IlanId WHERE f.KullaniciId = @p0 AND i.Baslik IN (@p1, @p2)", anna, anlasser, bremse));
 
-                I9Oturum.Sekme(3);
+                Surucu.Sekme(3);
                 I9Oturum.MenuSec(Kelimeler.Baslik_Favorilerim);
                 Surucu.Gel<Favorilerim>();
                 var lv = Surucu.Bul<ListView>(l => l.ItemsSource != null);

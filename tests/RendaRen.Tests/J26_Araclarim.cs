@@ -20,13 +20,7 @@ namespace RendaRen.Tests
             try
             {
                 Katalog.AnaSayfayaDon();
-                Katalog.Sekme(3);
-                Surucu.Gel<Tab_Konto>();
-                var alanlar = Surucu.Hepsi<Entry>();
-                Surucu.Yaz(alanlar[0], eposta);
-                Surucu.Yaz(alanlar[1], "geheim6");
-                Launcher.Invoke(() => Surucu.Bul<Switch>().IsToggled = false);
-                Surucu.Dokun("Einloggen");
+                Surucu.GirisYap(eposta, "geheim6", false);
                 Surucu.Bul<Label>(l => l.Text == Kelimeler.Baslik_Araclarim);
                 Assert.Equal(id, App.Global_KullaniciId);
             }

@@ -101,6 +101,20 @@ namespace RendaRen.Tests
 
         static IEnumerable<Element> EnYakin(Element e) { for (var x = e; x != null; x = x.Parent) yield return x; }
 
+        /// <summary>Opens the main page's tab i (0 Suchen … 3 Mein Konto).</summary>
+        public static void Sekme(int i) => Launcher.Invoke(() => AnaSayfa.Sayfa.CurrentPage = AnaSayfa.Sayfa.Children[i]);
+
+        /// <summary>Mein Konto's log-in form: e-mail, password, "Eingeloggt bleiben", "Einloggen".</summary>
+        public static void GirisYap(string eposta, string pass, bool kalsin)
+        {
+            Sekme(3);
+            Yaz(Bul<Entry>(x => x.Placeholder == "E-Mail"), eposta);
+            Yaz(Bul<Entry>(x => x.Placeholder == "Passwort"), pass);
+            var beniHatirla = Bul<Switch>();
+            Launcher.Invoke(() => beniHatirla.IsToggled = kalsin);
+            Dokun("Einloggen");
+        }
+
         public static void Menu(string yazi) => Launcher.Invoke(() =>
             ((IMenuItemController)Platform.Current.VisiblePages.SelectMany(p => p.ToolbarItems).First(t => t.Text == yazi || t.IconImageSource is FileImageSource f && f.File == yazi)).Activate());
 
