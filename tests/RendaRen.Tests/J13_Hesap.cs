@@ -46,6 +46,19 @@ namespace RendaRen.Tests
 
         static void Yaz(string placeholder, string metin) => Surucu.Yaz(Surucu.Bul<Entry>(x => x.Placeholder == placeholder), metin);
 
+        /// <summary>Each step types one field and taps the button: its alert shows, and the button is usable again.</summary>
+        static void FormKontrolleri(string buton, (string Alan, string Metin, string Uyari)[] adimlar)
+        {
+            foreach (var a in adimlar)
+            {
+                Surucu.Temizle();
+                Yaz(a.Alan, a.Metin);
+                Surucu.Dokun(buton);
+                Assert.True(Surucu.Uyari(a.Uyari), a.Alan + " = " + a.Metin);
+                Assert.True(Uygulama.Bekle(() => Surucu.Bul<Frame>(f => f.GestureRecognizers.Count > 0).IsEnabled));
+            }
+        }
+
         static string Pref() => Launcher.Invoke(() => DependencyService.Get<DS_DosyaIslemleri>().GetString("Email"));
 
 
@@ -103,14 +116,7 @@ namespace RendaRen.Tests
                 ("Passwort wiederholen", "geheim2", Kelimeler.SifrelerUyusmuyor),
                 ("Passwort wiederholen", "geheim1", Kelimeler.AyniEpostaMevcut),
             };
-            foreach (var a in adimlar)
-            {
-                Surucu.Temizle();
-                Yaz(a.Alan, a.Metin);
-                Surucu.Dokun("Registrieren");
-                Assert.True(Surucu.Uyari(a.Uyari), a.Alan + " = " + a.Metin);
-                Assert.True(Uygulama.Bekle(() => Surucu.Bul<Frame>(f => f.GestureRecognizers.Count > 0).IsEnabled));
-            }
+            FormKontrolleri("Registrieren", adimlar);
             Assert.IsType<KayitOl>(Surucu.Sayfa);
             Assert.Equal(1, Uygulama.DbSayi("SELECT COUNT(*) FROM tUsers WHERE EPosta = @p0", vergeben));
             Assert.Empty(Uygulama.Mailler(vergeben));
@@ -294,14 +300,7 @@ namespace RendaRen.Tests
                 ("Neues Passwort", "neu2pass", Kelimeler.YeniSifreyiYenidenYaz),
                 ("Neues Passwort wiederholen", "neu3pass", Kelimeler.SifrelerUyusmuyor),
             };
-            foreach (var a in adimlar)
-            {
-                Surucu.Temizle();
-                Yaz(a.Alan, a.Metin);
-                Surucu.Dokun("Ändern");
-                Assert.True(Surucu.Uyari(a.Uyari), a.Alan + " = " + a.Metin);
-                Assert.True(Uygulama.Bekle(() => Surucu.Bul<Frame>(f => f.GestureRecognizers.Count > 0).IsEnabled));
-            }
+            FormKontrolleri("Ändern", adimlar);
             Assert.Equal("geheim1", Uygulama.Db("SELECT Pass::text FROM tUsers WHERE EPosta = @p0", eposta));
         }
 
