@@ -549,7 +549,6 @@ namespace Xamarin.Forms.Platform.Android
                     var s = ac.Oneriler(ac.Text);
                     int si = Find(s.Select(ac.Yazisi).ToList());
                     if (si < 0) return "[" + n + "] suggests no " + Q(what) + ".";
-                    ac.Text = ac.Yazisi(s[si]);
                     ac.SelectedItem = s[si];
                     return null;
                 case CarouselViewControl cv:

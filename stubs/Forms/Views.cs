@@ -76,6 +76,7 @@ namespace Syncfusion.SfAutoComplete.XForms
             get => GetValue(SelectedItemProperty);
             set
             {
+                if (value != null) Text = Yazisi(value);
                 SetValue(SelectedItemProperty, value);
                 SelectionChanged?.Invoke(this, new SelectionChangedEventArgs { Value = value });
             }
@@ -89,13 +90,6 @@ namespace Syncfusion.SfAutoComplete.XForms
             if (item == null) return "";
             var property = string.IsNullOrEmpty(DisplayMemberPath) ? null : item.GetType().GetProperty(DisplayMemberPath);
             return Convert.ToString(property == null ? item : property.GetValue(item));
-        }
-
-        /// <summary>The user picks a suggestion: the box shows its text, then the selection changes.</summary>
-        public void OneriSec(object item)
-        {
-            Text = Yazisi(item);
-            SelectedItem = item;
         }
 
         /// <summary>The suggestions for what the user has typed, as the control lists them below its box.</summary>

@@ -317,7 +317,7 @@ namespace RendaRen.Tests
             Launcher.Invoke(() =>
             {
                 ac.SelectedItem = null; ac.Text = yazi;
-                if (sec) ac.OneriSec(ac.Oneriler(yazi).First());
+                if (sec) ac.SelectedItem = ac.Oneriler(yazi).First();
             });
         }
 

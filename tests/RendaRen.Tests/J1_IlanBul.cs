@@ -103,7 +103,7 @@ namespace RendaRen.Tests
             Surucu.Dokun("Beyaz_Konum.png");
             var detay = Surucu.Gel<Tab_Arama_Detay>();
             var plz = Surucu.Bul<Syncfusion.SfAutoComplete.XForms.SfAutoComplete>();
-            Launcher.Invoke(() => plz.OneriSec(plz.Oneriler("1024").Single()));
+            Launcher.Invoke(() => plz.SelectedItem = plz.Oneriler("1024").Single());
             for (int i = 0; i < 15; i++) Surucu.Dokun("+");
             var harita = Surucu.Bul<HaritaDaireli>();
             Assert.Equal(20000, harita.Circle.Radius);

@@ -72,7 +72,9 @@ namespace RendaRen.Tests
             Dokun(Surucu.Hepsi<Image>().Where(i => (i.Source as FileImageSource)?.File == "Beyaz_Duzenle.png").Last());
             Surucu.Gel<Tab_IlanVer_Personlich>();
             var plz = Surucu.Bul<SfAutoComplete>();
-            Launcher.Invoke(() => { var o = (ModelObject_PostaKodlari)plz.Oneriler("10405").Single(); plz.Text = o.PostaKoduTum; plz.SelectedItem = o; });
+            Assert.Equal("10115 - Mitte, Berlin", Launcher.Invoke(() => plz.Text));   // the stored PLZ, shown without an alert
+            Assert.DoesNotContain(Surucu.Diyaloglar, d => d.Page is Tab_IlanVer_Personlich);
+            Launcher.Invoke(() => plz.SelectedItem = plz.Oneriler("10405").Single());
             Surucu.Yaz(Surucu.Bul<Entry>(e => e.Placeholder == "Telefon"), "0151 4242");
             Surucu.Menu("Fertig");
             Surucu.Gel<Tab_IlanVer>();
