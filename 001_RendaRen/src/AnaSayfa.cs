@@ -178,7 +178,9 @@ namespace RendaRen
             }
             catch
             {
-
+                // no half list: the callers' SQLdenDoldur report the failure, and the next visit loads again
+                Classlar._PostaKodlariList.Clear();
+                throw;
             }
 
 

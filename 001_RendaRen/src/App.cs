@@ -173,7 +173,7 @@ namespace RendaRen
 
                             DependencyService.Get<WebServisimiz>().ExecScalar_CmdKontrollu("INSERT INTO tLogMobil " +
                                 "(EPosta, CihazPlatform, IMEI, Token, Versiyon, TelNo, MarkaModel) " +
-                                "VALUES ('" + SqlMetin(EMail) + "', '" + Device.RuntimePlatform + "','" + SqlMetin(IMEIveyaSIM) + "', '" + SqlMetin(Plugin.PushNotification.CrossPushNotification.Current.Token) + "', '" + Versiyon + "', '" + SqlMetin(TlfNo) + "', '" + SqlMetin(MarkaModel) + "'" + ")");
+                                "VALUES (@p0, '" + Device.RuntimePlatform + "','" + SqlMetin(IMEIveyaSIM) + "', '" + SqlMetin(Plugin.PushNotification.CrossPushNotification.Current.Token) + "', '" + Versiyon + "', '" + SqlMetin(TlfNo) + "', '" + SqlMetin(MarkaModel) + "'" + ")", EMail);
                         }
                         catch { }
                     });
@@ -189,7 +189,7 @@ namespace RendaRen
             {
                 Global_Email = GelenEmail;
 
-                string[] KullaniciBilgiler = DependencyService.Get<WebServisimiz>().ExecScalar_CmdstringDizisi("SELECT KayitId, AdiSoyadi, Tel, Adres, Ilce, PostaKodu, Sehir, Lat, Lng, ProfilResmi, OzelYetki FROM tUsers WHERE Durumu = 'Aktif' AND EPosta = '" + SqlMetin(GelenEmail) + "'", "tKullanicilar");
+                string[] KullaniciBilgiler = DependencyService.Get<WebServisimiz>().ExecScalar_CmdstringDizisi("SELECT KayitId, AdiSoyadi, Tel, Adres, Ilce, PostaKodu, Sehir, Lat, Lng, ProfilResmi, OzelYetki FROM tUsers WHERE Durumu = 'Aktif' AND EPosta = @p0", "tKullanicilar", GelenEmail);
 
                 int SayacKullanici = 1;
                 Global_KullaniciId = Convert.ToInt32(KullaniciBilgiler[SayacKullanici]); SayacKullanici++;

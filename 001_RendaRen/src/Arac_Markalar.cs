@@ -119,8 +119,8 @@ namespace RendaRen
             {
                 var VeriTabanindakiler = Classlar._MarkaList_obs.ToList();
 
-                // Terms of one or two characters leave the current list unchanged; e.g. "bm" keeps
-                // the previous results while "bmw" filters.
+                // Terms of one or two characters show the whole list; e.g. "bm" shows every brand
+                // while "bmw" filters.
                 if (Kelime.Length > 2)
                 {
                     var ListArama = Kelime.Split(' ').ToList();
@@ -131,8 +131,8 @@ namespace RendaRen
                         // names containing both words.
                         VeriTabanindakiler = VeriTabanindakiler.Where(x => x.Marka.ToLower().Contains(ListArama[i])).ToList();
                     }
-                    ListView_Markalar.ItemsSource = VeriTabanindakiler;
                 }
+                ListView_Markalar.ItemsSource = VeriTabanindakiler;
             }
         }
         #endregion

@@ -103,9 +103,7 @@ namespace RendaRen
             // Filtering works on a copy, so the shared model list is never changed by a search.
             List<ModelObject_AracMarkalari> Filtrelenen = Classlar._ModelList_obs.ToList();
 
-            // Queries of one or two characters leave the list as it was before the keystroke, so
-            // the previous filter result stays on screen until a third character is typed or the
-            // box is cleared.
+            // Queries of one or two characters show the whole copy; a third character filters.
             if (Aranacak.Length > 2)
             {
                 // Each space-separated word must appear in the model name, so the words narrow the
@@ -121,9 +119,9 @@ namespace RendaRen
                 .Where(x => x.Model.ToLower().Contains(Kelimeler[i]))
                 .ToList();
                 }
-
-                ListView_Modeller.ItemsSource = Filtrelenen;
             }
+
+            ListView_Modeller.ItemsSource = Filtrelenen;
         }
 
         /// <summary>

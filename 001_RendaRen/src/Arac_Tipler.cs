@@ -101,8 +101,8 @@ namespace RendaRen
                 // the box is cleared.
                 List<ModelObject_AracMarkalari> ListeFiltre = Classlar._TipList_obs.ToList();
                    
-                // Queries of one or two characters leave ItemsSource untouched, so the list keeps
-                // showing whatever it showed before; only three or more characters apply a filter.
+                // Queries of one or two characters show the whole snapshot; only three or more
+                // characters apply a filter.
                 if (Aranan.Length > 2)
                 {
                     // Each space-separated word must match, so "golf tdi" keeps only types
@@ -116,9 +116,9 @@ namespace RendaRen
                         // once, so each pass reads the word for that pass.
                         ListeFiltre = ListeFiltre.Where(x => x.Tip.ToLower().Contains(Kelimeler[i])).ToList();
                     }
-
-                    ListView_Tipler.ItemsSource = ListeFiltre;
                 }
+
+                ListView_Tipler.ItemsSource = ListeFiltre;
             }
         }
 

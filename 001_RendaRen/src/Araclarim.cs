@@ -187,12 +187,14 @@ namespace RendaRen
 
                     await Navigation.PopPopupAsync();
 
-                    tcs.SetResult("Tamam");
+                    tcs.TrySetResult("Tamam");
                 }
                 else
                 {
+                    // the popup stays open: saving can be tried again, or cancelled
                     await App.Current.MainPage.DisplayAlert("", Kelimeler.HataOlustu, "OK");
-                    tcs.SetResult("Hata");
+                    btn_Onayla.IsEnabled = true;
+                    tcs.TrySetResult("Hata");
                 }
             };
 
@@ -202,7 +204,7 @@ namespace RendaRen
 
                 await Navigation.PopPopupAsync();
 
-                tcs.SetResult(null);
+                tcs.TrySetResult(null);
             };
 
             tableLayout.Children.Add(Picker_AracMarka, 0, 0);
@@ -290,9 +292,9 @@ namespace RendaRen
                                                 || x.AracModel.ToLower().Contains(Kelimeler[i])
                                                 || x.AracTip.ToLower().Contains(Kelimeler[i])).ToList();
                 }
-
-                ListView_FavoriMarkalar.ItemsSource = DeneList;
             }
+
+            ListView_FavoriMarkalar.ItemsSource = DeneList;
         }
 
 
@@ -413,6 +415,8 @@ namespace RendaRen
 
             if (veriSQL == "Başarılı")
             {
+                // a vehicle deleted from the list leaves a filtered list too
+                Classlar._FavoriAracMarkalarList.CollectionChanged += (s, e) => Filtrele();
                 if (Classlar._FavoriAracMarkalarList.Count > 0)
                 {
                     StackLayout stackLayout = new StackLayout

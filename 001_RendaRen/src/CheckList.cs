@@ -512,12 +512,15 @@ namespace RendaRen
                 };
 
 
-                btn_Kaydet.Clicked += (s, e) =>
+                btn_Kaydet.Clicked += async (s, e) =>
                 {
                     btn_Vazgec.IsEnabled = false;
                     btn_Kaydet.IsEnabled = false;
 
-                    Kaydediliyor(Entry_IsinAdi.Text, Entry_Aciklama.Text, Entry_Platform.SelectedItem.ToString());
+                    await Kaydediliyor(Entry_IsinAdi.Text, Entry_Aciklama.Text, Entry_Platform.SelectedItem.ToString());
+                    // still open when saving failed: try again or cancel
+                    btn_Vazgec.IsEnabled = true;
+                    btn_Kaydet.IsEnabled = true;
                 };
 
                 btn_Vazgec.Clicked += async (s, e) =>
@@ -531,7 +534,7 @@ namespace RendaRen
                 this.Content = cw_StackView;
             }
 
-            async void Kaydediliyor(string IsinAdi, string Aciklama, string Platformumuz)
+            async Task Kaydediliyor(string IsinAdi, string Aciklama, string Platformumuz)
             {
                 try
                 {
@@ -755,12 +758,15 @@ namespace RendaRen
                 };
 
 
-                btn_Kaydet.Clicked += (s, e) =>
+                btn_Kaydet.Clicked += async (s, e) =>
                 {
                     btn_Vazgec.IsEnabled = false;
                     btn_Kaydet.IsEnabled = false;
 
-                    Kaydediliyor(Veri.KayitId, Entry_IsinAdi.Text, Entry_Aciklama.Text, Entry_Platform.SelectedItem.ToString(), Entry_Cevap.Text, Entry_Sonuc.SelectedItem.ToString());
+                    await Kaydediliyor(Veri.KayitId, Entry_IsinAdi.Text, Entry_Aciklama.Text, Entry_Platform.SelectedItem.ToString(), Entry_Cevap.Text, Entry_Sonuc.SelectedItem.ToString());
+                    // still open when saving failed: try again or cancel
+                    btn_Vazgec.IsEnabled = true;
+                    btn_Kaydet.IsEnabled = true;
                 };
 
                 btn_Vazgec.Clicked += async (s, e) =>
@@ -774,7 +780,7 @@ namespace RendaRen
                 this.Content = cw_StackView;
             }
 
-            async void Kaydediliyor(string KayitId, string IsinAdi, string Aciklama, string Platformumuz, string Cevap, string Sonuc)
+            async Task Kaydediliyor(string KayitId, string IsinAdi, string Aciklama, string Platformumuz, string Cevap, string Sonuc)
             {
                 try
                 {

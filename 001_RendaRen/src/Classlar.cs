@@ -482,7 +482,7 @@ namespace RendaRen
 
                                     int s = 0;
                                     int o = 0;
-                                    for (int k = 0; k < _Ilk10UrunlerList.Count / 2; k++)
+                                    for (int k = 0; k < _Ilk10UrunlerList.Count; k++)
                                     {
                                         s++;
                                         if (s == 1) { Tab_Arama.grid2.RowDefinitions.Add(new RowDefinition { Height = 165 }); o++; }
@@ -533,7 +533,16 @@ namespace RendaRen
                                     }
                                 });
                             }
+                        }).ContinueWith(t =>
+                        {
+                            // the task ends once the listings are read (the cards are drawn on the main thread)
+                            if (t.IsFaulted) tcs.SetException(t.Exception.InnerExceptions);
+                            else tcs.SetResult(true);
                         });
+                    }
+                    else
+                    {
+                        tcs.SetResult(false);
                     }
                 
             }

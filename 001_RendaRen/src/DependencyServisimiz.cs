@@ -45,10 +45,11 @@ namespace RendaRen
 
 	public interface WebServisimiz
 	{
-		string ExecScalar_CmdKontrollu(string Kod);
-		int ExecScalar_Cmdint(string cmd);
-		string ExecScalar_Cmdstring(string Kod);
-		string[] ExecScalar_CmdstringDizisi(string Kod, string TabloAdi);
+		// Parametreler: the values of @p0, @p1, ... in the command
+		string ExecScalar_CmdKontrollu(string Kod, params string[] Parametreler);
+		int ExecScalar_Cmdint(string cmd, params string[] Parametreler);
+		string ExecScalar_Cmdstring(string Kod, params string[] Parametreler);
+		string[] ExecScalar_CmdstringDizisi(string Kod, string TabloAdi, params string[] Parametreler);
 
 		string SifreUnuttumMailiGonder(string GelenEmail);
 

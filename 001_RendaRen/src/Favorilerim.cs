@@ -59,8 +59,7 @@ namespace RendaRen
             var ListItems = Classlar._FavoriIlanlarimList.ToList();
 
             // Filtering only starts above two characters; a non-blank query of one or two
-            // characters returns here without touching ItemsSource, so the list keeps whatever it
-            // showed before.
+            // characters shows the whole copy.
             if (filtre.Length > 2)
             {
                 // Splitting on single spaces means doubled spaces yield empty words, and an empty
@@ -90,9 +89,9 @@ namespace RendaRen
                         x.Adres.ToLower().Contains(Kelimeler[i]) ||
                         x.PostaKodu.ToLower().Contains(Kelimeler[i])).ToList();
                 }
-
-                ListView_FavoriIlanlar.ItemsSource = ListItems;
             }
+
+            ListView_FavoriIlanlar.ItemsSource = ListItems;
         }
 
         public async void VitrinDoldur()

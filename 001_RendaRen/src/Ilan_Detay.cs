@@ -12,7 +12,7 @@ namespace RendaRen
 	public class Ilan_Detay : ContentPage
 	{
 
-		public static HaritaDaireli map_Harita = new HaritaDaireli
+		public HaritaDaireli map_Harita = new HaritaDaireli
 		{
 			HeightRequest = 200,
 			Margin = new Thickness(-15, 0, -15, -5),
@@ -166,7 +166,7 @@ namespace RendaRen
 							new View_InseratDetails (Convert.ToString(G_Ilan.Goruntuleme)),
 							ListView_IlanBilgileri,
 							new View_Aciklama(G_Ilan),
-							new View_Kontakt(G_Ilan),
+							new View_Kontakt(G_Ilan, map_Harita),
 							new AdMobView()
 						}
 					}
@@ -402,9 +402,11 @@ namespace RendaRen
 		public class View_Kontakt : ContentView
 		{
 			public static ModelObject_Urunler Gelen_Ilan;
-			public View_Kontakt(ModelObject_Urunler G_Ilan)
+			readonly HaritaDaireli map_Harita;
+			public View_Kontakt(ModelObject_Urunler G_Ilan, HaritaDaireli GelenHarita)
 			{
 				Gelen_Ilan = G_Ilan;
+				map_Harita = GelenHarita;
 				BackgroundColor = App.Renk_SayfaArka;
 				var LblBaslik = new Label { Text = "Kontakt", FontSize = 14, FontAttributes = FontAttributes.Bold, TextColor = App.Renk_OfficialKirmizi, VerticalOptions = LayoutOptions.Center };
 				var Bilgi = new Image { Source = "Ilan_Yer.png", VerticalOptions = LayoutOptions.Center, HorizontalOptions = LayoutOptions.Center, HeightRequest = 15, WidthRequest = 15 };

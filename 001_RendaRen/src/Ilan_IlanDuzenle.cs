@@ -71,6 +71,7 @@ namespace RendaRen
         Frame Frame_Fahrzeug, Frame_Personlich;
 
         ModelObject_Urunler G_SeciliIlan;
+        static Ilan_IlanDuzenle AcikSayfa; //handlerlari ortak pickerlarda olan sayfa
 
         //DUZENLEME KISMI
         public Ilan_IlanDuzenle(ModelObject_Urunler GelenIlan)
@@ -112,6 +113,16 @@ namespace RendaRen
             };
             Ilerle.Clicked += Ilerle_Clicked;
 
+            //pickerlar ve HSN/TSN ortak: onceki sayfanin handlerlari cikarilir
+            if (AcikSayfa != null)
+            {
+                AracMarka.SelectedIndexChanged -= AcikSayfa.AracMarka_SelectedIndexChanged;
+                AracModel.SelectedIndexChanged -= AcikSayfa.AracModel_SelectedIndexChanged;
+                AracTipleri.SelectedIndexChanged -= AcikSayfa.AracTipleri_SelectedIndexChanged;
+                E_HSN.TextChanged -= AcikSayfa.E_HSNTSN_TextChanged;
+                E_TSN.TextChanged -= AcikSayfa.E_HSNTSN_TextChanged;
+            }
+            AcikSayfa = this;
             AracMarka.SelectedIndexChanged += AracMarka_SelectedIndexChanged;
             AracModel.SelectedIndexChanged += AracModel_SelectedIndexChanged;
             AracTipleri.SelectedIndexChanged += AracTipleri_SelectedIndexChanged;
@@ -205,6 +216,7 @@ namespace RendaRen
                     new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) },
                     new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) },
                     new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) },
+                    new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) },
                     new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) }
                 },
                 RowDefinitions =
@@ -216,6 +228,7 @@ namespace RendaRen
             GaleriFoto_Grid.Children.Add(Card_Resim2, 1, 0);
             GaleriFoto_Grid.Children.Add(Card_Resim3, 2, 0);
             GaleriFoto_Grid.Children.Add(Card_Resim4, 3, 0);
+            GaleriFoto_Grid.Children.Add(Card_Resim5, 4, 0);
 
             //RESIMLERI DOLDUR
             if (!string.IsNullOrEmpty(G_SeciliIlan.Resim1))
@@ -429,8 +442,6 @@ namespace RendaRen
 
             index++; gridimiz.Children.Add(Ilerle, 0, index); Grid.SetColumnSpan(Ilerle, 3);
 
-            E_HSN.TextChanged += E_HSNTSN_TextChanged;
-            E_TSN.TextChanged += E_HSNTSN_TextChanged;
             Content = new ScrollView { Content = gridimiz };
             #endregion
 
@@ -479,8 +490,14 @@ namespace RendaRen
                 UretimDurumu.SelectedItem = G_SeciliIlan.UretimDurumu;
             }
 
+            //HSN/TSN handleri ilanin HSN/TSN'si yuklendikten sonra baglanir: yukleme, yuklenmis marka, model ve tipi
+            //sifirlamasin (tip secimi handleri cikarip geri baglamis olabilir)
+            E_HSN.TextChanged -= E_HSNTSN_TextChanged;
+            E_TSN.TextChanged -= E_HSNTSN_TextChanged;
             E_HSN.Text = G_SeciliIlan.HSN;
             E_TSN.Text = G_SeciliIlan.TSN;
+            E_HSN.TextChanged += E_HSNTSN_TextChanged;
+            E_TSN.TextChanged += E_HSNTSN_TextChanged;
 
             //adres etiketini doldur
             string TelMetni = "";
@@ -827,7 +844,7 @@ namespace RendaRen
             {
                 if (AracMarka.SelectedIndex < 1)
                 {
-                    if (string.IsNullOrEmpty(HSN) || (string.IsNullOrWhiteSpace(HSN) && string.IsNullOrEmpty(TSN) || string.IsNullOrWhiteSpace(TSN)))
+                    if ((string.IsNullOrEmpty(HSN) || string.IsNullOrWhiteSpace(HSN)) || (string.IsNullOrEmpty(TSN) || string.IsNullOrWhiteSpace(TSN)))
                     {
                         await DisplayAlert("", Kelimeler.Seciniz_TeilMarkeHSNTSNBirini, "OK");
                         return;
@@ -925,32 +942,33 @@ namespace RendaRen
             int IlanId = G_SeciliIlan.KayitId;
 
             //IDENTITY KONTROLLU DB EXEC
-            if (DependencyService.Get<WebServisimiz>().ExecScalar_CmdKontrollu("UPDATE tIlanlar SET Baslik = '" + SqlMetni(NyIlan.Baslik) +
-            "', Metin = '" + SqlMetni(NyIlan.Metin) +
-            "', Fiyat = '" + SqlMetni(NyIlan.Fiyat) +
-            "', FiyatVB = '" + SqlMetni(NyIlan.FiyatVB) +
-            "', HSN = '" + SqlMetni(NyIlan.HSN) +
-            "', TSN = '" + SqlMetni(NyIlan.TSN) +
-            "', AracMarka = '" + SqlMetni(NyIlan.AracMarka) +
-            "', AracModel = '" + SqlMetni(NyIlan.AracModel) +
-            "', AracTip = '" + SqlMetni(NyIlan.AracTip) +
-            "', UrunGrup1 =  '" + SqlMetni(NyIlan.UrunGrup1) +
-            "', UrunGrup2 = '" + SqlMetni(NyIlan.UrunGrup2) +
-            "', UrunMarka = '" + SqlMetni(NyIlan.UrunMarka) +
-            "', UrunDurumu = '" + SqlMetni(NyIlan.UrunDurumu) +
-            "', UretimDurumu = '" + SqlMetni(NyIlan.UretimDurumu) +
-            "', Teilenummer = '" + SqlMetni(NyIlan.Teilenummer) +
-            "', AdSoyad = '" + SqlMetni(NyIlan.AdSoyad) +
-            "', Sehir = '" + SqlMetni(NyIlan.Sehir) +
-            "', Ilce = '" + SqlMetni(NyIlan.Ilce) +
-            "', Adres = '" + SqlMetni(NyIlan.Adres) +
-            "', PostaKodu = '" + SqlMetni(NyIlan.PostaKodu) +
-            "',  Tel = '" + SqlMetni(NyIlan.Tel) +
-            "',  TelGozuksunMu = '" + SqlMetni(NyIlan.TelGozuksunMu) +
-            "', Lat = '" + SqlMetni(NyIlan.Lat) +
-            "', Lng = '" + SqlMetni(NyIlan.Lng) +
-            "', KaydedenId = '" + NyIlan.KaydedenId +
-            "', KayitTarihi = sysdatetime() WHERE KayitId = '" + IlanId + "'") == "Başarılı")
+            if (DependencyService.Get<WebServisimiz>().ExecScalar_CmdKontrollu("UPDATE tIlanlar SET Baslik = @p0" +
+            ", Metin = @p1" +
+            ", Fiyat = @p2" +
+            ", FiyatVB = @p3" +
+            ", HSN = @p4" +
+            ", TSN = @p5" +
+            ", AracMarka = @p6" +
+            ", AracModel = @p7" +
+            ", AracTip = @p8" +
+            ", UrunGrup1 = @p9" +
+            ", UrunGrup2 = @p10" +
+            ", UrunMarka = @p11" +
+            ", UrunDurumu = @p12" +
+            ", UretimDurumu = @p13" +
+            ", Teilenummer = @p14" +
+            ", AdSoyad = @p15" +
+            ", Sehir = @p16" +
+            ", Ilce = @p17" +
+            ", Adres = @p18" +
+            ", PostaKodu = @p19" +
+            ", Tel = @p20" +
+            ", TelGozuksunMu = @p21" +
+            ", Lat = @p22" +
+            ", Lng = @p23" +
+            ", KaydedenId = '" + NyIlan.KaydedenId +
+            "', KayitTarihi = sysdatetime() WHERE KayitId = '" + IlanId + "'",
+            NyIlan.Baslik, NyIlan.Metin, NyIlan.Fiyat, NyIlan.FiyatVB, NyIlan.HSN, NyIlan.TSN, NyIlan.AracMarka, NyIlan.AracModel, NyIlan.AracTip, NyIlan.UrunGrup1, NyIlan.UrunGrup2, NyIlan.UrunMarka, NyIlan.UrunDurumu, NyIlan.UretimDurumu, NyIlan.Teilenummer, NyIlan.AdSoyad, NyIlan.Sehir, NyIlan.Ilce, NyIlan.Adres, NyIlan.PostaKodu, NyIlan.Tel, NyIlan.TelGozuksunMu, NyIlan.Lat, NyIlan.Lng) == "Başarılı")
             {
                 if (Resim1DegistiMi || Resim2DegistiMi || Resim3DegistiMi || Resim4DegistiMi || Resim5DegistiMi)
                 {
@@ -965,11 +983,6 @@ namespace RendaRen
                     //EGER Resim1 degistiyse devam
                     if (Resim1DegistiMi)
                     {
-                        if (!string.IsNullOrEmpty(G_SeciliIlan.Resim1))
-                        {
-                            DependencyService.Get<DS_DosyaIslemleri>().DeleteFirebase("Ilan", G_SeciliIlan.Resim1);
-                        }
-
                         //eger plus ise byte doluydu null olmadi file source oldu ama resimby degisti yani silinmek istendi. 
                         if (Resim1Byte == null)
                         {
@@ -992,11 +1005,6 @@ namespace RendaRen
                     //EGER Resim2 degistiyse devam
                     if (Resim2DegistiMi)
                     {
-                        if (!string.IsNullOrEmpty(G_SeciliIlan.Resim2))
-                        {
-                            DependencyService.Get<DS_DosyaIslemleri>().DeleteFirebase("Ilan", G_SeciliIlan.Resim2);
-                        }
-
                         //eger plus ise byte doluydu null olmadi file source oldu ama resimby degisti yani silinmek istendi. 
                         if (Resim2Byte == null)
                         {
@@ -1019,11 +1027,6 @@ namespace RendaRen
                     //EGER Resim3 degistiyse devam
                     if (Resim3DegistiMi)
                     {
-                        if (!string.IsNullOrEmpty(G_SeciliIlan.Resim3))
-                        {
-                            DependencyService.Get<DS_DosyaIslemleri>().DeleteFirebase("Ilan", G_SeciliIlan.Resim3);
-                        }
-
                         //eger plus ise byte doluydu null olmadi file source oldu ama resimby degisti yani silinmek istendi. 
                         if (Resim3Byte == null)
                         {
@@ -1046,11 +1049,6 @@ namespace RendaRen
                     //EGER Resim4 degistiyse devam
                     if (Resim4DegistiMi)
                     {
-                        if (!string.IsNullOrEmpty(G_SeciliIlan.Resim4))
-                        {
-                            DependencyService.Get<DS_DosyaIslemleri>().DeleteFirebase("Ilan", G_SeciliIlan.Resim4);
-                        }
-
                         //eger plus ise byte doluydu null olmadi file source oldu ama resimby degisti yani silinmek istendi. 
                         if (Resim4Byte == null)
                         {
@@ -1073,11 +1071,6 @@ namespace RendaRen
                     //EGER Resim5 degistiyse devam
                     if (Resim5DegistiMi)
                     {
-                        if (!string.IsNullOrEmpty(G_SeciliIlan.Resim5))
-                        {
-                            DependencyService.Get<DS_DosyaIslemleri>().DeleteFirebase("Ilan", G_SeciliIlan.Resim5);
-                        }
-
                         //eger plus ise byte doluydu null olmadi file source oldu ama resimby degisti yani silinmek istendi. 
                         if (Resim5Byte == null)
                         {
@@ -1100,6 +1093,27 @@ namespace RendaRen
                     //UPDATE KISMI
                     if (DependencyService.Get<WebServisimiz>().ExecScalar_CmdKontrollu("UPDATE tIlanlar SET Resim1 = '" + SqlMetni(Resim1DosyaAdi) + "', Resim2 = '" + SqlMetni(Resim2DosyaAdi) + "', Resim3 = '" + SqlMetni(Resim3DosyaAdi) + "', Resim4 = '" + SqlMetni(Resim4DosyaAdi) + "', Resim5 = '" + SqlMetni(Resim5DosyaAdi) + "' WHERE KayitId = '" + IlanId + "'") == "Başarılı")
                     {
+                        //eski resimler ancak ilan yenilerini gosterince silinir
+                        if (Resim1DegistiMi && !string.IsNullOrEmpty(G_SeciliIlan.Resim1))
+                        {
+                            DependencyService.Get<DS_DosyaIslemleri>().DeleteFirebase("Ilan", G_SeciliIlan.Resim1);
+                        }
+                        if (Resim2DegistiMi && !string.IsNullOrEmpty(G_SeciliIlan.Resim2))
+                        {
+                            DependencyService.Get<DS_DosyaIslemleri>().DeleteFirebase("Ilan", G_SeciliIlan.Resim2);
+                        }
+                        if (Resim3DegistiMi && !string.IsNullOrEmpty(G_SeciliIlan.Resim3))
+                        {
+                            DependencyService.Get<DS_DosyaIslemleri>().DeleteFirebase("Ilan", G_SeciliIlan.Resim3);
+                        }
+                        if (Resim4DegistiMi && !string.IsNullOrEmpty(G_SeciliIlan.Resim4))
+                        {
+                            DependencyService.Get<DS_DosyaIslemleri>().DeleteFirebase("Ilan", G_SeciliIlan.Resim4);
+                        }
+                        if (Resim5DegistiMi && !string.IsNullOrEmpty(G_SeciliIlan.Resim5))
+                        {
+                            DependencyService.Get<DS_DosyaIslemleri>().DeleteFirebase("Ilan", G_SeciliIlan.Resim5);
+                        }
                         LoadingEkrani.Kapat();
                         await DisplayAlert("", Kelimeler.IlanKaydedildi, "OK");
 
@@ -1435,7 +1449,11 @@ namespace RendaRen
                         await Task.Delay(200);
                         //ANDROID - IOS
                         MemoryStream memoryStream = new MemoryStream();
-                        await file.GetStream().CopyToAsync(memoryStream);
+                        using (file)
+                        using (Stream dosyaAkisi = file.GetStream())
+                        {
+                            await dosyaAkisi.CopyToAsync(memoryStream);
+                        }
                         byte[] ResimByteArrayi = DependencyService.Get<DS_ResimResize>().ResizeImage(memoryStream.ToArray(), 1280);
 
                         //eger secilen 1-2-3-4 - direk olarak o byteyi doldur
@@ -1462,9 +1480,7 @@ namespace RendaRen
 
                         if (ResimByteArrayi != null)
                         {
-                            MemoryStream bytesStream;
-                            bytesStream = new MemoryStream(ResimByteArrayi);
-                            Img_Resim.Source = ImageSource.FromStream(() => bytesStream);
+                            Img_Resim.Source = ImageSource.FromStream(() => new MemoryStream(ResimByteArrayi));
 
                             // Resim secildi, Resimdegisti = true
                             if (SecilenResim == 1)
@@ -1522,7 +1538,11 @@ namespace RendaRen
                     {
                         await Task.Delay(200);
                         MemoryStream memoryStream = new MemoryStream();
-                        await file.GetStream().CopyToAsync(memoryStream);
+                        using (file)
+                        using (Stream dosyaAkisi = file.GetStream())
+                        {
+                            await dosyaAkisi.CopyToAsync(memoryStream);
+                        }
                         byte[] ResimByteArrayi = DependencyService.Get<DS_ResimResize>().ResizeImage(memoryStream.ToArray(), 1280);
 
                         //eger secilen 1-2-3-4 - direk olarak o byteyi doldur
@@ -1549,9 +1569,7 @@ namespace RendaRen
 
                         if (ResimByteArrayi != null)
                         {
-                            MemoryStream bytesStream;
-                            bytesStream = new MemoryStream(ResimByteArrayi);
-                            Img_Resim.Source = ImageSource.FromStream(() => bytesStream);
+                            Img_Resim.Source = ImageSource.FromStream(() => new MemoryStream(ResimByteArrayi));
 
                             // Resim secildi, Resimdegisti = true
                             if (SecilenResim == 1)

@@ -68,7 +68,7 @@ namespace RendaRen
 
 			DateTime simdikitarih = DateTime.Now;
 
-			int EklenenMesajId = DependencyService.Get<WebServisimiz>().ExecScalar_Cmdint("INSERT INTO tMesajlar (IlanId, GondericiId, AliciId, Mesaj, TarihSaat) output inserted.MesajId VALUES ('" + G_IlanId + "', '" + App.Global_KullaniciId + "', '" + G_AliciId + "', '" + Mesaj.Replace("'", "''") + "', '" + String.Format("{0:yyyy-MM-dd HH:mm:ss.fff}", simdikitarih) + "')");
+			int EklenenMesajId = DependencyService.Get<WebServisimiz>().ExecScalar_Cmdint("INSERT INTO tMesajlar (IlanId, GondericiId, AliciId, Mesaj, TarihSaat) output inserted.MesajId VALUES ('" + G_IlanId + "', '" + App.Global_KullaniciId + "', '" + G_AliciId + "', @p0, '" + String.Format("{0:yyyy-MM-dd HH:mm:ss.fff}", simdikitarih) + "')", Mesaj);
 
 			if (EklenenMesajId != 0)
 			{
@@ -77,6 +77,7 @@ namespace RendaRen
 			}
 			else
 			{
+				Entry_Mesaj.Text = Mesaj;
 				await DisplayAlert("", Kelimeler.HataOlustu, "OK");
 			}
 		}

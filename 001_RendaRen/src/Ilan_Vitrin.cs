@@ -77,39 +77,42 @@ namespace RendaRen
                 "Datum ab","Datum auf",
                 "Ansichten ab", "Ansichten auf");
 
+            // the order applies to the list as the filter leaves it
+            var Liste = (IEnumerable<ModelObject_Urunler>)ListView_Urunler.ItemsSource ?? Classlar._UrunlerList;
+
             if (action == "Standard")
             {
-                ListView_Urunler.ItemsSource = Classlar._UrunlerList;
+                Filtrele();
             }
 
             else if (action == "Preis ab")
             {
-                ListView_Urunler.ItemsSource = Classlar._UrunlerList.OrderByDescending(x => Convert.ToDecimal(x.Fiyat));
+                ListView_Urunler.ItemsSource = Liste.OrderByDescending(x => Convert.ToDecimal(x.Fiyat));
             }
 
             else if (action == "Preis auf")
             {
-                ListView_Urunler.ItemsSource = Classlar._UrunlerList.OrderBy(x => Convert.ToDecimal(x.Fiyat));
+                ListView_Urunler.ItemsSource = Liste.OrderBy(x => Convert.ToDecimal(x.Fiyat));
             }
 
             else if (action == "Datum ab")
             {
-                ListView_Urunler.ItemsSource = Classlar._UrunlerList.OrderByDescending(x => x.KayitTarihi);
+                ListView_Urunler.ItemsSource = Liste.OrderByDescending(x => x.KayitTarihi);
             }
 
             else if (action == "Datum auf")
             {
-                ListView_Urunler.ItemsSource = Classlar._UrunlerList.OrderBy(x => x.KayitTarihi);
+                ListView_Urunler.ItemsSource = Liste.OrderBy(x => x.KayitTarihi);
             }
 
             else if (action == "Ansichten ab")
             {
-                ListView_Urunler.ItemsSource = Classlar._UrunlerList.OrderByDescending(x => x.Goruntuleme);
+                ListView_Urunler.ItemsSource = Liste.OrderByDescending(x => x.Goruntuleme);
             }
 
             else if (action == "Ansichten auf")
             {
-                ListView_Urunler.ItemsSource = Classlar._UrunlerList.OrderBy(x => x.Goruntuleme);
+                ListView_Urunler.ItemsSource = Liste.OrderBy(x => x.Goruntuleme);
             }
         }
 
@@ -169,8 +172,8 @@ namespace RendaRen
                                              x.PostaKodu.ToLower().Contains(Kelimeler[i])
                                         ).ToList();
                 }
-                ListView_Urunler.ItemsSource = gelen;
             }
+            ListView_Urunler.ItemsSource = gelen;
         }
 
         public async void VitrinDoldur()

@@ -101,9 +101,9 @@ namespace RendaRen
 
                         ).ToList<ModelObject_Urunler>();
                     }
-
-                    ListView_Ilanlarim.ItemsSource = FList;
                 }
+
+                ListView_Ilanlarim.ItemsSource = FList;
             }
         }
 
@@ -249,9 +249,16 @@ namespace RendaRen
                 var CevapVer = await Application.Current.MainPage.DisplayAlert("", Kelimeler.IlanSilinsinmi, "Ja", "Nein");
                 if (CevapVer)
                 {
-                    DependencyService.Get<WebServisimiz>().ExecScalar_CmdKontrollu("DELETE FROM tIlanlar WHERE KayitId = '" + Veri.KayitId + "'");
-                    var G = Classlar._IlanlarimList.Where(x => x.KayitId == Veri.KayitId).FirstOrDefault();
-                    Classlar._IlanlarimList.Remove(G);
+                    string Sonuc = DependencyService.Get<WebServisimiz>().ExecScalar_CmdKontrollu("DELETE FROM tIlanlar WHERE KayitId = '" + Veri.KayitId + "'");
+                    if (Sonuc == "Başarılı")
+                    {
+                        var G = Classlar._IlanlarimList.Where(x => x.KayitId == Veri.KayitId).FirstOrDefault();
+                        Classlar._IlanlarimList.Remove(G);
+                    }
+                    else
+                    {
+                        await Application.Current.MainPage.DisplayAlert("", Kelimeler.HataOlustu, "OK");
+                    }
                 }
             }
 

@@ -71,8 +71,7 @@ namespace RendaRen
             {
                 var FilteredData1 = Classlar._IlanMesajlariList.ToList();
 
-                // With one or two characters typed, ItemsSource is left as it was, so the list
-                // keeps showing the previous result until a third character is entered.
+                // With one or two characters typed the whole list shows; a third character filters.
                 if (Txt_Aranan.Length > 2)
                 {
                     var Kelimeler = Txt_Aranan.Split(' ').ToList();
@@ -85,8 +84,8 @@ namespace RendaRen
                             x.Baslik.ToLower().Contains(Kelimeler[i])
                             || x.KarsiKisiAdiSoyadi.ToString().ToLower().Contains(Kelimeler[i])).ToList();
                     }
-                    ListView_Mesajlar.ItemsSource = FilteredData1;
                 }
+                ListView_Mesajlar.ItemsSource = FilteredData1;
             }
 
         }

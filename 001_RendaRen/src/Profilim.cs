@@ -132,7 +132,7 @@ namespace RendaRen
             {
                 ModelObject_PostaKodlari GelenVeri = Classlar._PostaKodlariList.Where(x => x.PostaKodu == App.Global_PostaKodu && x.Ilce == App.Global_Ilce && x.Sehir == App.Global_Sehir).FirstOrDefault();
                 Picker_PostaKodu.SelectedItem = GelenVeri;
-                Picker_PostaKodu.Text = GelenVeri.PostaKoduTum;
+                Picker_PostaKodu.Text = GelenVeri?.PostaKoduTum;
             }
 
             E_Adres = new Entry
@@ -320,7 +320,11 @@ namespace RendaRen
                         await Task.Delay(200);
 
                         MemoryStream memoryStream = new MemoryStream();
-                        await file.GetStream().CopyToAsync(memoryStream);
+                        using (file)
+                        using (Stream dosyaAkisi = file.GetStream())
+                        {
+                            await dosyaAkisi.CopyToAsync(memoryStream);
+                        }
 
                         byte[] bytes = DependencyService.Get<DS_ResimResize>().ResizeImage(memoryStream.ToArray(), 1280);
                         ResimBytemiz = bytes;
@@ -328,8 +332,7 @@ namespace RendaRen
                         {
                             ResimDolumu = true;
                             ResimDegistiMi = true;
-                            MemoryStream stream = new MemoryStream(bytes);
-                            img_Resim.Source = ImageSource.FromStream(() => { return stream; });
+                            img_Resim.Source = ImageSource.FromStream(() => { return new MemoryStream(bytes); });
                         }
                     }
                 }
@@ -358,7 +361,7 @@ namespace RendaRen
                     var file = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions
                     {
                         Directory = "RendaRen",
-                        Name = "Resim.jpg" + DateTime.Now.ToString("yyyyMMddHHmmssfff"),
+                        Name = "Resim" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".jpg",
                         SaveToAlbum = false,
                         CompressionQuality = 92
                     });
@@ -368,7 +371,11 @@ namespace RendaRen
                         await Task.Delay(200);
 
                         MemoryStream memoryStream = new MemoryStream();
-                        await file.GetStream().CopyToAsync(memoryStream);
+                        using (file)
+                        using (Stream dosyaAkisi = file.GetStream())
+                        {
+                            await dosyaAkisi.CopyToAsync(memoryStream);
+                        }
 
                         byte[] bytes = DependencyService.Get<DS_ResimResize>().ResizeImage(memoryStream.ToArray(), 1280);
                         ResimBytemiz = bytes;
@@ -376,8 +383,7 @@ namespace RendaRen
                         {
                             ResimDolumu = true;
                             ResimDegistiMi = true;
-                            MemoryStream stream = new MemoryStream(bytes);
-                            img_Resim.Source = ImageSource.FromStream(() => { return stream; });
+                            img_Resim.Source = ImageSource.FromStream(() => { return new MemoryStream(bytes); });
                         }
                     }
                 }
@@ -445,6 +451,12 @@ namespace RendaRen
                     {
                         if (ResimDolumu == true)
                         {
+                            // the new photo is stored first: the old one is deleted only once that worked
+                            string YeniProfilResmi = App.Global_KullaniciId + "_" + DateTime.Now.ToString("yyyyMMddHHmmssfff");
+                            if (ResimBytemiz != null)
+                            {
+                                if (await ResmiFirebaseUploadEt(ResimBytemiz, "Profil", YeniProfilResmi) != true) { Button_Kaydet.IsEnabled = true; LoadingEkrani.Kapat(); await DisplayAlert("", Kelimeler.HataOlustu, "OK"); return; }
+                            }
                             if (!String.IsNullOrEmpty(App.Global_ProfilResmi))
                             {
                                 DependencyService.Get<DS_DosyaIslemleri>().DeleteFirebase("Profil", App.Global_ProfilResmi);
@@ -452,8 +464,7 @@ namespace RendaRen
                             }
                             if (ResimBytemiz != null)
                             {
-                                App.Global_ProfilResmi = App.Global_KullaniciId + "_" + DateTime.Now.ToString("yyyyMMddHHmmssfff");
-                                if (await ResmiFirebaseUploadEt(ResimBytemiz, "Profil", App.Global_ProfilResmi) != true) { Button_Kaydet.IsEnabled = true; LoadingEkrani.Kapat(); await DisplayAlert("", Kelimeler.HataOlustu, "OK"); return; }
+                                App.Global_ProfilResmi = YeniProfilResmi;
                             }
                         }
                         else

@@ -8,8 +8,7 @@ namespace RendaRen
         public ResimGoruntule_Byte(byte[] gelenbyte)
         {
             Image imgPinch = new Image { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand };
-            MemoryStream stream = new MemoryStream(gelenbyte);
-            imgPinch.Source = ImageSource.FromStream(() => { return stream; });
+            imgPinch.Source = ImageSource.FromStream(() => { return new MemoryStream(gelenbyte); });
 
             this.Content = new PinchToZoomContainer
             {

@@ -68,13 +68,14 @@ namespace RendaRen
                 var Secilip = Classlar._PostaKodlariList.Where(x => x.PostaKodu == SPK && x.Ilce == SIlce && x.Sehir == SSehir);
                 ModelObject_PostaKodlari postakodu = Secilip.FirstOrDefault();
                 Picker_PostaKodu.SelectedItem = postakodu;
-                Picker_PostaKodu.Text = postakodu.PostaKoduTum;
+                Picker_PostaKodu.Text = postakodu?.PostaKoduTum;
             }
             Picker_PostaKodu.SelectionChanged += Picker_PostaKodu_SelectionChanged;
 
             btnArtir.Clicked += (s, e) =>
             {
-                int i = Convert.ToInt32(EntryKm.Text);
+                // an empty or non-whole km field counts as the radius drawn last
+                if (!int.TryParse(EntryKm.Text, out int i)) i = KacMetre / 1000;
                 if (i < 20)
                 {
                     i++;
@@ -92,10 +93,10 @@ namespace RendaRen
             };
             btnEksilt.Clicked += (s, e) =>
             {
-                int i = Convert.ToInt32(EntryKm.Text);
+                if (!int.TryParse(EntryKm.Text, out int i)) i = KacMetre / 1000;
                 if (i <= 20)
                 {
-                    i--;
+                    if (i > 1) i--;
                 }
                 else if (i > 20 && i <= 150)
                 {
@@ -176,8 +177,8 @@ namespace RendaRen
         }
         async void Command_Kaydet()
         {
-            KacMetre = Convert.ToInt32(EntryKm.Text) * 1000;
-            Tab_Arama.SearchBarimiz.Placeholder = "Suchen in " + SPK + " " + SIlce + " (" + EntryKm.Text + " Km)";
+            if (int.TryParse(EntryKm.Text, out int km)) KacMetre = km * 1000;
+            Tab_Arama.SearchBarimiz.Placeholder = "Suchen in " + SPK + " " + SIlce + " (" + KacMetre / 1000 + " Km)";
             Tab_Arama.Lat = Lat;
             Tab_Arama.Lng = Lng;
             Tab_Arama.KacMetre = KacMetre;

@@ -34,6 +34,7 @@ namespace RendaRen
         public static  string Sehir, Ilce, Adres, PostaKodu, AdSoyad, Tel, TelGozuksunMu, Lat, Lng;
         public static Label lbl_Adres , lbl_Fahrzeug;
         Frame Frame_Fahrzeug, Frame_Personlich;
+        static Tab_IlanVer AcikSayfa; // the page whose handlers are on the shared pickers
 
         static Tab_IlanVer()
         {
@@ -92,6 +93,16 @@ namespace RendaRen
             Ilerle = new Button { BackgroundColor = App.Renk_OfficialKirmizi, Text = "Anzeige aufgeben", HorizontalOptions = LayoutOptions.FillAndExpand, TextColor = Color.White, HeightRequest = 40 };
             Ilerle.Clicked += Ilerle_Clicked;
 
+            // the pickers and HSN/TSN entries are shared: the page opened before gives its handlers up
+            if (AcikSayfa != null)
+            {
+                AracMarka.SelectedIndexChanged -= AcikSayfa.AracMarka_SelectedIndexChanged;
+                AracModel.SelectedIndexChanged -= AcikSayfa.AracModel_SelectedIndexChanged;
+                AracTipleri.SelectedIndexChanged -= AcikSayfa.AracTipleri_SelectedIndexChanged;
+                E_HSN.TextChanged -= AcikSayfa.E_HSNTSN_TextChanged;
+                E_TSN.TextChanged -= AcikSayfa.E_HSNTSN_TextChanged;
+            }
+            AcikSayfa = this;
             AracMarka.SelectedIndexChanged += AracMarka_SelectedIndexChanged;
             AracModel.SelectedIndexChanged += AracModel_SelectedIndexChanged;
             AracTipleri.SelectedIndexChanged += AracTipleri_SelectedIndexChanged;
@@ -189,6 +200,7 @@ namespace RendaRen
                     new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) },
                     new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) },
                     new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) },
+                    new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) },
                 },
                 RowDefinitions =
                 {
@@ -199,6 +211,7 @@ namespace RendaRen
             Card_Resimpp.Children.Add(Card_Resim2, 1, 0);
             Card_Resimpp.Children.Add(Card_Resim3, 2, 0);
             Card_Resimpp.Children.Add(Card_Resim4, 3, 0);
+            Card_Resimpp.Children.Add(Card_Resim5, 4, 0);
 
             gridimiz = new Grid { RowSpacing = 5, ColumnSpacing = 5, Padding = new Thickness(10, 10, 10, 10) };
             gridimiz.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
@@ -621,7 +634,7 @@ namespace RendaRen
             {
                 if (AracMarka.SelectedIndex < 1)
                 {
-                    if (string.IsNullOrEmpty(_HSN) || string.IsNullOrWhiteSpace(_HSN) && string.IsNullOrEmpty(_TSN) || string.IsNullOrWhiteSpace(_TSN))
+                    if ((string.IsNullOrEmpty(_HSN) || string.IsNullOrWhiteSpace(_HSN)) || (string.IsNullOrEmpty(_TSN) || string.IsNullOrWhiteSpace(_TSN)))
                     {
                         await DisplayAlert("", Kelimeler.Seciniz_TeilMarkeHSNTSNBirini, "OK");
                         return;
@@ -732,8 +745,8 @@ namespace RendaRen
 
             LoadingEkrani.Ac();
             int IlanId = DependencyService.Get<WebServisimiz>().ExecScalar_Cmdint("INSERT INTO tIlanlar (Baslik, Metin, Fiyat, FiyatVB, HSN, TSN, AracMarka, AracModel, AracTip, UrunGrup1, UrunGrup2, UrunMarka, UrunDurumu, UretimDurumu, Teilenummer, AdSoyad, Sehir, Ilce, Adres, PostaKodu, Tel, TelGozuksunMu, Lat, Lng, KaydedenId, KayitTarihi, YayindaMi, Goruntuleme) output inserted.KayitId" +
-                                                                                                                " VALUES ('"+ SqlDegeri(ModelObject_Yeni.Baslik) + "' , '"+ SqlDegeri(ModelObject_Yeni.Metin) + "' , '" + SqlDegeri(ModelObject_Yeni.Fiyat) + "' , '" + SqlDegeri(ModelObject_Yeni.FiyatVB) + "', '" + SqlDegeri(ModelObject_Yeni.HSN) + "' , '" + SqlDegeri(ModelObject_Yeni.TSN) + "' , '"+ SqlDegeri(ModelObject_Yeni.AracMarka) + "' , '"+ SqlDegeri(ModelObject_Yeni.AracModel) + "' , '"+ SqlDegeri(ModelObject_Yeni.AracTip) +"' , '"+ SqlDegeri(ModelObject_Yeni.UrunGrup1) + "' , '"+ SqlDegeri(ModelObject_Yeni.UrunGrup2) + "' , '"+ SqlDegeri(ModelObject_Yeni.UrunMarka) + "' , '"+ SqlDegeri(ModelObject_Yeni.UrunDurumu) + "' , '" + SqlDegeri(ModelObject_Yeni.UretimDurumu) + "' , '" + SqlDegeri(ModelObject_Yeni.Teilenummer) + "' , '" + SqlDegeri(ModelObject_Yeni.AdSoyad) + "' , '" + SqlDegeri(ModelObject_Yeni.Sehir) + "' , '" + SqlDegeri(ModelObject_Yeni.Ilce) + "' , '" + SqlDegeri(ModelObject_Yeni.Adres) + "' , '" + SqlDegeri(ModelObject_Yeni.PostaKodu) + "' , '" + SqlDegeri(ModelObject_Yeni.Tel) + "', '" + SqlDegeri(ModelObject_Yeni.TelGozuksunMu) + "', '" + SqlDegeri(ModelObject_Yeni.Lat) + "', '" + SqlDegeri(ModelObject_Yeni.Lng) + "', '" +
-                                                                "" + ModelObject_Yeni.KaydedenId +"', sysdatetime(), 'Evet', 0)");
+                                                                                                                " VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, @p12, @p13, @p14, @p15, @p16, @p17, @p18, @p19, @p20, @p21, @p22, @p23, '" + ModelObject_Yeni.KaydedenId + "', sysdatetime(), 'Evet', 0)",
+                                                                                                                ModelObject_Yeni.Baslik, ModelObject_Yeni.Metin, ModelObject_Yeni.Fiyat, ModelObject_Yeni.FiyatVB, ModelObject_Yeni.HSN, ModelObject_Yeni.TSN, ModelObject_Yeni.AracMarka, ModelObject_Yeni.AracModel, ModelObject_Yeni.AracTip, ModelObject_Yeni.UrunGrup1, ModelObject_Yeni.UrunGrup2, ModelObject_Yeni.UrunMarka, ModelObject_Yeni.UrunDurumu, ModelObject_Yeni.UretimDurumu, ModelObject_Yeni.Teilenummer, ModelObject_Yeni.AdSoyad, ModelObject_Yeni.Sehir, ModelObject_Yeni.Ilce, ModelObject_Yeni.Adres, ModelObject_Yeni.PostaKodu, ModelObject_Yeni.Tel, ModelObject_Yeni.TelGozuksunMu, ModelObject_Yeni.Lat, ModelObject_Yeni.Lng);
             if (IlanId != 0)
             {
                 string Tarih = DateTime.Now.ToString("yyyyMMddHHmmssfff");
@@ -749,6 +762,7 @@ namespace RendaRen
                     if (!await ResmiFirebaseUploadEt(Resim1Byte, "Ilan", Resim1DosyaAdi))
                     {
                         LoadingEkrani.Kapat();
+                        DependencyService.Get<WebServisimiz>().ExecScalar_CmdKontrollu("DELETE tIlanlar WHERE KayitId = '" + IlanId + "'");
                         await DisplayAlert("", Kelimeler.HataOlustu, "OK");
                         return;
                     }
@@ -759,6 +773,7 @@ namespace RendaRen
                     if (!await ResmiFirebaseUploadEt(Resim2Byte, "Ilan", Resim2DosyaAdi))
                     {
                         LoadingEkrani.Kapat();
+                        DependencyService.Get<WebServisimiz>().ExecScalar_CmdKontrollu("DELETE tIlanlar WHERE KayitId = '" + IlanId + "'");
                         await DisplayAlert("", Kelimeler.HataOlustu, "OK");
                         return;
                     }
@@ -769,6 +784,7 @@ namespace RendaRen
                     if (!await ResmiFirebaseUploadEt(Resim3Byte, "Ilan", Resim3DosyaAdi))
                     {
                         LoadingEkrani.Kapat();
+                        DependencyService.Get<WebServisimiz>().ExecScalar_CmdKontrollu("DELETE tIlanlar WHERE KayitId = '" + IlanId + "'");
                         await DisplayAlert("", Kelimeler.HataOlustu, "OK");
                         return;
                     }
@@ -779,6 +795,7 @@ namespace RendaRen
                     if (!await ResmiFirebaseUploadEt(Resim4Byte, "Ilan", Resim4DosyaAdi))
                     {
                         LoadingEkrani.Kapat();
+                        DependencyService.Get<WebServisimiz>().ExecScalar_CmdKontrollu("DELETE tIlanlar WHERE KayitId = '" + IlanId + "'");
                         await DisplayAlert("", Kelimeler.HataOlustu, "OK");
                         return;
                     }
@@ -789,6 +806,7 @@ namespace RendaRen
                     if (!await ResmiFirebaseUploadEt(Resim5Byte, "Ilan", Resim5DosyaAdi))
                     {
                         LoadingEkrani.Kapat();
+                        DependencyService.Get<WebServisimiz>().ExecScalar_CmdKontrollu("DELETE tIlanlar WHERE KayitId = '" + IlanId + "'");
                         await DisplayAlert("", Kelimeler.HataOlustu, "OK");
                         return;
                     }
@@ -1020,7 +1038,11 @@ namespace RendaRen
                         await Task.Delay(200);
 
                         MemoryStream memoryStream = new MemoryStream();
-                        await file.GetStream().CopyToAsync(memoryStream);
+                        using (file)
+                        using (Stream dosyaAkisi = file.GetStream())
+                        {
+                            await dosyaAkisi.CopyToAsync(memoryStream);
+                        }
 
                         byte[] cloudByte = DependencyService.Get<DS_ResimResize>().ResizeImage(memoryStream.ToArray(), 1280);
                         if (SecilenResim == 1)
@@ -1046,8 +1068,7 @@ namespace RendaRen
 
                         if (cloudByte != null)
                         {
-                            MemoryStream xxxx = new MemoryStream(cloudByte);
-                            Img_Resim.Source = ImageSource.FromStream(() => xxxx);
+                            Img_Resim.Source = ImageSource.FromStream(() => new MemoryStream(cloudByte));
                             MemoryStream ms = new MemoryStream(cloudByte);
                         }
                     }
@@ -1085,7 +1106,11 @@ namespace RendaRen
                         await Task.Delay(200);
 
                         MemoryStream memoryStream = new MemoryStream();
-                        await file.GetStream().CopyToAsync(memoryStream);
+                        using (file)
+                        using (Stream dosyaAkisi = file.GetStream())
+                        {
+                            await dosyaAkisi.CopyToAsync(memoryStream);
+                        }
 
                         byte[] cloudByte = DependencyService.Get<DS_ResimResize>().ResizeImage(memoryStream.ToArray(), 1280);
                         if (SecilenResim == 1)
@@ -1111,8 +1136,7 @@ namespace RendaRen
 
                         if (cloudByte != null)
                         {
-                            MemoryStream xxxx = new MemoryStream(cloudByte);
-                            Img_Resim.Source = ImageSource.FromStream(() => xxxx);
+                            Img_Resim.Source = ImageSource.FromStream(() => new MemoryStream(cloudByte));
                             MemoryStream ms = new MemoryStream(cloudByte);
                         }
                     }

@@ -365,11 +365,12 @@ namespace RendaRen
 
         /// <summary>
         /// Saves only when a pin exists and the picker's selected item still matches its text.
-        /// Editing the text after choosing a suggestion therefore forces a new choice.
+        /// Editing the text after choosing a suggestion therefore forces a new choice. Before the form
+        /// is built (the postcodes still loading, or their loading failed) there is no map and no pin.
         /// </summary>
         async void Command_Kaydet()
         {
-            if (map_Harita.Pins.Count > 0)
+            if (map_Harita?.Pins.Count > 0)
             {
                 if (!string.IsNullOrEmpty(Picker_PostaKodu.Text))
                 {

@@ -74,7 +74,7 @@ namespace RendaRen
 				if (girdi.Contains(" ") || girdi.Contains("'"))
 				{
 
-					girdi = girdi.Remove(girdi.Length - 1);
+					girdi = girdi.Replace(" ", "").Replace("'", "");
 					E_Email.Text = girdi;
 
 				}
@@ -294,11 +294,10 @@ namespace RendaRen
 						ai.IsRunning = true;
 						await System.Threading.Tasks.Task.Delay(300);
 
-						string guvenliEmail = E_Email.Text.Replace("'", "''");
-
-						if (E_Sifre.Text == DependencyService.Get<WebServisimiz>().ExecScalar_Cmdstring("SELECT Pass FROM tUsers WHERE EPosta = '" + guvenliEmail + "'"))
+						// the password is compared on the server, case-sensitively, and never sent to the device
+						if (DependencyService.Get<WebServisimiz>().ExecScalar_Cmdint("SELECT COUNT(KayitId) FROM tUsers WHERE EPosta = @p0 AND Pass = @p1 COLLATE Latin1_General_CS_AS", E_Email.Text, E_Sifre.Text) > 0)
 						{
-							if ("Aktif" == DependencyService.Get<WebServisimiz>().ExecScalar_Cmdstring("SELECT Durumu FROM tUsers WHERE EPosta = '" + guvenliEmail + "'"))
+							if ("Aktif" == DependencyService.Get<WebServisimiz>().ExecScalar_Cmdstring("SELECT Durumu FROM tUsers WHERE EPosta = @p0", E_Email.Text))
 							{
 								App.KullaniciBilgileri_Doldur(E_Email.Text);
 

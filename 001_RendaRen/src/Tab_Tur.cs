@@ -63,9 +63,9 @@ namespace RendaRen
 
             if (Classlar._UrunGruplari1List_obs.Count > 0)
             {
-                // Only Count/2 auto rows are added for a three-column layout; the grid adds any
-                // further rows that children are placed into.
-                for (int i = 0; i < (Classlar._UrunGruplari1List_obs.Count) / 2; i++)
+                // One auto row per three groups (the layout has three columns), the last one
+                // maybe not full.
+                for (int i = 0; i < (Classlar._UrunGruplari1List_obs.Count + 2) / 3; i++)
                 {
                     grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
                 }

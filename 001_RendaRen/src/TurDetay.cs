@@ -140,10 +140,9 @@ namespace RendaRen
                         // Grup2 would throw here.
                         EskiList = EskiList.Where(x => x.Grup2.ToLower().Contains(Kelimeler[i])).ToList();
                     }
-                    // With one or two characters nothing is assigned, so the list keeps whatever
-                    // it showed last.
-                    ListView_TurDetay.ItemsSource = EskiList;
                 }
+                // With one or two characters the whole copy is shown.
+                ListView_TurDetay.ItemsSource = EskiList;
 
             }
 

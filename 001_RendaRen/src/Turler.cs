@@ -113,9 +113,9 @@ namespace RendaRen
                             x2.Grup1.ToLower().Contains(Kelimeler[x])
                             ).ToList();
                     }
-
-                    ListView_Turler.ItemsSource = FiltrelenicekList;
                 }
+
+                ListView_Turler.ItemsSource = FiltrelenicekList;
             }
         }
 
@@ -326,8 +326,8 @@ namespace RendaRen
                         tapGestureRecognizer_Iletisim.Tapped += Tapp_Tapped;
                         ffff.GestureRecognizers.Add(tapGestureRecognizer_Iletisim);
 
-                        anaGrid.Children.Add(ffff, 2, RowTopla - 2);
-                        Grid.SetRowSpan(ffff, 3);
+                        anaGrid.Children.Add(ffff, 2, 0);
+                        Grid.SetRowSpan(ffff, RowTopla + 1);
                     }
 
                     RowTopla++;

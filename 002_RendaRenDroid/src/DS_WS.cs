@@ -13,24 +13,24 @@ namespace RendaRen.Droid
     {
         WebService1453 ws = new WebService1453();
 
-        public string ExecScalar_CmdKontrollu(string cmd)
+        public string ExecScalar_CmdKontrollu(string cmd, params string[] Parametreler)
         {
-            return ws.ExecScalar_CmdKontrollu("YOUR_WS_KEY", cmd);
+            return ws.ExecScalar_CmdKontrollu("YOUR_WS_KEY", cmd, Parametreler);
         }
 
-        public int ExecScalar_Cmdint(string cmd)
+        public int ExecScalar_Cmdint(string cmd, params string[] Parametreler)
         {
-            return ws.ExecScalar_Cmdint("YOUR_WS_KEY", cmd);
+            return ws.ExecScalar_Cmdint("YOUR_WS_KEY", cmd, Parametreler);
         }
 
-        public string ExecScalar_Cmdstring(string cmd)
+        public string ExecScalar_Cmdstring(string cmd, params string[] Parametreler)
         {
-            return ws.ExecScalar_Cmdstring("YOUR_WS_KEY", cmd);
+            return ws.ExecScalar_Cmdstring("YOUR_WS_KEY", cmd, Parametreler);
         }
 
-        public string[] ExecScalar_CmdstringDizisi(string Komut, string TabloAdi)
+        public string[] ExecScalar_CmdstringDizisi(string Komut, string TabloAdi, params string[] Parametreler)
         {
-            return ws.ExecScalar_CmdstringDizisi("YOUR_WS_KEY", Komut, TabloAdi);
+            return ws.ExecScalar_CmdstringDizisi("YOUR_WS_KEY", Komut, TabloAdi, Parametreler);
         }
 
         public string IlanResimKaydet(int IlanId, byte[] Resim1Byte, byte[] Resim2Byte, byte[] Resim3Byte, byte[] Resim4Byte, byte[] Resim5Byte)

@@ -41,7 +41,9 @@ namespace RendaRen.Droid
             if (e.PropertyName == "Circle")
             {
                 var formsMap = sender as HaritaDaireli;
-                if (formsMap.Circle != null)
+                // Until the map is ready there is no native map: OnMapReady draws the newest circle.
+                circle = formsMap.Circle;
+                if (formsMap.Circle != null && NativeMap != null)
                 {
                     // Clear removes every marker and shape on the map, not just the old circle, so
                     // only the new circle remains.

@@ -35,7 +35,7 @@ namespace RendaRen.Droid
             {
                 return;
             }
-            var list = new Android.Widget.ListView(Context);
+            var list = Control;
 
             if (list != null)
             {

@@ -8,6 +8,9 @@ namespace RendaRen
 {
     public class FireBaseBizimPCL
     {
+        /// <summary>A storage outage: while set (only by a test's own call), PutAsync fails.</summary>
+        public static bool Kapali;
+
         readonly string yol;
 
         public FireBaseBizimPCL(string bucket, object options) : this(DepoKlasoru()) { }
@@ -20,6 +23,7 @@ namespace RendaRen
 
         public async Task<string> PutAsync(Stream stream)
         {
+            if (Kapali) throw new IOException("Storage unavailable");
             Directory.CreateDirectory(Path.GetDirectoryName(yol));
             using (var dosya = File.Create(yol))
             {

@@ -8,7 +8,8 @@ using Npgsql;
 
 /// <summary>
 /// Answers the SOAP 1.1 calls of the app's proxy (namespace http://tempuri.org/) on http://localhost:PORT/.
-/// The ExecScalar_* calls run the app's T-SQL (mapped by <see cref="TSql"/>) on PostgreSQL; the account calls
+/// The ExecScalar_* calls run the app's T-SQL (mapped by <see cref="TSql"/>) on PostgreSQL, with the values of
+/// its @p0, @p1, ... as parameters (Parametreler); the account calls
 /// run their own parameterised SQL and write their mails as files into the outbox folder.
 /// Env: RENDAREN_WS_PORT (8053), RENDAREN_DB (Npgsql connection string), RENDAREN_OUTBOX (repo/var/outbox).
 /// </summary>
@@ -70,13 +71,16 @@ static class Program
                 var e = call.Elements().FirstOrDefault(x => string.Equals(x.Name.LocalName, name, StringComparison.OrdinalIgnoreCase));
                 return e == null || (string?)e.Attribute(Xsi + "nil") == "true" ? null : e.Value;
             }
+            // the values of @p0, @p1, ... (a string[] argument: <Parametreler><string>..</string></Parametreler>)
+            string?[] Ps() => call.Elements().FirstOrDefault(x => x.Name.LocalName == "Parametreler")?.Elements()
+                .Select(e => (string?)e.Attribute(Xsi + "nil") == "true" ? null : e.Value).ToArray() ?? [];
             string m = call.Name.LocalName;
             object? result = m switch
             {
-                "ExecScalar_CmdKontrollu" => Kontrollu(Arg("Cmd")),
-                "ExecScalar_Cmdint" => Cmdint(Arg("Cmd")),
-                "ExecScalar_Cmdstring" => Cmdstring(Arg("Cmd")),
-                "ExecScalar_CmdstringDizisi" => Dizisi(Arg("Cmd")),
+                "ExecScalar_CmdKontrollu" => Kontrollu(Arg("Cmd"), Ps()),
+                "ExecScalar_Cmdint" => Cmdint(Arg("Cmd"), Ps()),
+                "ExecScalar_Cmdstring" => Cmdstring(Arg("Cmd"), Ps()),
+                "ExecScalar_CmdstringDizisi" => Dizisi(Arg("Cmd"), Ps()),
                 "cmd_KayitOl" => KayitOl(Arg("AdiSoyadi"), Arg("EPosta"), Arg("Tel"), Arg("Pass")),
                 "cmd_HesapAktivasyon" => HesapAktivasyon(Arg("EPosta"), Arg("AktivasyonKodu")),
                 "OnayKoduMailiGonder" => OnayKoduMailiGonder(Arg("EPosta")),
@@ -162,12 +166,15 @@ static class Program
     }
 
     /// Rows of the first result set that has columns (the SELECT, or the INSERT's RETURNING); null if none.
-    static List<object[]>? Rows(string? sql)
+    /// ps are the values of @p0, @p1, ...: typed as unknown, so PostgreSQL gives each the type its place wants.
+    static List<object[]>? Rows(string? sql, string?[]? ps = null)
     {
         string pg = Pg(sql);
         try
         {
             using var c = db.CreateCommand(pg);
+            for (int i = 0; i < (ps?.Length ?? 0); i++)
+                c.Parameters.Add(new NpgsqlParameter("p" + i, NpgsqlTypes.NpgsqlDbType.Unknown) { Value = (object?)ps![i] ?? DBNull.Value });
             using var r = c.ExecuteReader();
             List<object[]>? rows = null;
             do
@@ -181,31 +188,31 @@ static class Program
         catch (Exception e) { Log($"SQL error: {e.Message}\n  T-SQL: {sql}\n  PgSQL: {pg}"); throw; }
     }
 
-    static string Kontrollu(string? sql)
+    static string Kontrollu(string? sql, string?[] ps)
     {
-        try { Rows(sql); return Ok; }
+        try { Rows(sql, ps); return Ok; }
         catch (Exception e) { return e.Message; }
     }
 
-    static int Cmdint(string? sql)
+    static int Cmdint(string? sql, string?[] ps)
     {
-        try { return Rows(sql)?.FirstOrDefault()?[0] is { } v and not DBNull ? System.Convert.ToInt32(v, CultureInfo.InvariantCulture) : 0; }
+        try { return Rows(sql, ps)?.FirstOrDefault()?[0] is { } v and not DBNull ? System.Convert.ToInt32(v, CultureInfo.InvariantCulture) : 0; }
         catch { return 0; }
     }
 
-    static string? Cmdstring(string? sql)
+    static string? Cmdstring(string? sql, string?[] ps)
     {
-        try { return Rows(sql)?.FirstOrDefault()?[0] is { } v and not DBNull ? Cell(v) : null; }
+        try { return Rows(sql, ps)?.FirstOrDefault()?[0] is { } v and not DBNull ? Cell(v) : null; }
         catch { return null; }
     }
 
     /// [row count, every cell row by row]; on an error an empty array, so that the callers' `ss[0]` fails
     /// inside their try and they take their error branch (a real empty result is ["0"]).
-    static string[] Dizisi(string? sql)
+    static string[] Dizisi(string? sql, string?[] ps)
     {
         try
         {
-            var rows = Rows(sql) ?? new List<object[]>();
+            var rows = Rows(sql, ps) ?? new List<object[]>();
             return rows.SelectMany(r => r.Select(Cell)).Prepend(rows.Count.ToString(CultureInfo.InvariantCulture)).ToArray();
         }
         catch { return Array.Empty<string>(); }

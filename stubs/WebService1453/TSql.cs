@@ -25,6 +25,7 @@ static class TSql
         (new(@"\bacos\s*\(", I), "acos_clamped("),          // rounding can put acos' argument just above 1
         (new(@"\bCROSS\s+APPLY\b", I), "CROSS JOIN LATERAL"),
         (new(@"\b(NOT\s+)?LIKE\b", I), "$1ILIKE"),           // SQL Server's default collation is case-insensitive
+        (new(@"\s+COLLATE\s+\w+_CS_\w+", I), "::text"),     // a case-sensitive collation: compare as text, not citext
         (new(@"\bn?varchar\s*\(\s*max\s*\)", I), "text"),
         (new(@"\bnvarchar\b", I), "varchar"),
         (new(@"\bnchar\b", I), "char"),

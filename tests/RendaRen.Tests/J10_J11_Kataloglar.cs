@@ -186,13 +186,13 @@ namespace RendaRen.Tests
         }
 
         [Fact]
-        public void ListFilters_EveryWordMustMatch_AnyCase_ShortTextKeepsTheList_EmptyRestoresIt()
+        public void ListFilters_EveryWordMustMatch_AnyCase_ShortTextShowsTheWholeList_EmptyRestoresIt()
         {
             Surucu.Ac(() => new Arac_Markalar("Arac_Markalar"));
             Katalog.Ara("MER");
             Assert.Equal(new[] { "Mercedes-Benz" }, Katalog.Satirlar<Arac_Markalar>());
-            Katalog.Ara("op");
-            Assert.Equal(new[] { "Mercedes-Benz" }, Katalog.Satirlar<Arac_Markalar>());
+            Katalog.Ara("me");
+            Assert.Equal(Markalar, Katalog.Satirlar<Arac_Markalar>());
             Katalog.Ara("");
             Assert.Equal(Markalar, Katalog.Satirlar<Arac_Markalar>());
 

@@ -133,6 +133,8 @@ namespace RendaRen.Tests
             Assert.Equal("Başarılı", Uygulama.WS.cmd_KayitOl("Ida Sieben", eposta, "", "geheim1"));
             Surucu.Sekme(3);
             Surucu.Ac(() => new Aktivasyon(eposta));
+            Yaz("E-Mail", eposta.Replace("@", " @"));   // a space typed into the address is taken out, the rest stays
+            Assert.Equal(eposta, Surucu.Bul<Entry>(x => x.Placeholder == "E-Mail").Text);
             Surucu.Dokun("Code erneut senden");
             Assert.True(Surucu.Uyari(Kelimeler.AktivasyonKoduYenidenGonderildi));
             Assert.Equal(2, Uygulama.Mailler(eposta).Length);
@@ -220,7 +222,7 @@ namespace RendaRen.Tests
             Surucu.Sekme(3);
             Surucu.Dokun("Einloggen");
             Assert.True(Surucu.Uyari(Kelimeler.EMailSifreGiriniz));
-            foreach (var (e, p) in new[] { ("niemand-" + eposta, "geheim1"), (eposta, "falsch") })
+            foreach (var (e, p) in new[] { ("niemand-" + eposta, "geheim1"), (eposta, "falsch"), (eposta, "GEHEIM1") })
             {
                 Surucu.Temizle();
                 Surucu.GirisYap(e, p, true);
@@ -275,10 +277,10 @@ namespace RendaRen.Tests
             Surucu.GirisYap(eposta, "geheim1", true);
             MenuSatiri(Kelimeler.Baslik_SifreDegistir);
             Surucu.Gel<SifreDegistir>();
-            Yaz("Aktuelles Passwort", "geheim1"); Yaz("Neues Passwort", "neu2pass"); Yaz("Neues Passwort wiederholen", "neu2pass");
+            Yaz("Aktuelles Passwort", "geheim1"); Yaz("Neues Passwort", "neu'2pass"); Yaz("Neues Passwort wiederholen", "neu'2pass");
             Surucu.Dokun("Ändern");
             Assert.True(Surucu.Uyari(Kelimeler.SifreDegistirildi));
-            Assert.Equal("neu2pass", Uygulama.Db("SELECT Pass::text FROM tUsers WHERE EPosta = @p0", eposta));
+            Assert.Equal("neu'2pass", Uygulama.Db("SELECT Pass::text FROM tUsers WHERE EPosta = @p0", eposta));
 
             Surucu.Sekme(3);
             MenuSatiri(Kelimeler.Baslik_Profilim);
@@ -286,7 +288,7 @@ namespace RendaRen.Tests
         }
 
         [Fact]
-        public void ChangePassword_EmptyFieldsAndMismatch_AreRefused()
+        public void ChangePassword_EmptyFieldsMismatchAndAWrongCurrentPassword_AreRefused()
         {
             string eposta = YeniEposta();
             AktifKullanici(eposta);
@@ -296,9 +298,10 @@ namespace RendaRen.Tests
             var adimlar = new (string Alan, string Metin, string Uyari)[]
             {
                 ("Aktuelles Passwort", " ", Kelimeler.GuncelSifreGir),
-                ("Aktuelles Passwort", "geheim1", Kelimeler.YeniSifreyiYenidenYaz),
+                ("Aktuelles Passwort", "GEHEIM1", Kelimeler.YeniSifreyiYenidenYaz),
                 ("Neues Passwort", "neu2pass", Kelimeler.YeniSifreyiYenidenYaz),
                 ("Neues Passwort wiederholen", "neu3pass", Kelimeler.SifrelerUyusmuyor),
+                ("Neues Passwort wiederholen", "neu2pass", Kelimeler.GuncelSifreGir),   // not the stored password (its case differs)
             };
             FormKontrolleri("Ändern", adimlar);
             Assert.Equal("geheim1", Uygulama.Db("SELECT Pass::text FROM tUsers WHERE EPosta = @p0", eposta));
@@ -375,11 +378,41 @@ namespace RendaRen.Tests
         }
 
         [Fact]
+        public void Profile_APhotoThatCannotBeStored_KeepsTheOldOne()
+        {
+            string eposta = YeniEposta(), eski = "eski-" + Guid.NewGuid().ToString("N");
+            AktifKullanici(eposta, "Ida Sieben");
+            Uygulama.Db("UPDATE tUsers SET ProfilResmi = @p0 WHERE EPosta = @p1", eski, eposta);
+            Directory.CreateDirectory(Path.GetDirectoryName(Depo(eski)));
+            File.Copy(Resim(50, 50, ImageFormat.Jpeg), Depo(eski));
+            Surucu.GirisYap(eposta, "geheim1", true);
+            ProfilAc();
+            PostaKodu("10243");
+            Plugin.Media.MediaImplementation.DateiFragen = soru => System.Threading.Tasks.Task.FromResult(Resim(300, 200, ImageFormat.Png));
+            Surucu.Cevapla(Kelimeler.ResimSil, "Ja");
+            ResmeDokun();
+            Assert.True(ResimKaynagi<FileImageSource>());
+            Surucu.Cevapla(Kelimeler.GaleridenSec);
+            ResmeDokun();
+            Assert.True(ResimKaynagi<StreamImageSource>());
+            using (Uygulama.DepoKapali())
+            {
+                Surucu.Dokun("Speichern");
+                Assert.True(Surucu.Uyari(Kelimeler.HataOlustu));
+            }
+            Assert.True(File.Exists(Depo(eski)));
+            Assert.Equal(eski, Uygulama.Db("SELECT ProfilResmi::text FROM tUsers WHERE EPosta = @p0", eposta));
+            Assert.Equal(eski, App.Global_ProfilResmi);
+        }
+
+        [Fact]
         public void Profile_RefusesAnEmptyName_ANoOrUnchosenPostcode_AndAPhoneOfAnotherUser()
         {
             string eposta = YeniEposta(), baska = YeniEposta(), tel = "030" + new Random().Next(10000000, 99999999);
             AktifKullanici(eposta, "Ida Sieben");
             AktifKullanici(baska, "Otto Anders", tel);
+            // a stored postcode the list doesn't hold: the page opens, its PLZ box empty
+            Uygulama.Db("UPDATE tUsers SET PostaKodu = '99999', Ilce = 'Nirgendwo', Sehir = 'Berlin' WHERE EPosta = @p0", eposta);
             Surucu.GirisYap(eposta, "geheim1", true);
             ProfilAc();
             string once = Profil(eposta);

@@ -63,6 +63,10 @@ namespace RendaRen.Tests
             Surucu.Dokun(kart);
             Surucu.Gel<Ilan_Detay>();
             Surucu.Bul<Label>(l => l.Text == Isaret + " Bremsscheibe mittel");
+
+            // the load, awaited, ends once the listings are read
+            Assert.True(Classlar.Ilk10UrunleriSQLdenDoldur(100, App.Global_Lat, App.Global_Lng).Wait(10000));
+            Assert.Equal(3, Classlar._Ilk10UrunlerList.Count(u => u.Baslik.StartsWith(Isaret)));
         }
 
         static Ilan_Vitrin Vitrin(Func<Ilan_Vitrin> sayfa)
@@ -116,6 +120,30 @@ namespace RendaRen.Tests
             Surucu.Yaz(arama, Isaret);
             Launcher.Invoke(() => arama.OnSearchButtonPressed());
             Assert.Equal(3, Sonuclar(Surucu.Gel<Ilan_Vitrin>()).Length);
+
+            // an emptied km field: + and "Fertig" go on from the radius drawn last
+            Surucu.Geri();
+            Surucu.Dokun("Beyaz_Konum.png");
+            Surucu.Gel<Tab_Arama_Detay>();
+            var km = Surucu.Bul<Entry>(e => e.Keyboard == Keyboard.Numeric);
+            Surucu.Yaz(km, "");
+            Surucu.Dokun("+");
+            Assert.Equal("25", km.Text);
+            Surucu.Yaz(km, "");
+            Surucu.Menu("Fertig");
+            Surucu.Gel<Tab_Arama>();
+            Assert.Equal("Suchen in 10243 Friedrichshain (25 Km)", arama.Placeholder);
+            Assert.Equal(25000, Tab_Arama.KacMetre);
+
+            // the platform draws a circle set before its map is ready, once it is
+            var yeni = new HaritaDaireli();
+            var cizici = Launcher.Invoke(() =>
+            {
+                var r = (RendaRen.Droid.Render_HaritaDaireli)Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(yeni, Launcher.Activity);
+                yeni.Circle = new CustomCircle { Position = new Xamarin.Forms.Maps.Position(52.5, 13.4), Radius = 3000 };
+                return r;
+            });
+            Assert.True(Uygulama.Bekle(() => Launcher.Invoke(() => cizici.Control.Map.Circles.Count == 1 && cizici.Control.Map.Circles[0].Radius == 3000)));
         }
 
         [Fact]
@@ -181,7 +209,7 @@ namespace RendaRen.Tests
             Surucu.Yaz(filtre, "bremsscheibe nah");
             Assert.Equal(new[] { Isaret + " Bremsscheibe nah" }, Sonuclar(vitrin));
             Surucu.Yaz(filtre, "zq");
-            Assert.Equal(new[] { Isaret + " Bremsscheibe nah" }, Sonuclar(vitrin));
+            Assert.Equal(2, Sonuclar(vitrin).Length);
             Surucu.Yaz(filtre, "sehr guter zustand");
             Assert.Equal(2, Sonuclar(vitrin).Length);
             Surucu.Yaz(filtre, "");
@@ -253,20 +281,26 @@ namespace RendaRen.Tests
         public void J8_Detail_ShowsTheFields_ThePhoto_TheMap_AndCountsTheView()
         {
             string baslik = Isaret + " Bremsscheibe nah";
-            Detay(baslik);
+            var detay = Detay(baslik);
             var satirlar = Surucu.Hepsi<Label>(Surucu.Bul<ListViewNoScroll>()).Select(l => l.Text).ToList();
             Assert.Equal(new[] { "Preis", "40 €", "Inserat Datum", DateTime.Today.ToString("dd.MM.yyyy") }, satirlar.Take(4));
             Assert.Contains("Bremsscheiben", satirlar);
             Assert.Contains("Sehr guter Zustand", Surucu.Hepsi<Label>().Select(l => l.Text));
             Assert.True(Uygulama.Bekle(() => Uygulama.DbSayi("SELECT Goruntuleme FROM tIlanlar WHERE Baslik = @p0", baslik) == 1));
 
-            Assert.Equal(52.524, Ilan_Detay.map_Harita.Circle.Position.Latitude);
-            Assert.Equal(2000, Ilan_Detay.map_Harita.Circle.Radius);
+            Assert.Equal(52.524, detay.map_Harita.Circle.Position.Latitude);
+            Assert.Equal(2000, detay.map_Harita.Circle.Radius);
             Launcher.Invoke(() => Surucu.Bul<SegmentedControlumuz.SegmentedControl>().SelectedSegment = 1);
-            Assert.Equal(Xamarin.Forms.Maps.MapType.Hybrid, Ilan_Detay.map_Harita.MapType);
+            Assert.Equal(Xamarin.Forms.Maps.MapType.Hybrid, detay.map_Harita.MapType);
             Surucu.Dokun("Beyaz_Expand.png");
             Surucu.Gel<Ilan_Detay_Harita>();
             Surucu.Geri();
+
+            // a second detail page has its own map: back on this one, its circle is still this listing's
+            Detay(Isaret + " Ölfilter fern");
+            Surucu.Geri();
+            Assert.True(Uygulama.Bekle(() => Surucu.Sayfa == detay));
+            Assert.Equal(52.524, Surucu.Bul<HaritaDaireli>().Circle.Position.Latitude);
 
             // the only photo sits in slot 2: full screen opens on it
             var foto = (FFImage)Surucu.Bul<CarouselView.FormsPlugin.Abstractions.CarouselViewControl>().ItemsSource.Cast<object>().Single();

@@ -122,7 +122,7 @@ namespace RendaRen.Tests
         }
 
         [Fact]
-        public void MeineAnzeigen_DeactivateReactivateAndDelete_OnlyAfterJa()
+        public void MeineAnzeigen_DeactivateReactivateAndDelete_OnlyAfterJa_AndOnlyWhenTheServerDeletes()
         {
             int a = Ilan("ÖLFILTER MANN " + isaret);
             var liste = MeineAnzeigen();
@@ -143,6 +143,13 @@ namespace RendaRen.Tests
             Surucu.Cevapla("Nein");
             Dokun(Kart(a), "Ilan_Sil.png");
             Assert.True(Surucu.Uyari(Kelimeler.IlanSilinsinmi));
+            Assert.Equal(new[] { a }, Satirlar(liste));
+            using (Uygulama.SunucuHatasi("tIlanlar", "DELETE"))   // the server cannot delete it: it stays listed
+            {
+                Surucu.Cevapla("Ja");
+                Dokun(Kart(a), "Ilan_Sil.png");
+                Assert.True(Surucu.Uyari(Kelimeler.HataOlustu));
+            }
             Assert.Equal(new[] { a }, Satirlar(liste));
             Surucu.Cevapla("Ja");
             Dokun(Kart(a), "Ilan_Sil.png");
@@ -183,6 +190,73 @@ namespace RendaRen.Tests
             Assert.Matches("^" + id + @"_1_\d{17}$", Alan("Resim1"));
             Assert.False(File.Exists(Path.Combine(Depo, alt)));
             using (var b = new Bitmap(Path.Combine(Depo, Alan("Resim1")))) Assert.Equal(new Size(1280, 1280), b.Size);
+        }
+
+        [Fact]
+        public void InseratAktualisieren_APhotoThatCannotBeStored_KeepsTheOldOne_AndALoadedVehicleStays()
+        {
+            int id = Ilan("SPIEGEL LINKS " + isaret);
+            string alt = id + "_1_20200101120000000";
+            Directory.CreateDirectory(Depo);
+            File.Copy(Resim(100, 100), Path.Combine(Depo, alt));
+            Uygulama.Db("UPDATE tIlanlar SET Resim1 = @p0, AracMarka = 'Opel', AracModel = 'Corsa', AracTip = '1.4', HSN = '', TSN = '' WHERE KayitId = @p1", alt, id);
+            Plugin.Media.MediaImplementation.DateiFragen = soru => Task.FromResult(Resim(300, 300));
+            MeineAnzeigen();
+            Dokun(Kart(id), "Ilan_Duzenle.png");
+            Surucu.Gel<Ilan_IlanDuzenle>();
+            // a vehicle without HSN/TSN: loading its empty HSN/TSN leaves its brand, model and type
+            Assert.Equal(new object[] { "Opel", "Corsa", "1.4" }, Launcher.Invoke(() => new[] { Ilan_IlanDuzenle.AracMarka.SelectedItem, Ilan_IlanDuzenle.AracModel.SelectedItem, Ilan_IlanDuzenle.AracTipleri.SelectedItem }));
+
+            Surucu.Cevapla(Kelimeler.ResimSil, "Ja");
+            Dokun(Surucu.Bul<Image>(i => i.Source is UriImageSource u && u.Uri.ToString().Contains(alt)));
+            Assert.True(Uygulama.Bekle(() => Surucu.Hepsi<Image>().All(i => !(i.Source is UriImageSource))));
+            Surucu.Cevapla(Kelimeler.GaleridenSec);
+            Surucu.Dokun("FotoSec.png");
+            Assert.True(Uygulama.Bekle(() => Surucu.Hepsi<Image>().Any(i => i.Source is StreamImageSource)));
+            using (Uygulama.DepoKapali())
+            {
+                Surucu.Dokun("Inserat aktualisieren");
+                Assert.True(Surucu.Uyari(Kelimeler.HataOlustu));
+            }
+            Assert.True(File.Exists(Path.Combine(Depo, alt)));
+            Assert.Equal(alt, Uygulama.Db("SELECT Resim1::text FROM tIlanlar WHERE KayitId = @p0", id));
+        }
+
+        [Fact]
+        public void AnzeigeAufgeben_APhotoThatCannotBeStored_LeavesNoListing()
+        {
+            Plugin.Media.MediaImplementation.DateiFragen = soru => Task.FromResult(Resim(300, 200));
+            Surucu.Menu("Neue Anzeige");
+            var sayfa = Surucu.Gel<Tab_IlanVer>();
+            Surucu.Cevapla(Kelimeler.GaleridenSec);
+            Surucu.Dokun("FotoSec.png");
+            Assert.True(Uygulama.Bekle(() => sayfa.Resim1Byte != null));
+            Surucu.Yaz(Surucu.Bul<Entry>(e => e.Placeholder == "Titel *"), "ZÜNDKERZEN SATZ " + isaret);
+            Surucu.Yaz(Surucu.Bul<Editor>(), "Vier Stück.");
+            Surucu.Yaz(Surucu.Bul<Entry>(e => e.Placeholder == "0"), "12");
+            Surucu.Sec(Surucu.Bul<Picker>(p => p.Items.Contains("Motor")), "Motor");
+            Surucu.Sec(Surucu.Bul<Picker>(p => p.Items.Contains("Zündkerzen")), "Zündkerzen");
+            Surucu.Yaz(Surucu.Bul<Entry>(e => e.Placeholder == "Teilenummer"), "0242236565");
+            Fahrzeug("", "");
+            using (Uygulama.DepoKapali())
+            {
+                Surucu.Dokun("Anzeige aufgeben");
+                Assert.True(Surucu.Uyari(Kelimeler.HataOlustu));
+            }
+            Assert.True(Uygulama.Bekle(() => Uygulama.DbSayi("SELECT COUNT(*) FROM tIlanlar WHERE KaydedenId = @p0", kullanici) == 0));
+        }
+
+        [Fact]
+        public void PersoenlicheDaten_FertigWhileThePostcodesLoad_AsksForTheAddress()
+        {
+            Surucu.Menu("Neue Anzeige");
+            Surucu.Gel<Tab_IlanVer>();
+            Launcher.Invoke(() => Classlar._PostaKodlariList.Clear());   // loaded again on opening
+            Surucu.Ac(() => new Tab_IlanVer_Personlich("", "", "Yeni"));
+            Surucu.Menu("Fertig");
+            Assert.True(Surucu.Uyari(Kelimeler.Seciniz_Adres));
+            Surucu.Bul<SfAutoComplete>();
+            Assert.Null(Launcher.Crash);
         }
 
         [Fact]

@@ -75,6 +75,18 @@ namespace RendaRen.Tests
             Surucu.Gel<Araclarim>();
             Assert.Equal(0, Araclar);
 
+            // the server fails the save: the popup stays, saving can be tried again, cancelling closes it
+            using (Uygulama.SunucuHatasi("tFavoriAracMarkalar", "INSERT"))
+            {
+                Neu("BMW", "3er", "320d", kaydedilir: false);
+                Assert.True(Surucu.Uyari(Kelimeler.HataOlustu));
+                Assert.True(Uygulama.Bekle(() => Surucu.Bul<Button>(b => b.Text == Kelimeler.Kaydet).IsEnabled));
+            }
+            Surucu.Dokun(Kelimeler.Vazgec);
+            Surucu.Gel<Araclarim>();
+            Assert.Null(Launcher.Crash);
+            Assert.Equal(0, Araclar);
+
             Neu("BMW", "3er", "320d");
             Neu("Opel", "Corsa", "1.4");
             Assert.Equal(new[] { "Opel Corsa 1.4", "BMW 3er 320d" }, Liste());
@@ -128,6 +140,11 @@ namespace RendaRen.Tests
             Surucu.Ac(() => new Turler("Arac_Markalar", "BMW", "3er", "Alle Typen"));
             Katalog.Kart<Turler>();
             Assert.Empty(Surucu.Hepsi<Image>().Where(i => i.Source is FileImageSource f && f.File.StartsWith("Fav")));
+
+            // a type without a model: the star stands beside the rows there are
+            Surucu.Ac(() => new Turler("Arac_Markalar", "Opel", "Alle Modellen", "1.6 CDTI"));
+            Assert.Equal(new[] { "Marke", "Opel", "Typ", "1.6 CDTI" }, Katalog.Kart<Turler>());
+            Surucu.Bul<Image>(i => i.Source is FileImageSource f && f.File == "FavHayirSari.png");
 
             Surucu.Ac(() => new Turler("Arac_Markalar", "Opel", "Astra", "1.6 CDTI"));
             Katalog.Kart<Turler>();

@@ -16,14 +16,23 @@ namespace RendaRen.Tests
         static void Sil(string isaret) => Uygulama.Db("DELETE FROM tCheckList WHERE IsinAdi LIKE @p0", "%" + isaret + "%");
 
         /// <summary>Tap the item → action sheet "Düzenle" → PopupDuzenle: answer and result, "Kaydet"; back on the list.</summary>
-        static void Duzenle(string isinAdi, string cevap, string sonuc)
+        static void Duzenle(string isinAdi, string cevap, string sonuc, bool sunucuHatasi = false)
         {
             Surucu.Cevapla("Düzenle");
             Surucu.Satir(Liste(), Satir(isinAdi));
             Surucu.Gel<CheckList.PopupDuzenle>();
             Surucu.Yaz(Surucu.Hepsi<EditorOzel>()[2], cevap);
             Surucu.Sec(Surucu.Hepsi<Picker>()[1], sonuc);
-            Surucu.Dokun("Kaydet");
+            if (sunucuHatasi)   // not saved: the popup's buttons work again, cancelling closes it
+                using (Uygulama.SunucuHatasi("tCheckList", "UPDATE"))
+                {
+                    Surucu.Dokun("Kaydet");
+                    Assert.True(Surucu.Uyari("Kayıt işlemi yapılamadı"));
+                    Assert.True(Uygulama.Bekle(() => Surucu.Bul<Button>(x => x.Text == "Vazgeç").IsEnabled));
+                    Surucu.Dokun("Vazgeç");
+                }
+            else
+                Surucu.Dokun("Kaydet");
             Surucu.Gel<CheckList>();
         }
 
@@ -45,6 +54,12 @@ namespace RendaRen.Tests
                 Surucu.Yaz(alanlar[0], is1);
                 Surucu.Yaz(alanlar[1], "Mit falschem Passwort");
                 Surucu.Sec(Surucu.Bul<Picker>(), "Mobil");
+                using (Uygulama.SunucuHatasi("tCheckList", "INSERT"))   // not saved: the popup's buttons work again
+                {
+                    Surucu.Dokun("Kaydet");
+                    Assert.True(Surucu.Uyari("Kayıt işlemi yapılamadı"));
+                    Assert.True(Uygulama.Bekle(() => Surucu.Bul<Button>(x => x.Text == "Kaydet").IsEnabled && Surucu.Bul<Button>(x => x.Text == "Vazgeç").IsEnabled));
+                }
                 Surucu.Dokun("Kaydet");
                 Surucu.Gel<CheckList>();
                 Assert.True(Uygulama.Bekle(() => Satir(is1) >= 0));
@@ -85,6 +100,8 @@ namespace RendaRen.Tests
                 Assert.True(Uygulama.Bekle(() => Satir(alt) >= 0));
                 Assert.True(Satir(neu) < Satir(alt));
 
+                Duzenle(alt, "Nie", "Tamamlandı", sunucuHatasi: true);
+                Assert.Equal("Devam Ediyor|", Uygulama.Db("SELECT Sonuc || '|' || coalesce(Cevap, '') FROM tCheckList WHERE IsinAdi = @p0", alt));
                 Duzenle(alt, "", "İptal");
                 Assert.Equal("İptal|", Uygulama.Db("SELECT Sonuc || '|' || coalesce(CevapTarihSaat::text, '') FROM tCheckList WHERE IsinAdi = @p0", alt));
                 I9Oturum.Cikis();

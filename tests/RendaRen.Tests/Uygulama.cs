@@ -48,6 +48,28 @@ namespace RendaRen.Tests
 
         public static int DbSayi(string sql, params object[] degerler) => Convert.ToInt32(Db(sql, degerler));
 
+        /// <summary>Until disposed, the backend fails each INSERT, UPDATE or DELETE (islem) on the table: a trigger that raises.</summary>
+        public static IDisposable SunucuHatasi(string tablo, string islem)
+        {
+            Db("CREATE OR REPLACE FUNCTION test_hatasi() RETURNS trigger LANGUAGE plpgsql AS $$ BEGIN RAISE EXCEPTION 'test'; END $$");
+            Db("CREATE TRIGGER test_hatasi BEFORE " + islem + " ON " + tablo + " FOR EACH ROW EXECUTE FUNCTION test_hatasi()");
+            return new Sonra(() => Db("DROP TRIGGER test_hatasi ON " + tablo));
+        }
+
+        /// <summary>Until disposed, the storage is down (uploads fail).</summary>
+        public static IDisposable DepoKapali()
+        {
+            FireBaseBizimPCL.Kapali = true;
+            return new Sonra(() => FireBaseBizimPCL.Kapali = false);
+        }
+
+        sealed class Sonra : IDisposable
+        {
+            readonly Action eylem;
+            public Sonra(Action eylem) { this.eylem = eylem; }
+            public void Dispose() => eylem();
+        }
+
         /// <summary>Restarts the app as a guest, the way the launcher starts it.</summary>
         public static void YenidenBaslat()
         {

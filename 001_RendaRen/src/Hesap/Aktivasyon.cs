@@ -25,7 +25,7 @@ namespace RendaRen.Hesap
                 String text = E_Email.Text;
                 if (text.Contains(" ") || text.Contains("'"))
                 {
-                    text = text.Remove(text.Length - 1);
+                    text = text.Replace(" ", "").Replace("'", "");
                     E_Email.Text = text;
                 }
             };

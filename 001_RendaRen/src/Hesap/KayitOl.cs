@@ -122,7 +122,7 @@ namespace RendaRen.Hesap
 
                     await System.Threading.Tasks.Task.Delay(300);
 
-                    int EpostaVarmi = DependencyService.Get<WebServisimiz>().ExecScalar_Cmdint("SELECT COUNT(EPosta) FROM tUsers WHERE EPosta = '" + E_Email.Text.Replace("'", "''") + "'");
+                    int EpostaVarmi = DependencyService.Get<WebServisimiz>().ExecScalar_Cmdint("SELECT COUNT(EPosta) FROM tUsers WHERE EPosta = @p0", E_Email.Text);
 
                     // Eğer Böyle Bir Email Mevcutsa
                     if (EpostaVarmi > 0)

@@ -143,11 +143,6 @@ namespace RendaRen.Hesap
 			}
 			else
 			{
-				// sql enjeksiyonu için
-				E_GuncelPass.Text = E_GuncelPass.Text.Replace("'", "");
-				E_YeniPass.Text = E_YeniPass.Text.Replace("'", "");
-				E_YeniPassTekrar.Text = E_YeniPassTekrar.Text.Replace("'", "");
-
 				if (CrossConnectivity.Current.IsConnected)
 				{
 					try
@@ -155,7 +150,16 @@ namespace RendaRen.Hesap
 						ai.IsVisible = true;
 						ai.IsRunning = true;
 						await Task.Delay(300);
-						var Kontrol = DependencyService.Get<WebServisimiz>().ExecScalar_CmdKontrollu("UPDATE tUsers SET Pass = '" + E_YeniPass.Text + "' WHERE KayitId = '" + App.Global_KullaniciId + "'");
+						// the current password must be the stored one (compared case-sensitively)
+						if (DependencyService.Get<WebServisimiz>().ExecScalar_Cmdint("SELECT COUNT(KayitId) FROM tUsers WHERE KayitId = '" + App.Global_KullaniciId + "' AND Pass = @p0 COLLATE Latin1_General_CS_AS", E_GuncelPass.Text) == 0)
+						{
+							Frame_Degistir.IsEnabled = true;
+							await DisplayAlert("", Kelimeler.GuncelSifreGir, "OK");
+							ai.IsVisible = false;
+							ai.IsRunning = false;
+							return;
+						}
+						var Kontrol = DependencyService.Get<WebServisimiz>().ExecScalar_CmdKontrollu("UPDATE tUsers SET Pass = @p0 WHERE KayitId = '" + App.Global_KullaniciId + "'", E_YeniPass.Text);
 
 						if (Kontrol == "Başarılı")
 						{

@@ -17,38 +17,42 @@ namespace RendaRen.Droid.WS {
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/ExecScalar_CmdKontrollu", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
-        public string ExecScalar_CmdKontrollu(string Key, string Cmd) {
+        public string ExecScalar_CmdKontrollu(string Key, string Cmd, string[] Parametreler) {
             object[] results = this.Invoke("ExecScalar_CmdKontrollu", new object[] {
                         Key,
-                        Cmd});
+                        Cmd,
+                        Parametreler});
             return ((string)(results[0]));
         }
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/ExecScalar_Cmdint", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
-        public int ExecScalar_Cmdint(string Key, string Cmd) {
+        public int ExecScalar_Cmdint(string Key, string Cmd, string[] Parametreler) {
             object[] results = this.Invoke("ExecScalar_Cmdint", new object[] {
                         Key,
-                        Cmd});
+                        Cmd,
+                        Parametreler});
             return ((int)(results[0]));
         }
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/ExecScalar_Cmdstring", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
-        public string ExecScalar_Cmdstring(string Key, string Cmd) {
+        public string ExecScalar_Cmdstring(string Key, string Cmd, string[] Parametreler) {
             object[] results = this.Invoke("ExecScalar_Cmdstring", new object[] {
                         Key,
-                        Cmd});
+                        Cmd,
+                        Parametreler});
             return ((string)(results[0]));
         }
         
         /// <remarks/>
         [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/ExecScalar_CmdstringDizisi", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
-        public string[] ExecScalar_CmdstringDizisi(string Key, string Cmd, string TabloAdi) {
+        public string[] ExecScalar_CmdstringDizisi(string Key, string Cmd, string TabloAdi, string[] Parametreler) {
             object[] results = this.Invoke("ExecScalar_CmdstringDizisi", new object[] {
                         Key,
                         Cmd,
-                        TabloAdi});
+                        TabloAdi,
+                        Parametreler});
             return ((string[])(results[0]));
         }
         
