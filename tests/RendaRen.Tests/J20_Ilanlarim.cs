@@ -158,17 +158,19 @@ namespace RendaRen.Tests
         }
 
         [Fact]
-        public void J22_InseratAktualisieren_UpdatesTheListing_AndReplacesItsPhoto()
+        public void J22_InseratAktualisieren_UpdatesTheListing_AndReplacesItsPhoto_OnlyOnceTheNewOneIsStored()
         {
             int id = Ilan("SPIEGEL LINKS " + isaret, " VB");
             string alt = id + "_1_20200101120000000";
             Directory.CreateDirectory(Depo);
             File.Copy(Resim(100, 100), Path.Combine(Depo, alt));
-            Uygulama.Db("UPDATE tIlanlar SET Resim1 = @p0 WHERE KayitId = @p1", alt, id);
+            Uygulama.Db("UPDATE tIlanlar SET Resim1 = @p0, HSN = '', TSN = '' WHERE KayitId = @p1", alt, id);
             Plugin.Media.MediaImplementation.DateiFragen = soru => Task.FromResult(Resim(1600, 1600));
             MeineAnzeigen();
             Dokun(Kart(id), "Ilan_Duzenle.png");
             Surucu.Gel<Ilan_IlanDuzenle>();
+            // a vehicle stored without HSN/TSN: loading them leaves its brand, model and type
+            Assert.Equal(new object[] { "BMW", "3er", "320d" }, Launcher.Invoke(() => new[] { Ilan_IlanDuzenle.AracMarka.SelectedItem, Ilan_IlanDuzenle.AracModel.SelectedItem, Ilan_IlanDuzenle.AracTipleri.SelectedItem }));
             var baslik = Surucu.Bul<Entry>(e => e.Placeholder == "Titel *");
             Assert.Equal("SPIEGEL LINKS " + isaret, baslik.Text);
             Assert.Equal(1, Surucu.Bul<SegmentedControl>(x => x.Children.Any(c => c.Text == "VB")).SelectedSegment);
@@ -182,6 +184,13 @@ namespace RendaRen.Tests
             Surucu.Cevapla(Kelimeler.GaleridenSec);
             Surucu.Dokun("FotoSec.png");
             Assert.True(Uygulama.Bekle(() => Surucu.Hepsi<Image>().Any(i => i.Source is StreamImageSource)));
+            using (Uygulama.DepoKapali())   // the new photo cannot be stored: the old one stays, and the row names it
+            {
+                Surucu.Dokun("Inserat aktualisieren");
+                Assert.True(Surucu.Uyari(Kelimeler.HataOlustu));
+            }
+            Assert.True(File.Exists(Path.Combine(Depo, alt)));
+            Assert.Equal(alt, Uygulama.Db("SELECT Resim1::text FROM tIlanlar WHERE KayitId = @p0", id));
             Surucu.Dokun("Inserat aktualisieren");
             Assert.True(Surucu.Uyari(Kelimeler.IlanKaydedildi));
 
@@ -190,36 +199,6 @@ namespace RendaRen.Tests
             Assert.Matches("^" + id + @"_1_\d{17}$", Alan("Resim1"));
             Assert.False(File.Exists(Path.Combine(Depo, alt)));
             using (var b = new Bitmap(Path.Combine(Depo, Alan("Resim1")))) Assert.Equal(new Size(1280, 1280), b.Size);
-        }
-
-        [Fact]
-        public void InseratAktualisieren_APhotoThatCannotBeStored_KeepsTheOldOne_AndALoadedVehicleStays()
-        {
-            int id = Ilan("SPIEGEL LINKS " + isaret);
-            string alt = id + "_1_20200101120000000";
-            Directory.CreateDirectory(Depo);
-            File.Copy(Resim(100, 100), Path.Combine(Depo, alt));
-            Uygulama.Db("UPDATE tIlanlar SET Resim1 = @p0, AracMarka = 'Opel', AracModel = 'Corsa', AracTip = '1.4', HSN = '', TSN = '' WHERE KayitId = @p1", alt, id);
-            Plugin.Media.MediaImplementation.DateiFragen = soru => Task.FromResult(Resim(300, 300));
-            MeineAnzeigen();
-            Dokun(Kart(id), "Ilan_Duzenle.png");
-            Surucu.Gel<Ilan_IlanDuzenle>();
-            // a vehicle without HSN/TSN: loading its empty HSN/TSN leaves its brand, model and type
-            Assert.Equal(new object[] { "Opel", "Corsa", "1.4" }, Launcher.Invoke(() => new[] { Ilan_IlanDuzenle.AracMarka.SelectedItem, Ilan_IlanDuzenle.AracModel.SelectedItem, Ilan_IlanDuzenle.AracTipleri.SelectedItem }));
-
-            Surucu.Cevapla(Kelimeler.ResimSil, "Ja");
-            Dokun(Surucu.Bul<Image>(i => i.Source is UriImageSource u && u.Uri.ToString().Contains(alt)));
-            Assert.True(Uygulama.Bekle(() => Surucu.Hepsi<Image>().All(i => !(i.Source is UriImageSource))));
-            Surucu.Cevapla(Kelimeler.GaleridenSec);
-            Surucu.Dokun("FotoSec.png");
-            Assert.True(Uygulama.Bekle(() => Surucu.Hepsi<Image>().Any(i => i.Source is StreamImageSource)));
-            using (Uygulama.DepoKapali())
-            {
-                Surucu.Dokun("Inserat aktualisieren");
-                Assert.True(Surucu.Uyari(Kelimeler.HataOlustu));
-            }
-            Assert.True(File.Exists(Path.Combine(Depo, alt)));
-            Assert.Equal(alt, Uygulama.Db("SELECT Resim1::text FROM tIlanlar WHERE KayitId = @p0", id));
         }
 
         [Fact]
