@@ -49,7 +49,7 @@ static class Program
     static string RepoRoot()
     {
         for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
-            if (Directory.Exists(Path.Combine(d.FullName, "stubs")) && Directory.Exists(Path.Combine(d.FullName, "001_RendaRen"))) return d.FullName;
+            if (Directory.Exists(Path.Combine(d.FullName, "stubs")) && Directory.Exists(Path.Combine(d.FullName, "RendaRen"))) return d.FullName;
         return Directory.GetCurrentDirectory();
     }
 

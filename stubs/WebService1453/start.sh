@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Stand-in for the app's SOAP backend WebService1453 (SQL Server + mailer), run on PostgreSQL: starts it all.
 # Idempotent; run as root (Debian, PostgreSQL from apt). Starts the PostgreSQL cluster if it is down, creates
-# role and database rendaren (schema.sql + data.sql from 001_RendaRen/db when the tables are missing), builds
+# role and database rendaren (schema.sql + data.sql from RendaRen/db when the tables are missing), builds
 # the server and starts it in the background (log: var/ws.log) unless something answers on the port already,
 # then waits until it answers. Env (defaults): RENDAREN_WS_PORT=8053,
 # RENDAREN_DB="Host=localhost;Port=<cluster port>;Database=rendaren;Username=rendaren;Password=rendaren",
@@ -33,8 +33,8 @@ if [ "$(psql_admin "-c \"SELECT 1 FROM pg_database WHERE datname = 'rendaren'\""
         || psql_admin "-c \"CREATE DATABASE rendaren OWNER rendaren ENCODING 'UTF8' LOCALE 'C.UTF-8' TEMPLATE template0\""
 fi
 if [ "$(psql_admin "-d rendaren -c \"SELECT to_regclass('public.tusers') IS NOT NULL\"")" != t ]; then
-    echo "start.sh: loading 001_RendaRen/db/schema.sql and data.sql"
-    { echo "SET ROLE rendaren;"; cat "$root/001_RendaRen/db/schema.sql" "$root/001_RendaRen/db/data.sql"; } \
+    echo "start.sh: loading RendaRen/db/schema.sql and data.sql"
+    { echo "SET ROLE rendaren;"; cat "$root/RendaRen/db/schema.sql" "$root/RendaRen/db/data.sql"; } \
         | psql_admin "-d rendaren --single-transaction" >/dev/null
 fi
 
