@@ -88,17 +88,17 @@ namespace RendaRen
             Tel = G_SeciliIlan.Tel;
             TelGozuksunMu = G_SeciliIlan.TelGozuksunMu;
 
-            IlanBasligi.TextChanged += new EventHandler<TextChangedEventArgs>((s, e) => {
+            IlanBasligi.TextChanged += (s, e) => {
                 try
                 {
-                    string IlanBasligiCUSTOM = IlanBasligi.Text;
-                    if (!string.IsNullOrEmpty(IlanBasligiCUSTOM))
+                    string Baslik = IlanBasligi.Text;
+                    if (!string.IsNullOrEmpty(Baslik))
                     {
-                        IlanBasligi.Text = IlanBasligiCUSTOM.ToUpper();
+                        IlanBasligi.Text = Baslik.ToUpper();
                     }
                 }
                 catch { }
-            });
+            };
 
             BackgroundColor = App.Renk_SayfaArka;
             Title = Kelimeler.Baslik_IlanDuzenle;
@@ -129,8 +129,7 @@ namespace RendaRen
 
             UrunUstGrup.SelectedIndexChanged += (s, e) => //Ust grup secilince alt gruplari doldur
             {
-                string UrunUstGrupCUSTOM = Convert.ToString(UrunUstGrup.SelectedItem);
-                UrunAltGruplariDoldur(UrunUstGrupCUSTOM);
+                UrunAltGruplariDoldur(Convert.ToString(UrunUstGrup.SelectedItem));
             };
 
             UrunGruplariDoldur();
@@ -638,12 +637,12 @@ namespace RendaRen
                     }
                 }
 
-                string AracMarkaModelTip = Convert.ToString(AracMarka.SelectedItem);
+                string AracMarkaModelMarka = Convert.ToString(AracMarka.SelectedItem);
                 string AracMarkaModelModel = Convert.ToString(AracModel.SelectedItem);
                 string AracMarkaModelTipi = Convert.ToString(AracTipleri.SelectedItem);
 
                 //LABEL GUNCELLENECEK
-                Ilan_IlanDuzenle.lbl_Fahrzeug.Text = AracMarkaModelTip;
+                Ilan_IlanDuzenle.lbl_Fahrzeug.Text = AracMarkaModelMarka;
                 if (AracMarkaModelModel != "") { Ilan_IlanDuzenle.lbl_Fahrzeug.Text += "\n" + AracMarkaModelModel; }
                 if (AracMarkaModelTipi != "") { Ilan_IlanDuzenle.lbl_Fahrzeug.Text += "\n" + AracMarkaModelTipi; }
                 if (!string.IsNullOrEmpty(E_HSN.Text) && !string.IsNullOrEmpty(E_TSN.Text))
@@ -737,11 +736,10 @@ namespace RendaRen
                 {
                     if (HSNTSN != "NO" && HSNTSN != "NOK") //deger donerse HSNTSN ye ata
                     {
-                        string HSNTSNf = HSNTSN;
                         E_HSN.TextChanged -= E_HSNTSN_TextChanged;
                         E_TSN.TextChanged -= E_HSNTSN_TextChanged;
-                        E_HSN.Text = HSNTSNf.Substring(0, 4);
-                        E_TSN.Text = HSNTSNf.Substring(5, 3);
+                        E_HSN.Text = HSNTSN.Substring(0, 4);
+                        E_TSN.Text = HSNTSN.Substring(5, 3);
                         E_HSN.TextChanged += E_HSNTSN_TextChanged;
                         E_TSN.TextChanged += E_HSNTSN_TextChanged;
                     }
@@ -755,13 +753,13 @@ namespace RendaRen
             {
                 if (E_HSN.Text.Length == 4 && E_TSN.Text.Length == 3)
                 {
-                    ModelObject_AracMarkalari QuarArac = AracMarkalari.HSNTSNdenAracBul(E_HSN.Text, E_TSN.Text);
+                    ModelObject_AracMarkalari sonuc = AracMarkalari.HSNTSNdenAracBul(E_HSN.Text, E_TSN.Text);
 
-                    if (QuarArac != null)
+                    if (sonuc != null)
                     {
-                        AracMarka.SelectedItem = QuarArac.Marka;
-                        AracModel.SelectedItem = QuarArac.Model;
-                        AracTipleri.SelectedItem = QuarArac.Tip;
+                        AracMarka.SelectedItem = sonuc.Marka;
+                        AracModel.SelectedItem = sonuc.Model;
+                        AracTipleri.SelectedItem = sonuc.Tip;
 
                         AracMarka.IsEnabled = false;
                         AracModel.IsEnabled = false;
@@ -1606,8 +1604,8 @@ namespace RendaRen
         {
             try
             {
-                MemoryStream bytesStream2 = new MemoryStream(Byte);
-                await new FireBaseBizimPCL("YOUR_FIREBASE_STORAGE_BUCKET", null).Child(KlasorAdi).Child(DosyaAdi).PutAsync(bytesStream2);
+                MemoryStream ms = new MemoryStream(Byte);
+                await new FireBaseBizimPCL("YOUR_FIREBASE_STORAGE_BUCKET", null).Child(KlasorAdi).Child(DosyaAdi).PutAsync(ms);
 
                 return true;
             }

@@ -187,7 +187,7 @@ namespace RendaRen
                 })
             });
 
-            Grid Card_Resimpp = new Grid
+            Grid GaleriFoto_Grid = new Grid
             {
                 Padding = 1,
                 RowSpacing = 1,
@@ -207,11 +207,11 @@ namespace RendaRen
 					new RowDefinition { Height = new GridLength(1, GridUnitType.Star) },
                 }
             };
-            Card_Resimpp.Children.Add(Card_Resim1, 0, 0);
-            Card_Resimpp.Children.Add(Card_Resim2, 1, 0);
-            Card_Resimpp.Children.Add(Card_Resim3, 2, 0);
-            Card_Resimpp.Children.Add(Card_Resim4, 3, 0);
-            Card_Resimpp.Children.Add(Card_Resim5, 4, 0);
+            GaleriFoto_Grid.Children.Add(Card_Resim1, 0, 0);
+            GaleriFoto_Grid.Children.Add(Card_Resim2, 1, 0);
+            GaleriFoto_Grid.Children.Add(Card_Resim3, 2, 0);
+            GaleriFoto_Grid.Children.Add(Card_Resim4, 3, 0);
+            GaleriFoto_Grid.Children.Add(Card_Resim5, 4, 0);
 
             gridimiz = new Grid { RowSpacing = 5, ColumnSpacing = 5, Padding = new Thickness(10, 10, 10, 10) };
             gridimiz.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
@@ -233,8 +233,8 @@ namespace RendaRen
             gridimiz.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
             int satirSayac = 0;
-            gridimiz.Children.Add(Card_Resimpp, 0, satirSayac);
-            Grid.SetColumnSpan(Card_Resimpp, 3);
+            gridimiz.Children.Add(GaleriFoto_Grid, 0, satirSayac);
+            Grid.SetColumnSpan(GaleriFoto_Grid, 3);
             satirSayac++;
             gridimiz.Children.Add(IlanBasligi, 0, satirSayac);
             Grid.SetColumnSpan(IlanBasligi, 3);
@@ -319,17 +319,17 @@ namespace RendaRen
             satirSayac++;
 
             lbl_Adres = new Label { TextColor = App.Renk_GriKoyuYazi, HorizontalOptions = LayoutOptions.FillAndExpand, FontSize = 12 };
-            string TelB1 = ""; string TelB2 = "";
+            string TelMetni = ""; string AdresMetni = "";
             if (Tel != "")
             {
-                TelB1 = " - " + Tel;
+                TelMetni = " - " + Tel;
             }
             if(Adres!="")
             {
-                TelB2 = "\n" + Adres;
+                AdresMetni = "\n" + Adres;
             }
 
-            lbl_Adres.Text = AdSoyad + TelB1 + TelB2 + "\n" + PostaKodu + " - " + Ilce;
+            lbl_Adres.Text = AdSoyad + TelMetni + AdresMetni + "\n" + PostaKodu + " - " + Ilce;
 
             Frame_Personlich = new Frame { CornerRadius = 10, BorderColor = App.Renk_OfficialKirmizi, BackgroundColor = App.Renk_OfficialKirmizi, Margin = 0, Padding = 10, HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center, IsClippedToBounds = true, Content = new Image { Source = "Beyaz_Duzenle.png", WidthRequest = 20, HeightRequest = 20 } };
             Frame_Personlich.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(Command_Personlich) });
@@ -442,14 +442,14 @@ namespace RendaRen
                 {
                     lbl_Fahrzeug.Text = lbl_Fahrzeug.Text + "\n" + E_HSN.Text + "/" + E_TSN.Text;
                 }
-                await Rg.Plugins.Popup.Extensions.NavigationExtension.PopPopupAsync(Navigation);
+                await Navigation.PopPopupAsync();
                 tcs.SetResult("Tamam");
             };
 
             btn_Vazgec.Clicked += async (s, e) => 
             {
                 btn_Vazgec.IsEnabled = false;
-                await Rg.Plugins.Popup.Extensions.NavigationExtension.PopPopupAsync(Navigation);
+                await Navigation.PopPopupAsync();
                 tcs.SetResult(null);
             };
 
@@ -524,16 +524,15 @@ namespace RendaRen
                 string GelenModel = Convert.ToString(AracModel.SelectedItem);
                 string Gelen = Convert.ToString(AracTipleri.SelectedItem);
 
-                string HS = AracMarkalari.HSNTSNiGetir(GelenMarka, GelenModel, Gelen);
-                if (HS != null)
+                string HSNTSN = AracMarkalari.HSNTSNiGetir(GelenMarka, GelenModel, Gelen);
+                if (HSNTSN != null)
                 {
-                    if (HS != "NO" && HS != "NOK")
+                    if (HSNTSN != "NO" && HSNTSN != "NOK")
                     {
                         E_HSN.TextChanged -= E_HSNTSN_TextChanged;
                         E_TSN.TextChanged -= E_HSNTSN_TextChanged;
-                        string HSN = HS;
-                        E_HSN.Text = HSN.Substring(0, 4);
-                        E_TSN.Text = HSN.Substring(5, 3);
+                        E_HSN.Text = HSNTSN.Substring(0, 4);
+                        E_TSN.Text = HSNTSN.Substring(5, 3);
                         E_HSN.TextChanged += E_HSNTSN_TextChanged;
                         E_TSN.TextChanged += E_HSNTSN_TextChanged;
                     }
@@ -621,16 +620,11 @@ namespace RendaRen
             }
   
 
-            string AracMarkas = Convert.ToString(AracMarka.SelectedItem);
-            string AracModels = Convert.ToString(AracModel.SelectedItem);
-            string AracTips = Convert.ToString(AracTipleri.SelectedItem);
-
-
-            string _Telenumber = Teilenummer.Text;
+            string _Teilenummer = Teilenummer.Text;
             string _HSN = E_HSN.Text;
             string _TSN = E_TSN.Text;
 
-            if (string.IsNullOrEmpty(_Telenumber) || string.IsNullOrWhiteSpace(_Telenumber))
+            if (string.IsNullOrEmpty(_Teilenummer) || string.IsNullOrWhiteSpace(_Teilenummer))
             {
                 if (AracMarka.SelectedIndex < 1)
                 {
@@ -813,8 +807,7 @@ namespace RendaRen
                 }
 
 
-                string RawqqTestUpdate = DependencyService.Get<WebServisimiz>().ExecScalar_CmdKontrollu("UPDATE tIlanlar SET Resim1 = '" + Resim1DosyaAdi + "', Resim2 = '" + Resim2DosyaAdi + "', Resim3 = '" + Resim3DosyaAdi + "', Resim4 = '" + Resim4DosyaAdi + "', Resim5 = '" + Resim5DosyaAdi + "' WHERE KayitId = '" + IlanId + "'");
-                if (RawqqTestUpdate == "Başarılı")
+                if (DependencyService.Get<WebServisimiz>().ExecScalar_CmdKontrollu("UPDATE tIlanlar SET Resim1 = '" + Resim1DosyaAdi + "', Resim2 = '" + Resim2DosyaAdi + "', Resim3 = '" + Resim3DosyaAdi + "', Resim4 = '" + Resim4DosyaAdi + "', Resim5 = '" + Resim5DosyaAdi + "' WHERE KayitId = '" + IlanId + "'") == "Başarılı")
                 {
                     LoadingEkrani.Kapat();
                     await DisplayAlert("", Kelimeler.IlanKaydedildi, "OK");
@@ -884,15 +877,15 @@ namespace RendaRen
             UrunAltGrup.Items.Clear();
 
             string SorguStr = "SELECT Grup2 FROM tUrunGruplari WHERE Grup1 = '" + SqlDegeri(GelenGrup1) + "' ORDER BY Grup2";
-            string[] Ars = DependencyService.Get<WebServisimiz>().ExecScalar_CmdstringDizisi(SorguStr, "tUrunGruplari");
+            string[] DonenListe = DependencyService.Get<WebServisimiz>().ExecScalar_CmdstringDizisi(SorguStr, "tUrunGruplari");
 
-            int SayimiGruplari = 1;
-            for (int i = 0; i < Convert.ToInt32(Ars[0]); i++)
+            int Adet = 1;
+            for (int i = 0; i < Convert.ToInt32(DonenListe[0]); i++)
             {
-                string xxx = Ars[SayimiGruplari];
-                SayimiGruplari++;
+                string Isim = DonenListe[Adet];
+                Adet++;
 
-                UrunAltGrup.Items.Add(xxx);
+                UrunAltGrup.Items.Add(Isim);
             }
 
             UrunAltGrup.IsEnabled = true;
@@ -1044,32 +1037,31 @@ namespace RendaRen
                             await dosyaAkisi.CopyToAsync(memoryStream);
                         }
 
-                        byte[] cloudByte = DependencyService.Get<DS_ResimResize>().ResizeImage(memoryStream.ToArray(), 1280);
+                        byte[] ResimByteArrayi = DependencyService.Get<DS_ResimResize>().ResizeImage(memoryStream.ToArray(), 1280);
                         if (SecilenResim == 1)
                         {
-                            Resim1Byte = cloudByte;
+                            Resim1Byte = ResimByteArrayi;
                         }
                         else if (SecilenResim == 2)
                         {
-                            Resim2Byte = cloudByte;
+                            Resim2Byte = ResimByteArrayi;
                         }
                         else if (SecilenResim == 3)
                         {
-                            Resim3Byte = cloudByte;
+                            Resim3Byte = ResimByteArrayi;
                         }
                         else if (SecilenResim == 4)
                         {
-                            Resim4Byte = cloudByte;
+                            Resim4Byte = ResimByteArrayi;
                         }
                         else if (SecilenResim == 5)
                         {
-                            Resim5Byte = cloudByte;
+                            Resim5Byte = ResimByteArrayi;
                         }
 
-                        if (cloudByte != null)
+                        if (ResimByteArrayi != null)
                         {
-                            Img_Resim.Source = ImageSource.FromStream(() => new MemoryStream(cloudByte));
-                            MemoryStream ms = new MemoryStream(cloudByte);
+                            Img_Resim.Source = ImageSource.FromStream(() => new MemoryStream(ResimByteArrayi));
                         }
                     }
                 }
@@ -1112,32 +1104,31 @@ namespace RendaRen
                             await dosyaAkisi.CopyToAsync(memoryStream);
                         }
 
-                        byte[] cloudByte = DependencyService.Get<DS_ResimResize>().ResizeImage(memoryStream.ToArray(), 1280);
+                        byte[] ResimByteArrayi = DependencyService.Get<DS_ResimResize>().ResizeImage(memoryStream.ToArray(), 1280);
                         if (SecilenResim == 1)
                         {
-                            Resim1Byte = cloudByte;
+                            Resim1Byte = ResimByteArrayi;
                         }
                         else if (SecilenResim == 2)
                         {
-                            Resim2Byte = cloudByte;
+                            Resim2Byte = ResimByteArrayi;
                         }
                         else if (SecilenResim == 3)
                         {
-                            Resim3Byte = cloudByte;
+                            Resim3Byte = ResimByteArrayi;
                         }
                         else if (SecilenResim == 4)
                         {
-                            Resim4Byte = cloudByte;
+                            Resim4Byte = ResimByteArrayi;
                         }
                         else if (SecilenResim == 5)
                         {
-                            Resim5Byte = cloudByte;
+                            Resim5Byte = ResimByteArrayi;
                         }
 
-                        if (cloudByte != null)
+                        if (ResimByteArrayi != null)
                         {
-                            Img_Resim.Source = ImageSource.FromStream(() => new MemoryStream(cloudByte));
-                            MemoryStream ms = new MemoryStream(cloudByte);
+                            Img_Resim.Source = ImageSource.FromStream(() => new MemoryStream(ResimByteArrayi));
                         }
                     }
                 }
@@ -1167,7 +1158,7 @@ namespace RendaRen
         {
             public CardimizResim(Image Img_Resim)
             {
-                Grid Cardpp = new Grid
+                Grid Grid_Alti = new Grid
                 {
                     Padding = 1,
                     RowSpacing = 1,
@@ -1184,8 +1175,8 @@ namespace RendaRen
                         new RowDefinition { Height = new GridLength(90, GridUnitType.Absolute) },
                     }
                 };
-                Cardpp.Children.Add(new View_Resim(Img_Resim), 0, 0);
-                Content = Cardpp;
+                Grid_Alti.Children.Add(new View_Resim(Img_Resim), 0, 0);
+                Content = Grid_Alti;
             }
         }
         public class View_Resim : ContentView

@@ -374,16 +374,16 @@ namespace RendaRen
             {
                 if (!string.IsNullOrEmpty(Picker_PostaKodu.Text))
                 {
-                    var SelectedPrefCodeSell = Picker_PostaKodu.SelectedItem as ModelObject_PostaKodlari;
-                    if (SelectedPrefCodeSell != null && SelectedPrefCodeSell.PostaKoduTum == Picker_PostaKodu.Text)
+                    var SeciliPostaKodu = Picker_PostaKodu.SelectedItem as ModelObject_PostaKodlari;
+                    if (SeciliPostaKodu != null && SeciliPostaKodu.PostaKoduTum == Picker_PostaKodu.Text)
                     {
-                        Position pos = new Position(YF.KoordinatCevir(SelectedPrefCodeSell.Lat), YF.KoordinatCevir(SelectedPrefCodeSell.Lng));
+                        Position pos = new Position(YF.KoordinatCevir(SeciliPostaKodu.Lat), YF.KoordinatCevir(SeciliPostaKodu.Lng));
 
-                        SecilenLat = SelectedPrefCodeSell.Lat;
-                        SecilenLng = SelectedPrefCodeSell.Lng;
-                        SecilenPK = SelectedPrefCodeSell.PostaKodu;
-                        SecilenIlce = SelectedPrefCodeSell.Ilce;
-                        SecilenSehir = SelectedPrefCodeSell.Sehir;
+                        SecilenLat = SeciliPostaKodu.Lat;
+                        SecilenLng = SeciliPostaKodu.Lng;
+                        SecilenPK = SeciliPostaKodu.PostaKodu;
+                        SecilenIlce = SeciliPostaKodu.Ilce;
+                        SecilenSehir = SeciliPostaKodu.Sehir;
                         // Entry text can be null if the user never typed. A null phone or street
                         // is not equal to "", so it still adds the " - " or newline separator in
                         // the summary label.
@@ -462,28 +462,28 @@ namespace RendaRen
                 map_Harita.Pins.Clear();
                 if (!string.IsNullOrEmpty(Picker_PostaKodu.Text))
                 {
-                    var SelectedPrefCodeSell = Picker_PostaKodu.SelectedItem as ModelObject_PostaKodlari;
+                    var SeciliPostaKodu = Picker_PostaKodu.SelectedItem as ModelObject_PostaKodlari;
                     // SelectedItem can be null here, for example after the selection is cleared.
                     // The null dereference then ends in the catch below, which shows the
                     // address-not-found alert.
-                    if (SelectedPrefCodeSell.PostaKoduTum == Picker_PostaKodu.Text)
+                    if (SeciliPostaKodu.PostaKoduTum == Picker_PostaKodu.Text)
                     {
-                        Position pos = new Position(YF.KoordinatCevir(SelectedPrefCodeSell.Lat), YF.KoordinatCevir(SelectedPrefCodeSell.Lng));
+                        Position pos = new Position(YF.KoordinatCevir(SeciliPostaKodu.Lat), YF.KoordinatCevir(SeciliPostaKodu.Lng));
 
                         // Only the place fields are updated here. Name, street and phone are read
                         // from the entries when saving.
-                        SecilenLat = SelectedPrefCodeSell.Lat;
-                        SecilenLng = SelectedPrefCodeSell.Lng;
-                        SecilenPK = SelectedPrefCodeSell.PostaKodu;
-                        SecilenIlce = SelectedPrefCodeSell.Ilce;
-                        SecilenSehir = SelectedPrefCodeSell.Sehir;
+                        SecilenLat = SeciliPostaKodu.Lat;
+                        SecilenLng = SeciliPostaKodu.Lng;
+                        SecilenPK = SeciliPostaKodu.PostaKodu;
+                        SecilenIlce = SeciliPostaKodu.Ilce;
+                        SecilenSehir = SeciliPostaKodu.Sehir;
 
                         map_Harita.Pins.Add(
                         new Pin
                         {
                             Type = PinType.Place,
                             Position = pos,
-                            Label = SelectedPrefCodeSell.PostaKodu+ " "+ SecilenIlce,
+                            Label = SeciliPostaKodu.PostaKodu+ " "+ SecilenIlce,
                             Address = SecilenSehir
                         }
                         );
