@@ -189,7 +189,7 @@ namespace RendaRen
                 };
 
 
-                // The "ALLE MARKEN" row has no icon and uses red text to stand out from the
+                // The "ALLE MARKEN" row has no icon and uses the official colour to stand out from the
                 // brands.
                 if (Veriler.Marka == "ALLE MARKEN")
                 {

@@ -230,7 +230,7 @@ namespace RendaRen
                     Margin = new Thickness(5, 0, 0, 0),
                 };
 
-                // The "all models" row is shown in red to set it apart from the real models.
+                // The "all models" row is shown in the official colour to set it apart from the real models.
                 if (Veriler.Model == "Alle Modellen")
                 {
                     _Modeller.TextColor = App.Renk_OfficialKirmizi;

@@ -231,7 +231,7 @@ namespace RendaRen
                     Margin = new Thickness(5, 0,0, 0),
                 };
 
-                // The "Alle Typen" entry is coloured red so it stands apart from the real types.
+                // The "Alle Typen" entry is in the official colour so it stands apart from the real types.
                 if (Veriler.Tip == "Alle Typen")
                 {
                     Tip.TextColor = App.Renk_OfficialKirmizi;

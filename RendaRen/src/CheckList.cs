@@ -258,9 +258,7 @@ namespace RendaRen
                             }
                 };
 
-                StackLayout SoruBasligiView = Icerik;
-
-                this.Content = SoruBasligiView;
+                this.Content = Icerik;
             }
         }
 

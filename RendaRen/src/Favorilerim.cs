@@ -70,8 +70,8 @@ namespace RendaRen
                 for (int i = 0; i < Kelimeler.Count; i++)
                 {
                     ListItems = ListItems.Where(x => x.Baslik.ToLower().Contains(Kelimeler[i]) ||
-                        x.Metin.ToString().ToLower().Contains(Kelimeler[i]) ||
-                        x.Fiyat.ToString().ToLower().Contains(Kelimeler[i]) ||
+                        x.Metin.ToLower().Contains(Kelimeler[i]) ||
+                        x.Fiyat.ToLower().Contains(Kelimeler[i]) ||
                         x.HSN.ToLower().Contains(Kelimeler[i]) ||
                         x.TSN.ToLower().Contains(Kelimeler[i]) ||
                         x.AracMarka.ToLower().Contains(Kelimeler[i]) ||
@@ -98,11 +98,11 @@ namespace RendaRen
         {
             Content = App.PageYukleniyor("Meine Favoriten" + App.Alm_Yukleniyor);
 
-            string url = await Classlar.FavoriIlanlariSQLdenDoldur();
+            string Sonuc = await Classlar.FavoriIlanlariSQLdenDoldur();
 
             // Only the exact text "Başarılı" counts as success; any other result shows the error
             // page.
-            if (url == "Başarılı")
+            if (Sonuc == "Başarılı")
             {
                 // The search bar is added only when there are listings; with none, the not-found
                 // page replaces the whole content.

@@ -153,7 +153,7 @@ namespace RendaRen
                     gelen = gelen.Where(x =>
                                              x.Baslik.ToLower().Contains(Kelimeler[i]) ||
                                              x.Metin.ToLower().Contains(Kelimeler[i]) ||
-                                             x.Fiyat.ToString().ToLower().Contains(Kelimeler[i]) ||
+                                             x.Fiyat.ToLower().Contains(Kelimeler[i]) ||
                                              x.HSN.ToLower().Contains(Kelimeler[i]) ||
                                              x.TSN.ToLower().Contains(Kelimeler[i]) ||
                                              x.AracMarka.ToLower().Contains(Kelimeler[i]) ||
@@ -629,16 +629,16 @@ namespace RendaRen
                 await Task.Delay(200);
                 imgmiz.Opacity = 1;
 
-                var COK_Veriler = BindingContext as ModelObject_Urunler;
+                var Veriler = BindingContext as ModelObject_Urunler;
 
-                if (COK_Veriler.FavoriMi)
+                if (Veriler.FavoriMi)
                 {
-                    var sunucular_frenzi = DependencyService.Get<WebServisimiz>();
-                    string Durum = sunucular_frenzi.ExecScalar_CmdKontrollu("DELETE tFavoriIlanlar WHERE KullaniciId = '" + SqlMetin(App.Global_KullaniciId) + "' AND IlanId = '" + SqlMetin(COK_Veriler.KayitId) + "'");
+                    var WebServis = DependencyService.Get<WebServisimiz>();
+                    string Durum = WebServis.ExecScalar_CmdKontrollu("DELETE tFavoriIlanlar WHERE KullaniciId = '" + SqlMetin(App.Global_KullaniciId) + "' AND IlanId = '" + SqlMetin(Veriler.KayitId) + "'");
                     if (Durum == "Başarılı")
                     {
                         imgmiz.Source = "Ilan_FavoriHayir.png";
-                        COK_Veriler.FavoriMi = false;
+                        Veriler.FavoriMi = false;
                         return;
                     }
                     else
@@ -648,12 +648,12 @@ namespace RendaRen
                 }
                 else
                 {
-                    var sunucular_frenzi = DependencyService.Get<WebServisimiz>();
-                    string Durum = sunucular_frenzi.ExecScalar_CmdKontrollu("INSERT INTO tFavoriIlanlar (KullaniciId, IlanId, KayitTarihi) VALUES ('" + SqlMetin(App.Global_KullaniciId) + "', '" + SqlMetin(COK_Veriler.KayitId) + "', sysdatetime())");
+                    var WebServis = DependencyService.Get<WebServisimiz>();
+                    string Durum = WebServis.ExecScalar_CmdKontrollu("INSERT INTO tFavoriIlanlar (KullaniciId, IlanId, KayitTarihi) VALUES ('" + SqlMetin(App.Global_KullaniciId) + "', '" + SqlMetin(Veriler.KayitId) + "', sysdatetime())");
                     if (Durum == "Başarılı")
                     {
                         imgmiz.Source = "Ilan_FavoriEvet.png";
-                        COK_Veriler.FavoriMi = true;
+                        Veriler.FavoriMi = true;
                         return;
                     }
                     else

@@ -80,8 +80,8 @@ namespace RendaRen
                     {
                         FList = FList.Where(x =>
                         x.Baslik.ToLower().Contains(Kelimeler[i]) ||
-                        x.Metin.ToString().ToLower().Contains(Kelimeler[i]) ||
-                        x.Fiyat.ToString().ToLower().Contains(Kelimeler[i]) ||
+                        x.Metin.ToLower().Contains(Kelimeler[i]) ||
+                        x.Fiyat.ToLower().Contains(Kelimeler[i]) ||
                         x.HSN.ToLower().Contains(Kelimeler[i]) ||
                         x.TSN.ToLower().Contains(Kelimeler[i]) ||
                         x.AracMarka.ToLower().Contains(Kelimeler[i]) ||

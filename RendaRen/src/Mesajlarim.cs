@@ -82,7 +82,7 @@ namespace RendaRen
                     {
                         FilteredData1 = FilteredData1.Where(x =>
                             x.Baslik.ToLower().Contains(Kelimeler[i])
-                            || x.KarsiKisiAdiSoyadi.ToString().ToLower().Contains(Kelimeler[i])).ToList();
+                            || x.KarsiKisiAdiSoyadi.ToLower().Contains(Kelimeler[i])).ToList();
                     }
                 }
                 ListView_Mesajlar.ItemsSource = FilteredData1;

@@ -37,8 +37,8 @@ namespace RendaRen
         {
             SearchBarimiz = new SearchBar();
             // Lat and Lng are kept with a comma as the decimal separator, for example "52.52"
-            // becomes "52,52". Every search started from this page passes these strings on to
-            // Ilan_Vitrin as they are.
+            // becomes "52,52". The search bar's search passes these strings on to Ilan_Vitrin as
+            // they are.
             Lat = App.Global_Lat.Replace(".", ",");
             Lng = App.Global_Lng.Replace(".", ",");
             // The search radius is in metres. The placeholder divides it by 1000 with integer
@@ -116,8 +116,8 @@ namespace RendaRen
                 TextColor = App.Renk_OfficialKirmizi
             };
             // On Android the bar sits on the light grey background, so the placeholder and cancel
-            // colours switch to the red used elsewhere. On iOS the surrounding row is red instead
-            // (see gridUsten).
+            // colours switch to the official colour used elsewhere. On iOS the surrounding row has
+            // that colour instead (see gridUsten).
             if (Device.RuntimePlatform == Device.Android)
             {
                 SearchBarimiz.BackgroundColor = App.Renk_GriAcik;
@@ -162,12 +162,12 @@ namespace RendaRen
                 RowDefinitions = { new RowDefinition { Height = 50 } },
                 ColumnDefinitions = { new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) }, new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) } }
             };
-            // On iOS only, the top row is painted red so that it matches the red SearchBar
-            // background.
+            // On iOS only, the top row is painted in the official colour so that it matches the
+            // SearchBar background.
             if (Device.RuntimePlatform == Device.iOS) gridUsten.BackgroundColor = App.Renk_OfficialKirmizi;
             gridUsten.Children.Add(SearchBarimiz, 0, 0);
-            // iOS gets a bare white location icon on the red row. Other platforms get the same
-            // icon inside a red rounded frame, because their row is not red.
+            // iOS gets a bare white location icon on the coloured row. Other platforms get the same
+            // icon inside a rounded frame of that colour, because their row is not coloured.
             if (Device.RuntimePlatform == Device.iOS)
             {
                 Image img = new Image

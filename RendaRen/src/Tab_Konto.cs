@@ -424,7 +424,6 @@ namespace RendaRen
             ListViewFollow1.ItemSelected += ListViewFollow1_ItemSelected;
             ListViewFollow1.ItemTapped += ListViewFollow1_OnItemTapped;
 			ListViewFollow1.RowHeight = 90;
-			var dataTemplate1 = new ViewCellLVF1();
 			ListViewFollow1.ItemTemplate = new DataTemplate(typeof(ViewCellLVF1));
 
             line1.HorizontalOptions = LayoutOptions.FillAndExpand;
@@ -439,7 +438,6 @@ namespace RendaRen
             ListViewFollow2.ItemSelected += ListViewFollow2_ItemSelected;
             ListViewFollow2.ItemTapped += ListViewFollow2_OnItemTapped;
 			ListViewFollow2.RowHeight = 44;
-			var dataTemplate2 = new ViewCellLVF2();
 			ListViewFollow2.ItemTemplate = new DataTemplate(typeof(ViewCellLVF2));
 
 		    if (Device.RuntimePlatform == Device.Android)
@@ -554,43 +552,43 @@ namespace RendaRen
 
 		private async void ListViewFollow2_OnItemTapped (object sender, ItemTappedEventArgs e)
 		{
-			ListView_ModelObjectimiz var = e.Item as ListView_ModelObjectimiz;
+			ListView_ModelObjectimiz Secilen = e.Item as ListView_ModelObjectimiz;
 
 			ListViewFollow2.SelectedItem = null;
 
-			if (var.Metin == Kelimeler.Baslik_YeniIlan)
+			if (Secilen.Metin == Kelimeler.Baslik_YeniIlan)
 			{
                 await Navigation.PushAsync(new Tab_IlanVer());
 			}
-            else if (var.Metin == Kelimeler.Baslik_Ilanlarim)
+            else if (Secilen.Metin == Kelimeler.Baslik_Ilanlarim)
 			{
 				await Navigation.PushAsync (new Ilanlarim ());
 			}
-            else if (var.Metin == Kelimeler.Baslik_Favorilerim)
+            else if (Secilen.Metin == Kelimeler.Baslik_Favorilerim)
 			{
 				await Navigation.PushAsync (new Favorilerim ());
 			}
-            else if (var.Metin == Kelimeler.Baslik_Araclarim)
+            else if (Secilen.Metin == Kelimeler.Baslik_Araclarim)
 			{
 				await Navigation.PushAsync (new Araclarim ());
 			}
-            else if (var.Metin == Kelimeler.Baslik_Mesajlarim)
+            else if (Secilen.Metin == Kelimeler.Baslik_Mesajlarim)
 			{
                 await Navigation.PushAsync(new Mesajlarim());
 			}
-            else if (var.Metin == Kelimeler.Baslik_Profilim)
+            else if (Secilen.Metin == Kelimeler.Baslik_Profilim)
 			{
 				await Navigation.PushAsync (new Profilim ());
 			}
-            else if (var.Metin == Kelimeler.Baslik_SifreDegistir)
+            else if (Secilen.Metin == Kelimeler.Baslik_SifreDegistir)
 			{
 				await Navigation.PushAsync (new RendaRen.Hesap.SifreDegistir ());
 			}
-		    else if (var.Metin == Kelimeler.Baslik_CheckList)
+		    else if (Secilen.Metin == Kelimeler.Baslik_CheckList)
 		    {
 		        await Navigation.PushAsync(new CheckList());
 		    }
-            else if (var.Metin == Kelimeler.Baslik_CikisYap)
+            else if (Secilen.Metin == Kelimeler.Baslik_CikisYap)
 			{
                 if (await DisplayAlert("", Kelimeler.CikmakIstiyorMusunuz, "Ja", "Nein"))
 				{
