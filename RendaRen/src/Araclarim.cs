@@ -181,7 +181,7 @@ namespace RendaRen
                     {
                         Classlar._FavoriAracMarkalarList.RemoveAt(EskiVar);
                     }
-                    Classlar._FavoriAracMarkalarList.Insert(0, new ModelObject_FavoriAracMarkalar { KayitId = (int)result, AracMarka = AracMarka, AracModel = AracModel, AracTip = AracTip });
+                    Classlar._FavoriAracMarkalarList.Insert(0, new ModelObject_FavoriAracMarkalar { KayitId = result, AracMarka = AracMarka, AracModel = AracModel, AracTip = AracTip });
 
                     DoldurAction();
 
@@ -307,10 +307,10 @@ namespace RendaRen
                 {
                     return;
                 }
-                var user = (ModelObject_FavoriAracMarkalar)BindingContext;
+                var Veriler = (ModelObject_FavoriAracMarkalar)BindingContext;
 
                 StackLayout stackLayout = new StackLayout() { Padding = 0 };
-                stackLayout.Children.Add(new Cardimiz(user));
+                stackLayout.Children.Add(new Cardimiz(Veriler));
 
                 View = stackLayout;
             }
@@ -362,8 +362,8 @@ namespace RendaRen
                         var result = DependencyService.Get<WebServisimiz>().ExecScalar_CmdKontrollu(@"DELETE FROM tFavoriAracMarkalar WHERE KullaniciId = '" + SqlMetni(App.Global_KullaniciId) + "' AND AracMarka = '" + SqlMetni(Veriler.AracMarka) + "' AND AracModel = '" + SqlMetni(Veriler.AracModel) + "' AND AracTip = '" + SqlMetni(Veriler.AracTip) + "'");
                         if (result == "Başarılı")
                         {
-                            var icAraclarListesi111 = Classlar._FavoriAracMarkalarList.Where(x => x.KayitId == Veriler.KayitId).FirstOrDefault();
-                            Classlar._FavoriAracMarkalarList.Remove(icAraclarListesi111);
+                            var SilinenArac = Classlar._FavoriAracMarkalarList.Where(x => x.KayitId == Veriler.KayitId).FirstOrDefault();
+                            Classlar._FavoriAracMarkalarList.Remove(SilinenArac);
                         }
                         else
                         {

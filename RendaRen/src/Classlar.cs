@@ -474,18 +474,17 @@ namespace RendaRen
                                         Tab_Arama.grid.Children.Remove(Tab_Arama.grid2);
                                     }
 
-                                    Grid ahmet = new Grid { RowSpacing = 10, ColumnSpacing = 10 };
-                                    ahmet.HorizontalOptions = LayoutOptions.FillAndExpand;
-                                    ahmet.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
-                                    ahmet.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
-                                    Tab_Arama.grid2 = ahmet;
+                                    Grid GaleriGrid = new Grid { RowSpacing = 10, ColumnSpacing = 10 };
+                                    GaleriGrid.HorizontalOptions = LayoutOptions.FillAndExpand;
+                                    GaleriGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+                                    GaleriGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+                                    Tab_Arama.grid2 = GaleriGrid;
 
                                     int s = 0;
-                                    int o = 0;
                                     for (int k = 0; k < _Ilk10UrunlerList.Count; k++)
                                     {
                                         s++;
-                                        if (s == 1) { Tab_Arama.grid2.RowDefinitions.Add(new RowDefinition { Height = 165 }); o++; }
+                                        if (s == 1) { Tab_Arama.grid2.RowDefinitions.Add(new RowDefinition { Height = 165 }); }
                                         if (s == 2) { s = 0; }
                                     }
 
@@ -495,18 +494,17 @@ namespace RendaRen
 
 
 
-                                    int i3 = 0;
-                                    int i4 = 0;
+                                    int sutun = 0;
+                                    int satir = 0;
                                     for (int j = 0; j < _Ilk10UrunlerList.Count; j++)
                                     {
                                         ModelObject_Urunler SecilenIlan = _Ilk10UrunlerList[j];
 
                                         var StackLayo = new StackLayout { Padding = new Thickness(0), Spacing = 0 };
                                         StackLayo.Children.Add(new Tab_Arama.CardimizGalerie(_Ilk10UrunlerList[j]));
-                                        var gonderilenveri = StackLayo;
 
                                         var TapGestureRecognizer = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
-                                        gonderilenveri.GestureRecognizers.Add(TapGestureRecognizer);
+                                        StackLayo.GestureRecognizers.Add(TapGestureRecognizer);
                                         TapGestureRecognizer.Tapped += async delegate (object sender, EventArgs e)
                                         {
                                             StackLayo.Opacity = 0.5;
@@ -517,18 +515,18 @@ namespace RendaRen
 
                                         try
                                         {
-                                            Tab_Arama.grid2.Children.Add(StackLayo, i3, i4);
+                                            Tab_Arama.grid2.Children.Add(StackLayo, sutun, satir);
                                         }
                                         catch { }
 
-                                        if (i3 == 1)
+                                        if (sutun == 1)
                                         {
-                                            i4++;
-                                            i3 = 0;
+                                            satir++;
+                                            sutun = 0;
                                         }
                                         else
                                         {
-                                            i3++;
+                                            sutun++;
                                         }
                                     }
                                 });

@@ -528,11 +528,11 @@ namespace RendaRen
 
 
 
-				Grid set_Grid = new Grid { Padding = new Thickness(15, 15, 15, 5), HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand, RowSpacing = 3, ColumnSpacing = 3 };
-				set_Grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });//0 -Baslik
-				set_Grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });//1 -Adres
-				set_Grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });//2 -Haritaımız
-				set_Grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+				Grid Grid_Kontakt = new Grid { Padding = new Thickness(15, 15, 15, 5), HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand, RowSpacing = 3, ColumnSpacing = 3 };
+				Grid_Kontakt.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });//0 -Baslik
+				Grid_Kontakt.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });//1 -Adres
+				Grid_Kontakt.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });//2 -Haritaımız
+				Grid_Kontakt.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
 				StackLayout LayoutBaslik = new StackLayout
 				{
@@ -543,15 +543,15 @@ namespace RendaRen
 				};
 
 				int satirimiz = 0;
-				set_Grid.Children.Add(LayoutBaslik, 0, satirimiz);
-				set_Grid.Children.Add(LayoutButonlar, 0, satirimiz);
+				Grid_Kontakt.Children.Add(LayoutBaslik, 0, satirimiz);
+				Grid_Kontakt.Children.Add(LayoutButonlar, 0, satirimiz);
 
 				satirimiz += 1;
-				set_Grid.Children.Add(Label_Bilgiler, 0, satirimiz);
+				Grid_Kontakt.Children.Add(Label_Bilgiler, 0, satirimiz);
 				satirimiz += 1;
-				set_Grid.Children.Add(map_Harita, 0, satirimiz);
-				set_Grid.Children.Add(LayoutHarita, 0, satirimiz);
-				set_Grid.Children.Add(LayoutHarita2, 0, satirimiz);
+				Grid_Kontakt.Children.Add(map_Harita, 0, satirimiz);
+				Grid_Kontakt.Children.Add(LayoutHarita, 0, satirimiz);
+				Grid_Kontakt.Children.Add(LayoutHarita2, 0, satirimiz);
 
 
 
@@ -559,7 +559,7 @@ namespace RendaRen
 
 
 
-				Content = set_Grid;
+				Content = Grid_Kontakt;
 			}
 
 			private void ObjSeg_ValueChanged(object sender, SegmentedControlumuz.ValueChangedEventArgs e)

@@ -54,8 +54,8 @@ namespace RendaRen
             {
                 //Yok
             }
-            // The circle is 2 km across the centre, and the 3 km region around it keeps the whole
-            // circle in view.
+            // The circle has a 2 km radius around the centre, and the 3 km region around it keeps the
+            // whole circle in view.
             map_Harita.Circle = new CustomCircle
             {
                 Position = position,

@@ -68,7 +68,7 @@ namespace RendaRen
 
             // The item template is a plain Image; each FFImage in the collection becomes the
             // binding context of one carousel page.
-            var Gizli = new CarouselView.FormsPlugin.Abstractions.CarouselViewControl
+            var Carousel = new CarouselView.FormsPlugin.Abstractions.CarouselViewControl
             {
                 Position = 0,
                 InterPageSpacing = 10,
@@ -79,8 +79,8 @@ namespace RendaRen
             };
             // Opens on the requested picture; GelenSira must index into the pictures actually
             // added.
-            Gizli.Position = GelenSira;
-            Content = Gizli;
+            Carousel.Position = GelenSira;
+            Content = Carousel;
         }
 
     }

@@ -245,7 +245,7 @@ namespace RendaRen
                     DependencyService.Get<DS_DosyaIslemleri>().SaveString("Email", "");
                     App.KullaniciBilgileri_Temizle();
                     await System.Threading.Tasks.Task.Delay(200);
-                    var Sayfabilgilerim = (((AnaSayfa.Sayfa).CurrentPage as Tab_Konto) as Tab_Konto);
+                    var Sayfabilgilerim = AnaSayfa.Sayfa.CurrentPage as Tab_Konto;
                     Sayfabilgilerim.GirisSayfasi();
                     //Exit Codes
                     await Navigation.PopAsync();

@@ -9,7 +9,7 @@ namespace RendaRen
         {
             BackgroundColor = Color.Black;
             Title = Kelimeler.Baslik_YardimHSNTSN;
-            Image ModelObject_Images = new Image()
+            Image Resim_HSNTSN = new Image()
             {
                 Source = "HSNTSN.png",
                 HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -26,7 +26,7 @@ namespace RendaRen
             GridUstGenel.Children.Add(
                 new PinchToZoomContainer
                 {
-                    Content = ModelObject_Images
+                    Content = Resim_HSNTSN
                 }
             );
 
