@@ -70,7 +70,7 @@ namespace RendaRen
 
             Tab_Tur tmp_tabInserateRubriks = new Tab_Tur { Title = Kelimeler.Baslik_Kategori, Icon = "Tur.png" };
 
-            Arac_Markalar tmp_tab_Tur = new Arac_Markalar("Arac_Markalar", "", "") { Title = Kelimeler.Baslik_Marka, Icon = "Marka.png" };
+            Arac_Markalar tmp_tab_Marka = new Arac_Markalar("Arac_Markalar", "", "") { Title = Kelimeler.Baslik_Marka, Icon = "Marka.png" };
 
             Tab_Konto tmp_tabAccounts = new Tab_Konto { Title = Kelimeler.Baslik_BenimHesap, Icon = "Profil3.png" };
 
@@ -78,7 +78,7 @@ namespace RendaRen
 
             this.Children.Add(tmp_tabInserateRubriks);
 
-            this.Children.Add(tmp_tab_Tur);
+            this.Children.Add(tmp_tab_Marka);
 
             this.Children.Add(tmp_tabAccounts);
         }

@@ -130,10 +130,6 @@ namespace RendaRen
                 {
                     HSN = HSN.ToUpper();
                     TSN = TSN.ToUpper();
-                    ModelObject_AracMarkalari ee = new ModelObject_AracMarkalari();
-                    ee.Marka = "";
-                    ee.Model = "";
-                    ee.Icon = "";
                     string cmd = "SELECT TOP 1 Marka, Model, Tip FROM tAracMarkalari WHERE HSNTSN LIKE '%" + SqlMetin(HSN) + "|" + SqlMetin(TSN) + "%' ";
                     string[] ss = DependencyService.Get<WebServisimiz>().ExecScalar_CmdstringDizisi(cmd, "tAracMarkalari");
                     int k = 1;

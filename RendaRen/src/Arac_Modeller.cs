@@ -57,9 +57,9 @@ namespace RendaRen
             // page.
             ListView_Modeller.SelectedItem = null;
 
-            // The "Tab_Tur" flow goes straight to the listings when all models are picked. The
-            // other flows go through the type choice first, and that page is not given the two
-            // group values.
+            // From "Tab_Tur", "Alle Modellen" goes straight to the listings; from the other flows it
+            // opens the category page (Turler) without the group values. Any other model opens the
+            // type choice.
             if (G_Sayfa == "Tab_Tur")
             {
                 // "Alle Modellen" is a sentinel row in the model list; the check must use the same
@@ -149,10 +149,10 @@ namespace RendaRen
 
                     // The first two rows size to the card and the search bar, and the third row
                     // gives the list the remaining height.
-                    _GridHSec.ColumnDefinitions.Add((new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) }));
-                    _GridHSec.RowDefinitions.Add((new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) }));
-                    _GridHSec.RowDefinitions.Add((new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) }));
-                    _GridHSec.RowDefinitions.Add((new RowDefinition { Height = new GridLength(1, GridUnitType.Star) }));
+                    _GridHSec.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+                    _GridHSec.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
+                    _GridHSec.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
+                    _GridHSec.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
 
                     Frame _Frame = new Frame
                     {
@@ -291,7 +291,7 @@ namespace RendaRen
                 if (!string.IsNullOrEmpty(G_Grup1))
                 {
                     SecilenUstKategori.Text = G_Grup1;
-                    _gridimiz.RowDefinitions.Add((new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) }));
+                    _gridimiz.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
 
                     Label _Etiket = new Label
                     {
@@ -309,7 +309,7 @@ namespace RendaRen
                 if (!string.IsNullOrEmpty(G_Grup2))
                 {
                     SecilenAltKategori.Text = G_Grup2;
-                    _gridimiz.RowDefinitions.Add((new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) }));
+                    _gridimiz.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
 
                     Label _Etiket2 = new Label
                     {
@@ -327,7 +327,7 @@ namespace RendaRen
                 if (!string.IsNullOrEmpty(G_AracMarka))
                 {
                     SecilenAracMarka.Text = G_AracMarka;
-                    _gridimiz.RowDefinitions.Add((new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) }));
+                    _gridimiz.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
 
                     Label _Etiket3 = new Label
                     {

@@ -69,7 +69,7 @@ namespace RendaRen
             }
             else
             {
-                var FilteredData1 = Classlar._IlanMesajlariList.ToList();
+                var FilteredData = Classlar._IlanMesajlariList.ToList();
 
                 // With one or two characters typed the whole list shows; a third character filters.
                 if (Txt_Aranan.Length > 2)
@@ -80,12 +80,12 @@ namespace RendaRen
                     // give empty words, which match every thread.
                     for (int i = 0; i < Kelimeler.Count(); i++)
                     {
-                        FilteredData1 = FilteredData1.Where(x =>
+                        FilteredData = FilteredData.Where(x =>
                             x.Baslik.ToLower().Contains(Kelimeler[i])
                             || x.KarsiKisiAdiSoyadi.ToLower().Contains(Kelimeler[i])).ToList();
                     }
                 }
-                ListView_Mesajlar.ItemsSource = FilteredData1;
+                ListView_Mesajlar.ItemsSource = FilteredData;
             }
 
         }
@@ -110,11 +110,9 @@ namespace RendaRen
                 // values current at binding time.
                 ModelObject_IlanMesajlari Veriler = (ModelObject_IlanMesajlari)this.BindingContext;
 
-                var asd = new AnaViewimiz(Veriler);
-
                 StackLayout stackfinal = new StackLayout();
                 stackfinal.Padding = 0;
-                stackfinal.Children.Add(asd);
+                stackfinal.Children.Add(new AnaViewimiz(Veriler));
                 View = stackfinal;
 
 

@@ -83,7 +83,6 @@ namespace RendaRen
                     // Grup1 is copied into a local per iteration so each tap handler opens its own
                     // group.
                     var Grup1 = Classlar._UrunGruplari1List_obs[j].Grup1;
-                    var FotoUrl = Classlar._UrunGruplari1List_obs[j].Grup1Resim;
 
                     //------------------------------------------------------------------
 
@@ -204,7 +203,7 @@ namespace RendaRen
             /// </summary>
             public IconView(ModelObject_UrunGruplari Veriler)
             {
-                var image = new LabelSatirli
+                var lblGrup = new LabelSatirli
                 {
                     Text = Veriler.Grup1,
                     KacSatir = 2,
@@ -219,7 +218,7 @@ namespace RendaRen
                 this.BackgroundColor = Color.White;
                 this.Padding = 5;
                 this.BindingContext = Veriler;
-                this.Content = image;
+                this.Content = lblGrup;
             }
         }
 
@@ -232,7 +231,7 @@ namespace RendaRen
             /// </summary>
             public IcerikView(ModelObject_UrunGruplari Veriler)
             {
-                var image = new LabelSatirli
+                var lblGrup = new LabelSatirli
                 {
                     Text = Veriler.Grup1,
                     KacSatir = 2,
@@ -248,7 +247,7 @@ namespace RendaRen
                     Padding = 2,
                     VerticalOptions = LayoutOptions.CenterAndExpand,
                     HorizontalOptions = LayoutOptions.CenterAndExpand,
-                    Children = { image }
+                    Children = { lblGrup }
                 };
 
                 this.BackgroundColor = Color.White;

@@ -79,7 +79,7 @@ namespace RendaRen
             await Task.Delay(100);
             // Item is cast with "as"; a tapped item of another type would give null and the Grup2
             // access below would throw.
-            var ModelObject_UrunGruplari = e.Item as ModelObject_UrunGruplari;
+            var NesneVerisi = e.Item as ModelObject_UrunGruplari;
             // Clearing the selection lets the same row be tapped again after returning to this
             // page.
             ListView_TurDetay.SelectedItem = null;
@@ -88,13 +88,13 @@ namespace RendaRen
             // the listings for that vehicle and subcategory.
             if (G_Sayfa == "Arac_Markalar")
             {
-                await Navigation.PushAsync(new Ilan_Vitrin(G_AracMarka, G_AracModel, G_AracTip, G_Grup1, ModelObject_UrunGruplari.Grup2));
+                await Navigation.PushAsync(new Ilan_Vitrin(G_AracMarka, G_AracModel, G_AracTip, G_Grup1, NesneVerisi.Grup2));
             }
             else if (G_Sayfa == "Tab_Tur")
             {
                 // Coming from the category tab no vehicle is chosen yet, so the tap moves on to
                 // brand selection, carrying the category and subcategory.
-                await Navigation.PushAsync(new Arac_Markalar(G_Sayfa, G_Grup1, ModelObject_UrunGruplari.Grup2));
+                await Navigation.PushAsync(new Arac_Markalar(G_Sayfa, G_Grup1, NesneVerisi.Grup2));
             }
 
             
@@ -164,7 +164,7 @@ namespace RendaRen
                 if (Classlar._UrunGruplariDetayList.Count > 0)
                 {
                     //------------------- Ustdeki Grid Yapımız  -------------------
-                    Grid map2 = new Grid
+                    Grid anaGrid = new Grid
                     {
                         RowSpacing = 3,
                         ColumnSpacing = 3,
@@ -172,14 +172,14 @@ namespace RendaRen
                         HorizontalOptions = LayoutOptions.FillAndExpand,
                     };
                     //------------------- Sadece Tek Column Var -------------------
-                    map2.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+                    anaGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
                     //------------------- 3 Sat Yapımız Var -------------------
-                    map2.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) }); // 0. Üstteki Card Yapısı
+                    anaGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) }); // 0. Üstteki Card Yapısı
                     // Auto height keeps the search box at its natural size, leaving the remaining
                     // space to the star-sized list row.
-                    map2.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1,GridUnitType.Auto) });  // 1. Arama Kutusu
-                    map2.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) }); // 2. Liste
+                    anaGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1,GridUnitType.Auto) });  // 1. Arama Kutusu
+                    anaGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) }); // 2. Liste
 
 
 
@@ -196,17 +196,17 @@ namespace RendaRen
                         Content = new Cardimiz(G_AracMarka, G_AracModel, G_AracTip, G_Grup1)
                     };
                     //------------------- Kolon Ve Satır Numarasını Gir -------------------
-                    map2.Children.Add(CardGrid, 0, 0);
+                    anaGrid.Children.Add(CardGrid, 0, 0);
                     // The search box and list are the fields built in the constructor, so the
                     // filter handler already attached still acts on them.
-                    map2.Children.Add(SearchBarimiz, 0, 1);
-                    map2.Children.Add(ListView_TurDetay, 0, 2);
+                    anaGrid.Children.Add(SearchBarimiz, 0, 1);
+                    anaGrid.Children.Add(ListView_TurDetay, 0, 2);
 
                     //------------------- Tüm Grid Yapılarımızı Çizdir -------------------
                     Content = new StackLayout
                     {
                         Children = {
-                            map2,           //Önce grid sonra barımız
+                            anaGrid,           //Önce grid sonra barımız
                             new AdMobView()
                         }
                     };
@@ -260,7 +260,7 @@ namespace RendaRen
         {
             public View_TurDetay(ModelObject_UrunGruplari Veriler)
             {
-                Label lblMarkTuru = new Label()
+                Label lblGrup = new Label()
                 {
                     Text = Veriler.Grup2,
                     FontSize = 15,
@@ -274,20 +274,20 @@ namespace RendaRen
                 // subcategories.
                 if (Veriler.Grup2 == "Alle")
                 {
-                    lblMarkTuru.TextColor = App.Renk_OfficialKirmizi;
+                    lblGrup.TextColor = App.Renk_OfficialKirmizi;
                 }
 
-                Grid map5 = new Grid
+                Grid gridColum = new Grid
                 {
                     Padding = 10,
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     VerticalOptions = LayoutOptions.CenterAndExpand,
                 };
-                map5.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
-                map5.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+                gridColum.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
+                gridColum.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
-                map5.Children.Add(lblMarkTuru, 0, 0);
-                Content = map5;
+                gridColum.Children.Add(lblGrup, 0, 0);
+                Content = gridColum;
 
                 BindingContext = Veriler;
             }

@@ -161,7 +161,7 @@ namespace RendaRen
                 anaGrid.Children.Add(SearchBarimiz, 0, 1);
                 anaGrid.Children.Add(ListView_Turler, 0, 2);
 
-                var players = new StackLayout
+                Content = new StackLayout
                 {
                     Children =
                     {
@@ -169,8 +169,6 @@ namespace RendaRen
                         new AdMobView()
                     },
                 };
-
-                Content = players;
 
                 ListView_Turler.ItemsSource = Classlar._UrunGruplari1List_obs;
             }
@@ -230,7 +228,7 @@ namespace RendaRen
 
         public class Cardimiz : ContentView
         {
-            readonly FavView ffff;
+            readonly FavView FavYildizi;
             readonly Label SecilenAracMarka = new Label { FontSize = 14, Text = "" };
 
             readonly Label SecilenAracModel = new Label { FontSize = 14, Text = "" };
@@ -320,14 +318,14 @@ namespace RendaRen
                     {
                         anaGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
 
-                        ffff = new FavView();
+                        FavYildizi = new FavView();
 
-                        var tapGestureRecognizer_Iletisim = new TapGestureRecognizer();
-                        tapGestureRecognizer_Iletisim.Tapped += Tapp_Tapped;
-                        ffff.GestureRecognizers.Add(tapGestureRecognizer_Iletisim);
+                        var tapGestureRecognizer_Favori = new TapGestureRecognizer();
+                        tapGestureRecognizer_Favori.Tapped += FavYildizi_Tapped;
+                        FavYildizi.GestureRecognizers.Add(tapGestureRecognizer_Favori);
 
-                        anaGrid.Children.Add(ffff, 2, 0);
-                        Grid.SetRowSpan(ffff, RowTopla + 1);
+                        anaGrid.Children.Add(FavYildizi, 2, 0);
+                        Grid.SetRowSpan(FavYildizi, RowTopla + 1);
                     }
 
                     RowTopla++;
@@ -342,13 +340,13 @@ namespace RendaRen
                 return metin == null ? "" : metin.Replace("'", "''");
             }
 
-            private async void Tapp_Tapped(object sender, EventArgs e)
+            private async void FavYildizi_Tapped(object sender, EventArgs e)
             {
-                ffff.Opacity = 0.5;
+                FavYildizi.Opacity = 0.5;
                 await Task.Delay(200);
-                ffff.Opacity = 1;
+                FavYildizi.Opacity = 1;
 
-                Image resim = ffff.Content as Image;
+                Image resim = FavYildizi.Content as Image;
 
                 if ((resim.Source as FileImageSource).File == "FavEvetSari.png")
                 {
