@@ -96,16 +96,16 @@ namespace RendaRen.Droid
             Firebase.Storage.FirebaseStorage storage = Firebase.Storage.FirebaseStorage.Instance;
             var storageRef = storage.GetReferenceFromUrl("gs://YOUR_FIREBASE_BUCKET.appspot.com");
 
-            var mountainImagesRef = storageRef.Child(KlasorAdi + "/" + DosyaAdi);
-            mountainImagesRef.PutBytes(Byte);
+            var dosyaRef = storageRef.Child(KlasorAdi + "/" + DosyaAdi);
+            dosyaRef.PutBytes(Byte);
         }
         public void DeleteFirebase(string KlasorAdi, string DosyaAdi)
         {
             Firebase.Storage.FirebaseStorage storage = Firebase.Storage.FirebaseStorage.Instance;
             var storageRef = storage.GetReferenceFromUrl("gs://YOUR_FIREBASE_BUCKET.appspot.com");
 
-            var mountainImagesRef = storageRef.Child(KlasorAdi + "/" + DosyaAdi);
-            mountainImagesRef.Delete();
+            var dosyaRef = storageRef.Child(KlasorAdi + "/" + DosyaAdi);
+            dosyaRef.Delete();
         }
     }
 }

@@ -47,7 +47,7 @@ namespace RendaRen.Droid
 
             // Runtime permission prompts exist only from API 23; earlier versions grant them at
             // install.
-            if ((int)Build.VERSION.SdkInt >= 23)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
             {
                 try
                 {

@@ -43,7 +43,6 @@ namespace RendaRen.Droid
 
         private AdView CreateAdView()
         {
-            AdListener list = new AdListener();
             AdView adView = new AdView(Context)
             {
                 AdSize = AdSize.SmartBanner,
@@ -75,7 +74,7 @@ namespace RendaRen.Droid
             public override void OnAdFailedToLoad(int errorCode)
             {
                 // Passes the ad error code on to the shared app code.
-                App.ReklamGoruntulenemiyor(Convert.ToInt32(errorCode));
+                App.ReklamGoruntulenemiyor(errorCode);
             }
         }
     }

@@ -17,10 +17,10 @@ namespace RendaRen.Droid
     /// </summary>
     class Render_Entry:EntryRenderer
     {
-        private object Entry;
+        private object SonGonderen;
         public Render_Entry()
         {
-            Entry = null;
+            SonGonderen = null;
         }
 
         protected override void OnElementChanged(ElementChangedEventArgs<Entry> e)
@@ -44,7 +44,7 @@ namespace RendaRen.Droid
 
             // The font is loaded only when the sender differs from the last one seen, not on every
             // property change.
-            if (Entry != sender)
+            if (SonGonderen != sender)
             {
                 // Fonts/calibri.ttf must exist in the Android assets. CreateFromAsset throws when
                 // the font is missing.
@@ -53,7 +53,7 @@ namespace RendaRen.Droid
                     Control.Typeface = face;
                 Control.SetMaxLines(1000000);
             }
-            Entry = sender;
+            SonGonderen = sender;
         }
 
 

@@ -20,9 +20,8 @@ namespace RendaRen.Droid
             if (Control == null)
                 return;
 
-            Android.Widget.ListView lv = Control;
             // The scrollbar is hidden, since this list is not meant to scroll.
-            lv.VerticalScrollBarEnabled = false;
+            Control.VerticalScrollBarEnabled = false;
         }
 
         public override bool DispatchTouchEvent(MotionEvent e)

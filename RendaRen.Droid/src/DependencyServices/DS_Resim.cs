@@ -21,26 +21,26 @@ namespace RendaRen.Droid.DependencyServices
             options.InPurgeable = true;
             Bitmap originalImage = BitmapFactory.DecodeByteArray(imageData, 0, imageData.Length, options);
 
-            float xxx = 0;
-            float yyy = 0;
+            float newWidth = 0;
+            float newHeight = 0;
 
             int height = originalImage.Height;
             int width = originalImage.Width;
 
             if (height > width)
             {
-                yyy = EnYuksek;
+                newHeight = EnYuksek;
                 float oran = height / EnYuksek;
-                xxx = width / oran;
+                newWidth = width / oran;
             }
             else
             {
-                xxx = EnYuksek;
+                newWidth = EnYuksek;
                 float oran = width / EnYuksek;
-                yyy = height / oran;
+                newHeight = height / oran;
             }
 
-            var resizedImage = Bitmap.CreateScaledBitmap(originalImage, (int)xxx, (int)yyy, true);
+            var resizedImage = Bitmap.CreateScaledBitmap(originalImage, (int)newWidth, (int)newHeight, true);
 
             originalImage.Recycle();
 
