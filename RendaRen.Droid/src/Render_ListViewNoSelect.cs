@@ -35,13 +35,9 @@ namespace RendaRen.Droid
             {
                 return;
             }
-            var list = Control;
 
-            if (list != null)
-            {
-                list.SetSelector(Android.Resource.Color.Transparent);
-                list.CacheColorHint = Android.Graphics.Color.Transparent;
-            }
+            Control.SetSelector(Android.Resource.Color.Transparent);
+            Control.CacheColorHint = Android.Graphics.Color.Transparent;
         }
     }
 }
